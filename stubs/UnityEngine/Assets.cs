@@ -1,0 +1,152 @@
+// Stands in for Unity's assets and what shows or sounds them: Resources.Load from files under
+// Application.dataPath/Resources, TextAsset, Texture/Texture2D, AudioClip/AudioSource, Material,
+// Renderer, Light, Camera, RenderSettings, GUITexture, ParticleSystem. Their state is kept, nothing renders.
+using System;
+using System.IO;
+using StandIn;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+		// A registered prefab, else the file Resources/<path>.<ext> as the asset its extension makes;
+		// null when nothing of that type is there.
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			Object found;
+			if (Host.s_prefabs.TryGetValue(path, out found)) return systemTypeInstance.IsInstanceOfType(found) ? found : null;
+			string full = Path.Combine(Application.dataPath, "Resources", path);
+			string dir = Path.GetDirectoryName(full);
+			if (!Directory.Exists(dir)) return null;
+			foreach (string file in Directory.GetFiles(dir, Path.GetFileName(full) + ".*"))
+			{
+				Object asset = null;
+				switch (Path.GetExtension(file).ToLowerInvariant())
+				{
+					case ".xml": case ".txt": case ".bytes": case ".json": asset = new TextAsset(File.ReadAllBytes(file)); break;
+					case ".png": case ".jpg": asset = new Texture2D(File.ReadAllBytes(file)); break;
+					case ".wav": case ".ogg": case ".mp3": asset = new AudioClip(); break;
+				}
+				if (asset == null || !systemTypeInstance.IsInstanceOfType(asset)) continue;
+				asset.name = Path.GetFileNameWithoutExtension(file);
+				return asset;
+			}
+			return null;
+		}
+		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+	}
+
+	public class TextAsset : Object
+	{
+		byte[] m_bytes;
+		internal TextAsset(byte[] data) { m_bytes = data; }
+		public byte[] bytes { get { return m_bytes; } }
+		public string text { get { return new StreamReader(new MemoryStream(m_bytes), true).ReadToEnd(); } }
+		public override string ToString() { return text; }
+	}
+
+	public class Texture : Object
+	{
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		internal Texture2D(byte[] data) { LoadImage(data); }
+		// Only a PNG's size is read (its IHDR chunk); nothing is drawn.
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length < 24 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
+			width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+			height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+			return true;
+		}
+	}
+
+	public class AudioClip : Object { }
+
+	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public bool loop;
+		public float volume = 1f, pitch = 1f, minDistance = 1f, maxDistance = 500f;
+		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
+		[NonSerialized] bool m_playing;
+		public bool isPlaying { get { return m_playing; } }
+		public void Play() { m_playing = clip != null; }
+		public void Stop() { m_playing = false; }
+	}
+
+	public class Material : Object
+	{
+		public Color color = Color.white;
+		public Texture mainTexture;
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		Material m_material;
+		public Material material { get { return m_material ?? (m_material = new Material()); } set { m_material = value; } }
+	}
+
+	public class Light : Behaviour { }
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+
+		public static Camera main
+		{
+			get
+			{
+				foreach (GameObject go in Host.Scene())
+					if (go.tag == "MainCamera") { Camera c = go.camera; if (c && c.enabled) return c; }
+				return null;
+			}
+		}
+
+		// Plain perspective projection onto the screen (pixels, y up; z = distance along the view).
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 v = transform.InverseTransformDirection(position - transform.position);
+			float f = Screen.height * 0.5f / (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0);
+			if (Math.Abs(v.z) < 1e-6f) v.z = 1e-6f;
+			return new Vector3(Screen.width * 0.5f + v.x * f / v.z, Screen.height * 0.5f + v.y * f / v.z, v.z);
+		}
+	}
+
+	public static class RenderSettings
+	{
+		public static bool fog;
+		public static float fogStartDistance, fogEndDistance, fogDensity;
+		public static Color fogColor;
+		static RenderSettings() { Reset(); }
+		internal static void Reset()
+		{
+			fog = false;
+			fogStartDistance = 0f;
+			fogEndDistance = 300f;
+			fogDensity = 0.01f;
+			fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+		}
+	}
+
+	public class GUIElement : Behaviour { }
+
+	public class GUITexture : GUIElement
+	{
+		public Rect pixelInset;
+	}
+
+	public class ParticleSystem : Component
+	{
+		public float startSize = 1f;
+	}
+}

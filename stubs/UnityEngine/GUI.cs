@@ -1,0 +1,37 @@
+// Stands in for Unity's immediate-mode GUI: each draw call appends a readable line to
+// StandIn.Host.Drawn (the stand-in's screen); GUIStyle/GUIContent keep what is set on them.
+using StandIn;
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+	public class GUIStyleState
+	{
+		public Color textColor = new Color(0f, 0f, 0f, 1f);
+	}
+
+	public class GUIStyle
+	{
+		public int fontSize;
+		public TextAnchor alignment;
+		public GUIStyleState normal = new GUIStyleState();
+	}
+
+	public class GUIContent
+	{
+		public string text;
+		public GUIContent() { }
+		public GUIContent(string text) { this.text = text; }
+	}
+
+	public static class GUI
+	{
+		public static void Label(Rect position, string text, GUIStyle style) { Host.Drawn.Add("Label " + position + " \"" + text + "\""); }
+		public static void Box(Rect position, GUIContent content, GUIStyle style) { Host.Drawn.Add("Box " + position + " \"" + content.text + "\""); }
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
+		{
+			Host.Drawn.Add("Texture " + position + " " + (image ? image.name : "none") + " uv " + texCoords);
+		}
+	}
+}
