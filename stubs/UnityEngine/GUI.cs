@@ -27,11 +27,12 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		public static void Label(Rect position, string text, GUIStyle style) { Host.Drawn.Add("Label " + position + " \"" + text + "\""); }
-		public static void Box(Rect position, GUIContent content, GUIStyle style) { Host.Drawn.Add("Box " + position + " \"" + content.text + "\""); }
+		static string R(Rect r) { return "(" + r.x + ", " + r.y + ", " + r.width + ", " + r.height + ")"; }
+		public static void Label(Rect position, string text, GUIStyle style) { Host.Drawn.Add("Label " + R(position) + " \"" + text + "\""); }
+		public static void Box(Rect position, GUIContent content, GUIStyle style) { Host.Drawn.Add("Box " + R(position) + " \"" + content.text + "\""); }
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
 		{
-			Host.Drawn.Add("Texture " + position + " " + (image ? image.name : "none") + " uv " + texCoords);
+			Host.Drawn.Add("Texture " + R(position) + " " + (image ? image.name : "none") + " uv " + R(texCoords));
 		}
 	}
 }

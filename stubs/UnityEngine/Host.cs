@@ -274,7 +274,7 @@ namespace StandIn
 			for (Type t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (f.IsNotSerialized) continue;
+					if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
 					if (!engine && t.Assembly != typeof(Host).Assembly && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}
