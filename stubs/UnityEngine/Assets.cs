@@ -92,8 +92,23 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		Material m_material;
-		public Material material { get { return m_material ?? (m_material = new Material()); } set { m_material = value; } }
+		public Material sharedMaterial;
+		[NonSerialized] Material m_own;
+		// Like Unity, the first use makes this renderer its own copy of the shared material.
+		public Material material
+		{
+			get
+			{
+				if (m_own == null)
+				{
+					m_own = new Material();
+					if (sharedMaterial != null) { m_own.color = sharedMaterial.color; m_own.mainTexture = sharedMaterial.mainTexture; }
+					sharedMaterial = m_own;
+				}
+				return m_own;
+			}
+			set { m_own = value; sharedMaterial = value; }
+		}
 	}
 
 	public class Light : Behaviour { }

@@ -50,7 +50,11 @@ namespace StandIn
 			Time.time = 0f;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
+			Time.fixedDeltaTime = 0.02f;
+			FrameTime = 0.02f;
 			Time.deltaTime = FrameTime;
+			SetScreen(1024, 768);
+			Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			Application.loadedLevel = -1;
 			Application.loadedLevelName = "";
 			Physics.s_touching.Clear();
@@ -212,10 +216,15 @@ namespace StandIn
 			}
 			catch (TargetInvocationException e)
 			{
-				Console.Error.WriteLine(e.InnerException);
-				Printed.Add(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+				Log(e.InnerException);
 				return null;
 			}
+		}
+
+		internal static void Log(Exception e)
+		{
+			Console.Error.WriteLine(e);
+			Printed.Add(e.GetType().Name + ": " + e.Message);
 		}
 
 		// Instantiate: copies the GameObject tree with its components; fields that point into the
@@ -274,7 +283,7 @@ namespace StandIn
 			for (Type t = from.GetType(); t != null && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if ((f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+					if (f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
 					if (!engine && t.Assembly != typeof(Host).Assembly && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}

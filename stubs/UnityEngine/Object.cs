@@ -225,8 +225,10 @@ namespace UnityEngine
 			if (cur is WaitForSeconds && Time.time < ((WaitForSeconds)cur).m_until) return;
 			if (cur is WWW && !((WWW)cur).isDone) return;
 			if (cur is Coroutine && !((Coroutine)cur).m_done) return;
-			if (!m_it.MoveNext()) m_done = true;
-			else if (m_it.Current is WaitForSeconds) ((WaitForSeconds)m_it.Current).m_until = Time.time + ((WaitForSeconds)m_it.Current).m_seconds;
+			try { m_done = !m_it.MoveNext(); }
+			catch (Exception e) { m_done = true; Host.Log(e); }
+			if (m_done) return;
+			if (m_it.Current is WaitForSeconds) ((WaitForSeconds)m_it.Current).m_until = Time.time + ((WaitForSeconds)m_it.Current).m_seconds;
 		}
 	}
 

@@ -183,7 +183,7 @@ namespace UnityEngine
 			foreach (Collider c in Colliders())
 			{
 				Bounds b;
-				if (c.isTrigger || !c.GetBounds(out b)) continue;
+				if (!c.GetBounds(out b)) continue;
 				float near = 0f, far = distance;
 				int axis = -1;
 				bool miss = false;
