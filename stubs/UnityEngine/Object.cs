@@ -52,9 +52,7 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go)) res.Add(go);
 				foreach (Component c in go.m_comps) if (type.IsInstanceOfType(c)) res.Add(c);
 			}
-			Array arr = Array.CreateInstance(type, res.Count);
-			for (int i = 0; i < res.Count; i++) arr.SetValue(res[i], i);
-			return (Object[])arr;
+			return (Object[])Host.Typed(type, res.ToArray(), false);
 		}
 	}
 
