@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component
+	public class Transform : Component, IEnumerable
 	{
 		[NonSerialized] internal Transform m_parent;
 		[NonSerialized] internal List<Transform> m_children = new List<Transform>();
@@ -33,6 +33,7 @@ namespace UnityEngine
 			}
 		}
 		public Transform root { get { return m_parent == null ? this : m_parent.root; } }
+		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		public Transform Find(string name)
 		{
