@@ -33,7 +33,7 @@ public class CarControllerV2 : MonoBehaviour
 		float dt = Time.fixedDeltaTime;
 		Vector3 vel = rigidbody.velocity;
 		Vector3 fwd = transform.forward;
-		float speed = vel.x * fwd.x + vel.y * fwd.y + vel.z * fwd.z;
+		float speed = Vector3.Dot(vel, fwd);
 		float top = maxspeed * boostInput / 3f;
 
 		float torque = engineTorque * motorInput * boostInput;
