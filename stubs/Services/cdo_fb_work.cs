@@ -23,4 +23,9 @@ public static class cdo_fb_work
 	public static void Act_Logout()
 	{
 	}
+
+	// Nobody is signed in, so the picture is posted nowhere and no story is rewarded.
+	public static void Act_Post_Image(byte[] png)
+	{
+	}
 }
