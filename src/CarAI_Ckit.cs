@@ -1783,7 +1783,25 @@ public class CarAI_CKIT : MonoBehaviour
     #region Public Class	Method	:	Update_Inside_Property
     public void Update_Inside_Property()
     {
-
+        foreach (Shoot_Missile sM in GetComponentsInChildren<Shoot_Missile>())
+        {
+            sM.BodyShow(g_nWD_L_Launcher, g_nWD_L_Rocket_SRKM_Ground, g_nWD_L_Rocket_SRKM_Sky, g_nWD_L_Rocket_LRKM_Ground);
+            if (sM.g_nModel_ID == g_nWD_L_Launcher)
+                g_Script_Now_Missile = sM;
+        }
+        foreach (Shoot_Gun sG in GetComponentsInChildren<Shoot_Gun>())
+        {
+            sG.BodyShow(g_nWD_L_Gun);
+            if (sG.g_nModel_ID == g_nWD_L_Gun && sG.g_nGunPosSide == 0)
+                g_Script_Now_Gun0 = sG;
+            if (sG.g_nModel_ID == g_nWD_L_Gun && sG.g_nGunPosSide == 1)
+                g_Script_Now_Gun1 = sG;
+        }
+        foreach (Shoot_Mine sN in GetComponentsInChildren<Shoot_Mine>())
+        {
+            sN.BodyShow(g_nWD_L_Mine);
+            g_Script_Now_Mine = sN;
+        }
     }
     #endregion
 

@@ -938,6 +938,7 @@ public class JetAI : MonoBehaviour {
 				}
 			
 			g_SShadow = GetComponentInChildren<SwiftShadow>();
+			gobj_Heli_0 = (GameObject)Resources.Load("PreFabWeap/Heli_0", typeof(GameObject));
 		}
 
 		if(g_nRunStage == 0)

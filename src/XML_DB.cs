@@ -1064,10 +1064,42 @@ public class XML_DB : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Empty, so saved owner data is never read back.
+	/// Reads back what Owner_Data_Save wrote, in its order; with no saved key the owner keeps its
+	/// values.
 	/// </summary>
 	public static void Owner_Data_Load()
 	{
+		if( !ES2.Exists(g_lis_BaseValue_S[253].sValue) )
+			return;
+
+		string[] v = ES2.Load<string>(g_lis_BaseValue_S[253].sValue).Split('#');
+
+		g_lis_Owner[0].nCarSel = int.Parse(v[0]);
+		g_lis_Owner[0].nColor = int.Parse(v[1]);
+		g_lis_Owner[0].nL_Brake = int.Parse(v[2]);
+		g_lis_Owner[0].nL_Engine = int.Parse(v[3]);
+		g_lis_Owner[0].nL_Gears = int.Parse(v[4]);
+		g_lis_Owner[0].nL_Susp = int.Parse(v[5]);
+		g_lis_Owner[0].nL_Turbo = int.Parse(v[6]);
+		g_lis_Owner[0].nL_Wheels = int.Parse(v[7]);
+		g_lis_Owner[0].nRec_Item_Gun_G = int.Parse(v[8]);
+		g_lis_Owner[0].nRec_Item_Mine = int.Parse(v[9]);
+		g_lis_Owner[0].nRec_Item_Missile_SRAM_G = int.Parse(v[10]);
+		g_lis_Owner[0].nRec_Item_Speed = int.Parse(v[11]);
+		g_lis_Owner[0].nTrackSel = int.Parse(v[12]);
+		g_lis_Owner[0].nWD_L_Gun = int.Parse(v[13]);
+		g_lis_Owner[0].nWD_L_Launcher = int.Parse(v[14]);
+		g_lis_Owner[0].nWD_L_Mine = int.Parse(v[15]);
+		g_lis_Owner[0].nWD_L_Rocket_AntiM_Ground = int.Parse(v[16]);
+		g_lis_Owner[0].nWD_L_Rocket_AntiM_Sky = int.Parse(v[17]);
+		g_lis_Owner[0].nWD_L_Rocket_LRKM_Ground = int.Parse(v[18]);
+		g_lis_Owner[0].nWD_L_Rocket_LRKM_Sky = int.Parse(v[19]);
+		g_lis_Owner[0].nWD_L_Rocket_SRKM_Ground = int.Parse(v[20]);
+		g_lis_Owner[0].nWD_L_Rocket_SRKM_Sky = int.Parse(v[21]);
+		g_lis_Owner[0].nRec_Item_Gun_S = int.Parse(v[22]);
+		g_lis_Owner[0].nRec_Item_Missile_AIR = int.Parse(v[23]);
+		g_lis_Owner[0].nRec_Item_Missile_ZEUS = int.Parse(v[24]);
+		g_lis_Owner[0].nScene2Play = int.Parse(v[25]);
 	}
 
 	// Use this for initialization
@@ -1107,6 +1139,7 @@ public class XML_DB : MonoBehaviour
 			// from g_lis_BaseValue_S.
 			ES2_BaseValue_Load();
 			WeaponDetail_Buy_Load();
+			Owner_Data_Load();
 
 
 
