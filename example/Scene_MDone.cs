@@ -8,7 +8,7 @@ public static partial class Program
 {
 	static partial void RegisterMDone()
 	{
-		Host.RegisterScene(2, "MDone", () =>
+		Host.RegisterScene(4, "MDone", () =>
 		{
 			GameObject cam = new GameObject("Main Camera");
 			cam.tag = "MainCamera";
