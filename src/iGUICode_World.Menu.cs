@@ -131,14 +131,6 @@ public partial class iGUICode_World : MonoBehaviour
 			Update_Direct_Button_Change();
 			Update_Direct_Label_Change();
 
-			container15.setEnabled(false);
-			container19.setEnabled(false);
-			container21.setEnabled(false);
-			container24.setEnabled(false);
-			container29.setEnabled(false);
-			container33.setEnabled(false);
-			container11.setEnabled(true);
-
 			// Only the selected car is shown; the arrows at either end are off.
 			int nCar = XML_DB.g_lis_GV_I[33].nValue;
 			for(int i = 0; i < XML_DB.lis_CarData.Count; i++)
@@ -193,8 +185,8 @@ public partial class iGUICode_World : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the car at GV_I[33]: its name in the chosen language, its figures and its price, or
-	/// the owned text once it is unlocked. The owner's car follows the selection.
+	/// Shows the car at GV_I[33]: its name in the chosen language, its figures, and its price while
+	/// it is locked. The owner's car follows the selection.
 	/// </summary>
 	void sel_car()
 	{
@@ -213,19 +205,13 @@ public partial class iGUICode_World : MonoBehaviour
 		{
 			label101.label.text = car.nam_eng;
 		}
-		label102.label.text = XML_Get_ITEM_Text("label102", 0) + " " + car.Speed;
-		label103.label.text = XML_Get_ITEM_Text("label103", 0) + " " + car.Acc;
-		label104.label.text = XML_Get_ITEM_Text("label104", 0) + " " + car.Control;
-		label105.label.text = XML_Get_ITEM_Text("label105", 0) + " " + car.nArmor;
+		label102.label.text = car.Speed.ToString();
+		label103.label.text = car.Acc.ToString();
+		label104.label.text = car.Control.ToString();
+		label105.label.text = car.nArmor.ToString();
+		label106.label.text = car.Price.ToString();
+		label106.setEnabled(XML_DB.lis_CarData[nCar].nLock == 1);
 
-		if(XML_DB.lis_CarData[nCar].nLock == 0)
-		{
-			label106.label.text = XML_Get_ITEM_Text("label106", 1);
-		}
-		else
-		{
-			label106.label.text = XML_Get_ITEM_Text("label106", 0) + " " + car.Price;
-		}
 		XML_DB.g_lis_Owner[0].nCarSel = nCar;
 	}
 
@@ -272,7 +258,7 @@ public partial class iGUICode_World : MonoBehaviour
 		}
 		else if(_strPart == XML_DB.g_lis_BaseValue_S[81].sValue)
 		{
-			label109.label.text = XML_Get_ITEM_Text("label109", 0) + " " + XML_DB.g_lis_Scene[nScene].Price;
+			label109.label.text = XML_DB.g_lis_Scene[nScene].Price.ToString();
 			label109.setEnabled(bLock);
 			button102.setEnabled(bLock);
 			button102.passive = XML_DB.g_lis_Scene[nScene].EnB != 0 || XML_DB.g_lis_GV_I[1].nValue < XML_DB.g_lis_Scene[nScene].Price;
@@ -294,15 +280,14 @@ public partial class iGUICode_World : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Every part label shows the car's level; then each part row that is the next level of the
-	/// car's part adds its price.
+	/// Every part label shows the car's level; the part row of the next level adds its price.
 	/// </summary>
 	void CarDetail_Display_FULL()
 	{
 		int nCar = XML_DB.g_lis_GV_I[33].nValue;
 		for(int i = 0; i < g_lis_igui_Part.Count; i++)
 		{
-			g_lis_igui_Part[i].label.text = XML_Get_ITEM_Text(g_lis_igui_Part[i].variableName, 0) + " " + Get_Car_Part_Level(nCar, i+1);
+			g_lis_igui_Part[i].label.text = Get_Car_Part_Level(nCar, i+1).ToString();
 		}
 		for(int i = 0; i < XML_DB.g_lis_cardetail.Count; i++)
 		{
@@ -319,25 +304,33 @@ public partial class iGUICode_World : MonoBehaviour
 			return;
 		}
 		int nLv = Get_Car_Part_Level(XML_DB.g_lis_GV_I[33].nValue, nT);
-		if(detail.nLv != nLv+1)
+		if(detail.nLv == nLv)
 		{
-			return;
+			g_lis_igui_Part[nT-1].label.text = nLv.ToString();
 		}
-		iGUILabel lbl = g_lis_igui_Part[nT-1];
-		// A row opened by an advert (EnB 0) shows the opened text in place of its price.
-		if(detail.EnB == 0)
+		else if(detail.nLv == nLv+1)
 		{
-			lbl.label.text = XML_Get_ITEM_Text(lbl.variableName, 0) + " " + nLv + " " + XML_Get_ITEM_Text(lbl.variableName, 1);
-		}
-		else
-		{
-			lbl.label.text = XML_Get_ITEM_Text(lbl.variableName, 0) + " " + nLv + " " + detail.nP;
+			g_lis_igui_Part[nT-1].label.text = nLv + "  " + detail.nP;
 		}
 	}
 
+	/// <summary>
+	/// Gives the part row's level to the selected car, as the advert for that part rewards.
+	/// </summary>
 	void CarDetail_Enable(int _nSel)
 	{
-		XML_DB.g_lis_cardetail[_nSel].EnB = 0;
+		XML_DB.clsCarDetail detail = XML_DB.g_lis_cardetail[_nSel];
+		XML_DB.clsCarData CarData = XML_DB.lis_CarData[XML_DB.g_lis_GV_I[33].nValue];
+		switch((int)detail.nT)
+		{
+		case 1: CarData.nL_Engine = detail.nLv; CarData.nSel_Engine = detail.nLv; break;
+		case 2: CarData.nL_Turbo = detail.nLv; CarData.nSel_Turbo = detail.nLv; break;
+		case 3: CarData.nL_Gears = detail.nLv; CarData.nSel_Gears = detail.nLv; break;
+		case 4: CarData.nL_Wheels = detail.nLv; CarData.nSel_Wheels = detail.nLv; break;
+		case 5: CarData.nL_Brake = detail.nLv; CarData.nSel_Brake = detail.nLv; break;
+		case 6: CarData.nL_Susp = detail.nLv; CarData.nSel_Susp = detail.nLv; break;
+		}
+		XML_DB.GV_Save();
 	}
 
 	/// <summary>
