@@ -59,6 +59,8 @@ public static partial class Program
 		Element<iGUIButton>(coins, "button71", true);
 		Element<iGUILabel>(coins, "label126", true);
 		Element<iGUILabel>(coins, "label128", true);
+		Element<iGUILabel>(coins, "label226", true);
+		Element<iGUIButton>(coins, "button143", true);
 		Transform colours = Element<iGUIScrollView>(Element<iGUIContainer>(world.transform, "container33", false), "scrollView3", true);
 		for (int i = 160; i <= 165; i++)
 			Element<iGUIImage>(colours, "image" + i, true);
@@ -81,7 +83,7 @@ public static partial class Program
 			{
 				GameObject part = new GameObject(type == 0 ? "body" : "turret");
 				part.transform.parent = car.transform;
-				part.AddComponent<MeshRenderer>();
+				part.AddComponent<Renderer>();
 				part.AddComponent<carSkin>().g_n_Type = type;
 			}
 		}

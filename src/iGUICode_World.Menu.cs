@@ -409,11 +409,10 @@ public partial class iGUICode_World : MonoBehaviour
 
 	IEnumerator Post_GameInit()
 	{
-		WWWForm form = new WWWForm();
-		form.AddField("udid", (string)XML_DB.g_strUDID);
-		form.AddField("device", SystemInfo.deviceModel);
-		form.AddField("platform", XML_DB.g_n_PlatformID);
-		WWW www = new WWW(XML_DB.g_lis_BaseValue_S[82].sValue, form);
+		string strQuery = "?udid=" + Uri.EscapeDataString((string)XML_DB.g_strUDID) +
+			"&device=" + Uri.EscapeDataString(SystemInfo.deviceModel) +
+			"&platform=" + XML_DB.g_n_PlatformID;
+		WWW www = new WWW(XML_DB.g_lis_BaseValue_S[82].sValue + strQuery);
 		yield return www;
 
 		if(www.error == null)
@@ -425,11 +424,10 @@ public partial class iGUICode_World : MonoBehaviour
 
 	IEnumerator Post_DeviceFileUDID(string _strFileUDID, string _strDeviceUDID, string _appVersion)
 	{
-		WWWForm form = new WWWForm();
-		form.AddField("file_udid", _strFileUDID);
-		form.AddField("device_udid", _strDeviceUDID);
-		form.AddField("version", _appVersion);
-		WWW www = new WWW(XML_DB.g_lis_BaseValue_S[82].sValue, form);
+		string strQuery = "?file_udid=" + Uri.EscapeDataString(_strFileUDID) +
+			"&device_udid=" + Uri.EscapeDataString(_strDeviceUDID) +
+			"&version=" + Uri.EscapeDataString(_appVersion);
+		WWW www = new WWW(XML_DB.g_lis_BaseValue_S[82].sValue + strQuery);
 		yield return www;
 
 		print("device udid " + www.error);
