@@ -11,8 +11,8 @@ public class GarageTests
 	{
 		Host.Reset();
 		Host.SaveFolder = Path.Combine(Path.GetTempPath(), "garage-" + Guid.NewGuid().ToString("N"));
-		Program.RegisterScenes();
-		Application.LoadLevel(1);
+		Host.RegisterScene(1, "World", Program.BuildGarage);
+		Host.LoadScene(1);
 		// The data tables live for the process; a story reward left by another test would open the
 		// ranking prompt on the first frame.
 		if (XML_DB.g_lis_GV_I != null)
