@@ -109,12 +109,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
 
-		public static Quaternion Inverse(Quaternion q)
-		{
-			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
-
 		static Quaternion Normalize(Quaternion q)
 		{
 			float m = (float)Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
