@@ -216,9 +216,9 @@ public partial class iGUICode_World : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Refreshes (base string 79) one part of the selected car's state: 80 the lock, shown while
-	/// the car is locked and no advert has opened it (EnB 0) for this visit; 81 the buy button,
-	/// there while locked and pressable once opened and affordable.
+	/// Refreshes (base string 79) one part of the selected car's state: 80 the lock; 81 the buy
+	/// button, there while locked, pressable once affordable and no advert is still needed (EnB 1
+	/// until an advert opens the car for this visit).
 	/// </summary>
 	void Car_Action(string _strAct, string _strPart)
 	{
@@ -231,7 +231,7 @@ public partial class iGUICode_World : MonoBehaviour
 
 		if(_strPart == XML_DB.g_lis_BaseValue_S[80].sValue)
 		{
-			image150.setEnabled(bLock && XML_DB.g_lis_Car[nCar].EnB != 0);
+			image150.setEnabled(bLock);
 		}
 		else if(_strPart == XML_DB.g_lis_BaseValue_S[81].sValue)
 		{
@@ -254,7 +254,7 @@ public partial class iGUICode_World : MonoBehaviour
 
 		if(_strPart == XML_DB.g_lis_BaseValue_S[80].sValue)
 		{
-			image151.setEnabled(bLock && XML_DB.g_lis_Scene[nScene].EnB != 0);
+			image151.setEnabled(bLock);
 		}
 		else if(_strPart == XML_DB.g_lis_BaseValue_S[81].sValue)
 		{
