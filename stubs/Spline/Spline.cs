@@ -15,11 +15,11 @@ public class Spline : MonoBehaviour
 	}
 
 	// Segment i runs from node i to node i+1; u is the place within it.
-	static void Segment(List<Transform> nodes, float param, out Vector3 p0, out Vector3 p1, out Vector3 p2, out Vector3 p3, out float u)
+	static void Segment(List<Transform> nodes, float param, out Vector3 p0, out Vector3 p1, out Vector3 p2, out Vector3 p3, out float u, out int i)
 	{
 		int n = nodes.Count;
 		float s = (param - (float)Math.Floor(param)) * n;
-		int i = (int)Math.Floor(s);
+		i = (int)Math.Floor(s);
 		u = s - i;
 		p0 = nodes[(i + n - 1) % n].position;
 		p1 = nodes[i % n].position;
@@ -31,7 +31,8 @@ public class Spline : MonoBehaviour
 	{
 		Vector3 p0, p1, p2, p3;
 		float u;
-		Segment(nodes, param, out p0, out p1, out p2, out p3, out u);
+		int i;
+		Segment(nodes, param, out p0, out p1, out p2, out p3, out u, out i);
 		return (p1 * 2f + (p2 - p0) * u + (p0 * 2f - p1 * 5f + p2 * 4f - p3) * (u * u) + (p1 * 3f - p0 - p2 * 3f + p3) * (u * u * u)) * 0.5f;
 	}
 
@@ -46,46 +47,42 @@ public class Spline : MonoBehaviour
 		List<Transform> nodes = Nodes();
 		Vector3 p0, p1, p2, p3;
 		float u;
-		Segment(nodes, param, out p0, out p1, out p2, out p3, out u);
+		int i;
+		Segment(nodes, param, out p0, out p1, out p2, out p3, out u, out i);
 		Vector3 tangent = (p2 - p0) + (p0 * 2f - p1 * 5f + p2 * 4f - p3) * (2f * u) + (p1 * 3f - p0 - p2 * 3f + p3) * (3f * u * u);
 		int n = nodes.Count;
-		int i = (int)Math.Floor((param - (float)Math.Floor(param)) * n);
 		Vector3 up = Vector3.Lerp(nodes[i % n].up, nodes[(i + 1) % n].up, u);
 		return Quaternion.LookRotation(tangent, up);
 	}
 
-	// Samples the loop, then halves the step round the nearest sample once per iteration.
+	// Samples the loop, then, once per iteration, samples a fifth as finely round the nearest.
 	public float GetClosestPointParam(Vector3 point, int iterations)
 	{
 		List<Transform> nodes = Nodes();
-		int samples = nodes.Count * 10;
-		float step = 1f / samples;
+		float step = 1f / (nodes.Count * 10);
 		float best = 0f;
 		float bestDist = float.MaxValue;
-		for (int k = 0; k < samples; k++)
+		Nearest(nodes, point, 0f, step, nodes.Count * 10, ref best, ref bestDist);
+		for (int k = 0; k < iterations; k++)
 		{
-			float d = (Position(nodes, k * step) - point).magnitude;
+			Nearest(nodes, point, best - step, step / 5f, 11, ref best, ref bestDist);
+			step /= 5f;
+		}
+		return best;
+	}
+
+	static void Nearest(List<Transform> nodes, Vector3 point, float from, float step, int count, ref float best, ref float bestDist)
+	{
+		for (int k = 0; k < count; k++)
+		{
+			float t = from + k * step;
+			t -= (float)Math.Floor(t);
+			float d = (Position(nodes, t) - point).magnitude;
 			if (d < bestDist)
 			{
 				bestDist = d;
-				best = k * step;
+				best = t;
 			}
 		}
-		for (int k = 0; k < iterations; k++)
-		{
-			step *= 0.5f;
-			float fBase = best;
-			foreach (float t in new float[] { fBase - step, fBase + step })
-			{
-				float w = t - (float)Math.Floor(t);
-				float d = (Position(nodes, w) - point).magnitude;
-				if (d < bestDist)
-				{
-					bestDist = d;
-					best = w;
-				}
-			}
-		}
-		return best;
 	}
 }
