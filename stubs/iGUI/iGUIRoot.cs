@@ -10,7 +10,7 @@ namespace iGUI
 {
 	public class iGUIRoot : iGUIContainer
 	{
-		bool g_bFilled;
+		List<MonoBehaviour> g_lis_Filled = new List<MonoBehaviour>();
 
 		internal override void initItems()
 		{
@@ -23,16 +23,18 @@ namespace iGUI
 			drawTree();
 		}
 
+		// Each screen is filled once: on the root's Awake, or on the first draw or click after the
+		// screen was added.
 		internal void fill()
 		{
-			if (g_bFilled)
-				return;
-			g_bFilled = true;
-			List<iGUIElement> lis = new List<iGUIElement>(GetComponentsInChildren<iGUIElement>());
+			List<iGUIElement> lis = null;
 			foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
 			{
-				if (mb is iGUIElement)
+				if (mb is iGUIElement || g_lis_Filled.Contains(mb))
 					continue;
+				g_lis_Filled.Add(mb);
+				if (lis == null)
+					lis = new List<iGUIElement>(GetComponentsInChildren<iGUIElement>());
 				foreach (FieldInfo f in mb.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static))
 				{
 					if (!typeof(iGUIElement).IsAssignableFrom(f.FieldType))
