@@ -32,7 +32,7 @@ namespace StandIn
 
 		public static void Reset()
 		{
-			foreach (GameObject go in s_objects) Kill(go, false);
+			foreach (GameObject go in s_objects.ToArray()) Kill(go, false);
 			s_objects.Clear();
 			s_destroy.Clear();
 			s_scenes.Clear();
