@@ -67,7 +67,7 @@ public class WeaponTests
 	}
 
 	[Fact]
-	public void CarGunFiresABulletThatHitsTheCarAhead()
+	public void CarGunFiresABulletThatHitsAPillarAhead()
 	{
 		Track();
 		GameObject car = Car("Car_0", new Vector3(-50, 0, 0));
@@ -76,8 +76,10 @@ public class WeaponTests
 		RCar2 rc = car.AddComponent<RCar2>();
 		rc.enabled = false;
 		Guns(car);
-		// 3 units left of the left gun's line: only a homing bullet reaches it.
-		Car("Car_1", new Vector3(-54, 0, 40));
+		// On the left gun's line (x = -50.8), where the bullet is after its third step.
+		GameObject pillar = new GameObject("Pillar");
+		pillar.transform.position = new Vector3(-51, 1, 21.5f);
+		pillar.AddComponent<BoxCollider>().size = new Vector3(2, 4, 2);
 		rc.Update_Inside_Property();
 		rc.g_nItem_Gun = 1;
 
@@ -85,11 +87,11 @@ public class WeaponTests
 		GameObject blt = GameObject.Find("Bullet");
 		Assert.Equal(3.5f, blt.transform.position.z, 3);
 		Host.Step();
-		Assert.True(blt.transform.position.z > 9);
-		Host.Step(10);
+		Assert.Equal(9.5f, blt.transform.position.z, 3);
+		Host.Step(2);
 
 		Assert.False(blt);
-		Assert.InRange(GameObject.Find("Hit000(Clone)").transform.position.x, -55f, -53f);
+		Assert.Equal(21.5f, GameObject.Find("Hit000(Clone)").transform.position.z, 1);
 		Assert.Equal(0, (int)rc.g_nItem_Gun);
 	}
 
