@@ -139,4 +139,33 @@ public class WeaponTests
 		Assert.False(m);
 		Assert.NotNull(GameObject.Find("Hit000(Clone)"));
 	}
+
+	// RCar2 hides the shield when it starts, shows it for three seconds on the shield action
+	// (12) and blinks it out in the last half second.
+	[Fact]
+	public void ShieldShowsOnTheActionAndHidesAfterThreeSeconds()
+	{
+		Track();
+		GameObject car = Car("Car_0", new Vector3(-50, 0, 0));
+		car.AddComponent<Rigidbody>();
+		car.AddComponent<CarControllerV2>().enabled = false;
+		Part(car, "Shadow", Vector3.zero).AddComponent<SwiftShadow>();
+		Part(car, "FrontCube", new Vector3(0, 0.5f, 3)).AddComponent<FrontCube>();
+		Renderer shield = Part(car, "Shield", new Vector3(0, 0.75f, 0)).renderer;
+		shield.gameObject.AddComponent<ShieldUp>();
+		RCar2 rc = car.AddComponent<RCar2>();
+		rc.RedLightsSpeedUp = new Light[0];
+		Host.Step();
+		Assert.False(shield.enabled);
+		rc.g_nItem_Shield = 1;
+
+		rc.Car_Touch_Ctrl(12, 0, 0, 0);
+		Assert.True(shield.enabled);
+		Host.Step(100);
+		Assert.True(shield.enabled);
+		Host.Step(51);
+
+		Assert.False(shield.enabled);
+		Assert.Empty(Host.Printed);
+	}
 }
