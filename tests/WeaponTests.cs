@@ -76,7 +76,8 @@ public class WeaponTests
 		RCar2 rc = car.AddComponent<RCar2>();
 		rc.enabled = false;
 		Guns(car);
-		// On the left gun's line (x = -50.8), where the bullet is after its third step.
+		// On the left gun's line (x = -50.8), where the bullet is after its third step; the step after
+		// finds the contact.
 		GameObject pillar = new GameObject("Pillar");
 		pillar.transform.position = new Vector3(-51, 1, 21.5f);
 		pillar.AddComponent<BoxCollider>().size = new Vector3(2, 4, 2);
@@ -88,7 +89,7 @@ public class WeaponTests
 		Assert.Equal(3.5f, blt.transform.position.z, 3);
 		Host.Step();
 		Assert.Equal(9.5f, blt.transform.position.z, 3);
-		Host.Step(2);
+		Host.Step(3);
 
 		Assert.False(blt);
 		Assert.Equal(21.5f, GameObject.Find("Hit000(Clone)").transform.position.z, 1);

@@ -119,11 +119,10 @@ namespace UnityEngine
 			return res;
 		}
 
-		// One fixed step: bodies move, then each overlapping pair with a body between them gets
-		// Enter on the first step it overlaps and Stay on the later ones.
+		// One fixed step: each overlapping pair with a body between them gets
+		// Enter on the first step it overlaps and Stay on the later ones; then bodies move.
 		internal static void Simulate(float dt)
 		{
-			foreach (GameObject go in Host.Scene()) { Rigidbody r = go.rigidbody; if (r) r.Move(dt); }
 			List<Collider> all = Colliders();
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < all.Count; i++)
@@ -150,6 +149,7 @@ namespace UnityEngine
 					}
 				}
 			s_touching = now;
+			foreach (GameObject go in Host.Scene()) { Rigidbody r = go.rigidbody; if (r) r.Move(dt); }
 		}
 
 		static void Send(Collider to, string message, object arg)
