@@ -339,7 +339,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 	{
 		for (int i = 0; i < gobjs_Car.Length; i++)
 		{
-			gobjs_Car[i].BroadcastMessage("RunStart", 1, SendMessageOptions.DontRequireReceiver);
+			gobjs_Car[i].BroadcastMessage("RunStart", 1);
 		}
 		g_nRaceStage = 1;
 	}
@@ -564,14 +564,13 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 		image33.image = g_tex_Capture;
 		image33.setEnabled(true);
-		button16.label.text = XML_Get_ITEM_Text("button16", 2);
 		button16.passive = false;
 		g_n_Facebook_Stage = 1;
 	}
 
 	void Publish_Image_On_Facebook()
 	{
-		cdo_fb_work.Act_Post_Image(g_tex_Capture.EncodeToPNG(), XML_Get_ITEM_Text("label23", 1));
+		cdo_fb_work.Act_Post_Image(g_tex_Capture.EncodeToPNG());
 	}
 	#endregion
 }

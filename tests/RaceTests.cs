@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using UnityEngine;
+using StandIn;
+using Xunit;
+
+public class RaceTests
+{
+	static iGUICode_Scence0 StartRace(string strScene)
+	{
+		Host.Reset();
+		Host.SaveFolder = Path.Combine(Path.GetTempPath(), "race_tests_" + Guid.NewGuid().ToString("N"));
+		Program.RegisterScenes();
+		Host.LoadScene(strScene);
+		Host.Step(1);
+		return UnityEngine.Object.FindObjectOfType<iGUICode_Scence0>();
+	}
+
+	// Puts the player's car on each waypoint in turn, facing the next, until it has run the laps.
+	static void RunLaps(RCar2 car)
+	{
+		int n = gDat_Battle.lis_WayPoint.Count;
+		for (int k = 0; k <= car.g_nRace_TotalCircle * n; k++)
+		{
+			car.transform.position = gDat_Battle.lis_WayPoint[k % n].v3Centre;
+			car.transform.LookAt(gDat_Battle.lis_WayPoint[(k + 1) % n].v3Centre);
+			Host.Step(1);
+		}
+	}
+
+	static Touch TouchOn(iGUI.iGUIElement e, float fx)
+	{
+		Rect r = e.getAbsoluteRect();
+		return new Touch { position = new Vector2(r.x + r.width * fx, Screen.height - (r.y + r.height / 2)) };
+	}
+
+	[Fact]
+	public void RaceStartsAndAnOpponentDrivesTheTrackThroughItsWaypoints()
+	{
+		iGUICode_Scence0 scr = StartRace("Race1");
+		RCar2 opp = scr.gobjs_Car[1].GetComponent<RCar2>();
+		Vector3 v3Start = opp.transform.position;
+
+		Host.Step(500);
+
+		Assert.Equal(1, opp.g_nRunStage);
+		Assert.True(opp.g_Race_nLastSetBlock >= 5, "reached block " + opp.g_Race_nLastSetBlock);
+		Assert.True((opp.transform.position - v3Start).magnitude > 40f);
+	}
+
+	[Fact]
+	public void PlayerCarSteersAndAcceleratesFromHudTouches()
+	{
+		iGUICode_Scence0 scr = StartRace("Race1");
+		XML_DB.g_lis_GV_I[12].nValue = 0;
+		RCar2 car = scr.gobjs_Car[0].GetComponent<RCar2>();
+		Vector3 v3Start = car.transform.position;
+
+		Host.Touches.Add(TouchOn(scr.image6, 0.5f));
+		Host.Touches.Add(TouchOn(scr.image96, 0.9f));
+		Host.Step(100);
+
+		Assert.Equal(1f, car.g_CarCtrl.motorInput);
+		Assert.True(car.g_CarCtrl.steerInput > 0.5f);
+		Assert.True((car.transform.position - v3Start).magnitude > 5f);
+		Assert.True(car.transform.forward.x > 0.1f, "turned right");
+
+		Host.Touches.Clear();
+		Host.Step(1);
+		Assert.Equal(0f, car.g_CarCtrl.motorInput);
+	}
+
+	[Fact]
+	public void GunButtonFiresThroughThePlayerCar()
+	{
+		StartRace("Race1");
+		XML_DB.g_lis_Owner[0].nRec_Item_Gun_G = 5;
+		Host.LoadScene("Race1");
+		Host.Step(1);
+		iGUICode_Scence0 scr = UnityEngine.Object.FindObjectOfType<iGUICode_Scence0>();
+		RCar2 car = scr.gobjs_Car[0].GetComponent<RCar2>();
+		Assert.Equal(5, (int)car.g_nItem_Gun);
+
+		Host.Touches.Add(TouchOn(scr.image56, 0.5f));
+		Host.Step(1);
+
+		Assert.Equal(4, (int)car.g_nItem_Gun);
+		Assert.NotNull(GameObject.Find("Bullet"));
+		Assert.Equal("4", scr.image56.label.text);
+	}
+
+	[Fact]
+	public void PauseThenResumeRestoresTime()
+	{
+		iGUICode_Scence0 scr = StartRace("Race1");
+		Host.Step(50);
+		Transform opp = scr.gobjs_Car[1].transform;
+
+		Host.Keys.Add(KeyCode.Escape);
+		Host.Step(1);
+		Host.Keys.Clear();
+		Vector3 v3Paused = opp.position;
+		Host.Step(20);
+
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(scr.container3.enabled);
+		Assert.Equal(v3Paused, opp.position);
+
+		Host.ClickUp(scr.button6);
+		Host.Step(20);
+
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(scr.container3.enabled);
+		Assert.NotEqual(v3Paused, opp.position);
+	}
+
+	[Fact]
+	public void FinishingTheLapsShowsTheResultAndNextLoadsTheNextSceneThenMDone()
+	{
+		iGUICode_Scence0 scr = StartRace("Race1");
+		RCar2 car = scr.gobjs_Car[0].GetComponent<RCar2>();
+		RunLaps(car);
+
+		Assert.Equal(2, car.g_nRunStage);
+		Assert.True(scr.container1.enabled);
+		Assert.StartsWith("1\n", scr.label3.label.text);
+		Assert.Equal(0, XML_DB.lis_SceneData[1].nLock);
+
+		Host.ClickUp(scr.button5);
+		Assert.Equal("Race2", Application.loadedLevelName);
+
+		Host.Step(1);
+		scr = UnityEngine.Object.FindObjectOfType<iGUICode_Scence0>();
+		RunLaps(scr.gobjs_Car[0].GetComponent<RCar2>());
+		Assert.True(scr.container1.enabled);
+
+		Host.ClickUp(scr.button5);
+		Assert.Equal("MDone", Application.loadedLevelName);
+	}
+}
