@@ -194,12 +194,12 @@ public static partial class Program
 		rc.Effect_Smoke_Big = s_Smoke;
 		rc.Effect_Final_Explo = s_Hit;
 		rc.RedLightsSpeedUp = car.GetComponentsInChildren<Light>();
+		// The player's car starts on auto run (image24 turns it off).
+		rc.g_b_PlayerAutoRun = bPlayer;
 		if (!bPlayer)
 		{
 			rc.g_nItem_Speed = 2;
 			rc.g_nItem_Gun = 30;
-			rc.g_nItem_Missile = 2;
-			rc.g_nItem_Mine = 2;
 			rc.g_nItem_Shield = 1;
 		}
 		return car;
@@ -214,8 +214,6 @@ public static partial class Program
 		ck.Effect_Smoke_Big = s_Smoke;
 		ck.g_nItem_Speed = 2;
 		ck.g_nItem_Gun = 30;
-		ck.g_nItem_Missile = 2;
-		ck.g_nItem_Mine = 2;
 		return car;
 	}
 
@@ -235,8 +233,6 @@ public static partial class Program
 		ja.Effect_Final_Explo = s_Hit;
 		ja.g_nItem_Speed = 2;
 		ja.g_nItem_Gun = 30;
-		ja.g_nItem_Missile = 2;
-		ja.g_nItem_Mine = 2;
 		return jet;
 	}
 
@@ -247,7 +243,7 @@ public static partial class Program
 		GameObject car = new GameObject(strName);
 		car.transform.position = v3Pos;
 		car.transform.rotation = qRot;
-		car.AddComponent<Rigidbody>();
+		car.AddComponent<Rigidbody>().mass = 1200;
 		BoxCollider bc = car.AddComponent<BoxCollider>();
 		bc.size = new Vector3(2, 1.5f, 4);
 		bc.center = new Vector3(0, 0.75f, 0);
@@ -292,7 +288,7 @@ public static partial class Program
 	static GameObject NewPrefab(string strName)
 	{
 		GameObject go = Host.NewPrefab(strName);
-		go.AddComponent<MeshRenderer>();
+		go.AddComponent<Renderer>();
 		return go;
 	}
 
@@ -303,7 +299,7 @@ public static partial class Program
 		go.transform.parent = parent.transform;
 		go.transform.localPosition = new Vector3(x, y, z);
 		go.transform.localRotation = Quaternion.identity;
-		go.AddComponent<MeshRenderer>();
+		go.AddComponent<Renderer>();
 		return go;
 	}
 

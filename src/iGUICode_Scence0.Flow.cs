@@ -129,6 +129,14 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 			}
 
 			Race_Setup();
+			if (g_scpt_PlayerAI.g_b_PlayerAutoRun)
+			{
+				image24.image = Resources.Load("game/btn_auto_on") as Texture;
+			}
+			else
+			{
+				image24.image = Resources.Load("game/btn_auto_off") as Texture;
+			}
 			Race_Start();
 		}
 	}

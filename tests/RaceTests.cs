@@ -13,7 +13,12 @@ public class RaceTests
 		Program.RegisterScenes();
 		Host.LoadScene(strScene);
 		Host.Step(1);
-		return UnityEngine.Object.FindObjectOfType<iGUICode_Scence0>();
+		return RaceScreen();
+	}
+
+	static iGUICode_Scence0 RaceScreen()
+	{
+		return (iGUICode_Scence0)UnityEngine.Object.FindObjectOfType(typeof(iGUICode_Scence0));
 	}
 
 	// Puts the player's car on each waypoint in turn, facing the next, until it has run the laps.
@@ -54,6 +59,11 @@ public class RaceTests
 		iGUICode_Scence0 scr = StartRace("Race1");
 		XML_DB.g_lis_GV_I[12].nValue = 0;
 		RCar2 car = scr.gobjs_Car[0].GetComponent<RCar2>();
+		Host.Touches.Add(TouchOn(scr.image24, 0.5f));
+		Host.Step(1);
+		Host.Touches.Clear();
+		Host.Step(1);
+		Assert.False(car.g_b_PlayerAutoRun);
 		Vector3 v3Start = car.transform.position;
 
 		Host.Touches.Add(TouchOn(scr.image6, 0.5f));
@@ -77,7 +87,7 @@ public class RaceTests
 		XML_DB.g_lis_Owner[0].nRec_Item_Gun_G = 5;
 		Host.LoadScene("Race1");
 		Host.Step(1);
-		iGUICode_Scence0 scr = UnityEngine.Object.FindObjectOfType<iGUICode_Scence0>();
+		iGUICode_Scence0 scr = RaceScreen();
 		RCar2 car = scr.gobjs_Car[0].GetComponent<RCar2>();
 		Assert.Equal(5, (int)car.g_nItem_Gun);
 
@@ -130,7 +140,7 @@ public class RaceTests
 		Assert.Equal("Race2", Application.loadedLevelName);
 
 		Host.Step(1);
-		scr = UnityEngine.Object.FindObjectOfType<iGUICode_Scence0>();
+		scr = RaceScreen();
 		RunLaps(scr.gobjs_Car[0].GetComponent<RCar2>());
 		Assert.True(scr.container1.enabled);
 
