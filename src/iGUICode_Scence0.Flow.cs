@@ -152,7 +152,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 			return;
 
 		// The phone's back key opens the pause menu and stops the time.
-		if (Input.GetKey(KeyCode.Escape) && g_nPopUpMenuStage == 0 && g_nRaceStage == 1)
+		if (Input.GetKeyDown(KeyCode.Escape) && g_nPopUpMenuStage == 0 && g_nRaceStage == 1)
 		{
 			g_nPopUpMenuStage = 1;
 			((iGUIElement)container3).setEnabled(true);

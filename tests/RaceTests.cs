@@ -129,11 +129,13 @@ public class RaceTests
 	{
 		iGUICode_Scence0 scr = StartRace("Race1");
 		RCar2 car = scr.gobjs_Car[0].GetComponent<RCar2>();
+		int nMoney = XML_DB.g_lis_GV_I[0].nValue;
 		RunLaps(car);
 
 		Assert.Equal(2, car.g_nRunStage);
 		Assert.True(scr.container1.enabled);
 		Assert.StartsWith("1\n", scr.label3.label.text);
+		Assert.Equal(nMoney + 500, (int)XML_DB.g_lis_GV_I[0].nValue);
 		Assert.Equal(0, XML_DB.lis_SceneData[1].nLock);
 
 		Host.ClickUp(scr.button5);
@@ -146,5 +148,24 @@ public class RaceTests
 
 		Host.ClickUp(scr.button5);
 		Assert.Equal("MDone", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void FinishingBehindThreeCarsPaysNothingAndLeavesNextShut()
+	{
+		iGUICode_Scence0 scr = StartRace("Race2");
+		RCar2 car = scr.gobjs_Car[0].GetComponent<RCar2>();
+		scr.gobjs_Car[1].GetComponent<RCar2>().g_Race_fAccDistance = 1e5f;
+		scr.gobjs_Car[2].GetComponent<CarAI_CKIT>().g_Race_fRunLength = 1e5f;
+		scr.gobjs_Car[3].GetComponent<JetAI>().g_Race_fAccDistance = 1e5f;
+		int nMoney = XML_DB.g_lis_GV_I[0].nValue;
+		RunLaps(car);
+
+		Assert.True(scr.container1.enabled);
+		Assert.StartsWith("4\n", scr.label3.label.text);
+		Assert.Equal(nMoney, (int)XML_DB.g_lis_GV_I[0].nValue);
+		Assert.False(scr.button5.enabled);
+		Host.ClickUp(scr.button5);
+		Assert.Equal("Race2", Application.loadedLevelName);
 	}
 }
