@@ -178,6 +178,10 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		g_lis_igui_btn.Add(button4);
 		g_lis_igui_btn.Add(button5);
 		g_lis_igui_btn.Add(button6);
+		g_lis_igui_btn.Add(button10);
+		g_lis_igui_btn.Add(button11);
+		g_lis_igui_btn.Add(button12);
+		g_lis_igui_btn.Add(button13);
 		g_lis_igui_btn.Add(button14);
 		g_lis_igui_btn.Add(button15);
 		g_lis_igui_btn.Add(button16);
