@@ -65,6 +65,39 @@ namespace UnityEngine
 			height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
 			return true;
 		}
+		// Nothing is drawn, so reading the screen leaves the texture's pixels black.
+		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void Apply() { }
+		// A PNG (8-bit RGB) of the texture's size, every pixel black.
+		public byte[] EncodeToPNG()
+		{
+			MemoryStream rows = new MemoryStream();
+			using (System.IO.Compression.ZLibStream z = new System.IO.Compression.ZLibStream(rows, System.IO.Compression.CompressionLevel.Optimal, true))
+				for (int y = 0; y < height; y++) z.Write(new byte[1 + width * 3], 0, 1 + width * 3);
+			MemoryStream png = new MemoryStream();
+			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+			PngChunk(png, "IHDR", new byte[] { (byte)(width >> 24), (byte)(width >> 16), (byte)(width >> 8), (byte)width,
+				(byte)(height >> 24), (byte)(height >> 16), (byte)(height >> 8), (byte)height, 8, 2, 0, 0, 0 });
+			PngChunk(png, "IDAT", rows.ToArray());
+			PngChunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+		static void PngChunk(MemoryStream png, string type, byte[] data)
+		{
+			byte[] body = new byte[4 + data.Length];
+			for (int i = 0; i < 4; i++) body[i] = (byte)type[i];
+			Array.Copy(data, 0, body, 4, data.Length);
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in body)
+			{
+				crc ^= b;
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+			}
+			crc = ~crc;
+			png.Write(new byte[] { (byte)(data.Length >> 24), (byte)(data.Length >> 16), (byte)(data.Length >> 8), (byte)data.Length }, 0, 4);
+			png.Write(body, 0, body.Length);
+			png.Write(new byte[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc }, 0, 4);
+		}
 	}
 
 	public class AudioClip : Object { }

@@ -230,6 +230,9 @@ namespace UnityEngine
 		}
 	}
 
+	// Here the routine goes on at the next frame's coroutine pass, after that frame's drawing.
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal float m_seconds, m_until;
