@@ -386,8 +386,8 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Ranks the player among the cars by distance run. A place in the first three records the
-	/// rank, pays that place's prize and opens the next scene.
+	/// Ranks the player among the cars by distance run and keeps the scene's best rank. A place in
+	/// the first three pays that place's prize and opens the next scene.
 	/// </summary>
 	void Race_End()
 	{
