@@ -1,6 +1,6 @@
 // Stands in for the car physics asset's CarControllerV2: each fixed step it turns the inputs the
 // game sets (motorInput, boostInput, engineTorque, maxspeed and the front wheels' steerAngle) into
-// the Rigidbody's velocity and heading, and reports the wheels' motorTorque and currentGear.
+// the Rigidbody's velocity and heading, keeps the car on the road, and reports the wheels' motorTorque and currentGear.
 // It never writes steerInput, motorInput or any steerAngle.
 using UnityEngine;
 using System;
@@ -27,6 +27,13 @@ public class CarControllerV2 : MonoBehaviour
 	public float wheelBase = 2.5f;
 	public float torqueToAccel = 0.01f;
 	public float coastDecel = 2f;
+	// The road's height, where the car stood at start; lifted off it, the car falls back.
+	float roadY;
+
+	void Start()
+	{
+		roadY = transform.position.y;
+	}
 
 	void FixedUpdate()
 	{
@@ -54,7 +61,12 @@ public class CarControllerV2 : MonoBehaviour
 		transform.rotation = Quaternion.AngleAxis(yaw, Vector3.up) * transform.rotation;
 
 		Vector3 v = transform.forward * speed;
-		v.y = vel.y;
+		v.y = vel.y - 9.81f * dt;
+		if (transform.position.y <= roadY && v.y < 0f)
+		{
+			v.y = 0f;
+			transform.position = new Vector3(transform.position.x, roadY, transform.position.z);
+		}
 		rigidbody.velocity = v;
 
 		currentGear = speed < 0f ? -1 : Math.Min(5, 1 + (int)(5f * speed / top));
