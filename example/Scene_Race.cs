@@ -268,7 +268,7 @@ public static partial class Program
 		Part(car, "GunDisp", 0, 1.2f, 1).AddComponent<SGun_Disp>();
 		for (int i = 0; i < 3; i++)
 		{
-			Shoot_Missile sm = Part(car, "Launcher_" + i, 0, 1.4f, 0).AddComponent<Shoot_Missile>();
+			Shoot_Missile sm = Part(car, "Launcher_" + i, 0, 1.4f, 1.5f).AddComponent<Shoot_Missile>();
 			sm.g_nModel_ID = i;
 			sm.gobj_Missile = s_Missile;
 			Part(car, "LauncherDisp_" + i, 0, 1.4f, 0).AddComponent<SMis_Disp>().g_nModel_ID = i;
