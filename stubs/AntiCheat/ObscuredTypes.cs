@@ -26,8 +26,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static implicit operator ObscuredLong(long value) { return new ObscuredLong(value); }
 		public static implicit operator long(ObscuredLong value) { return value.m_Value; }
-		public static ObscuredLong operator ++(ObscuredLong v) { return new ObscuredLong(v.m_Value + 1); }
-		public static ObscuredLong operator --(ObscuredLong v) { return new ObscuredLong(v.m_Value - 1); }
 
 		public override bool Equals(object o) { return o is ObscuredLong && ((ObscuredLong)o).m_Value == m_Value; }
 		public override int GetHashCode() { return m_Value.GetHashCode(); }

@@ -35,14 +35,12 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 	}
 
 	public class TextAsset : Object
 	{
 		byte[] m_bytes;
 		internal TextAsset(byte[] data) { m_bytes = data; }
-		public byte[] bytes { get { return m_bytes; } }
 		public string text { get { return new StreamReader(new MemoryStream(m_bytes), true).ReadToEnd(); } }
 		public override string ToString() { return text; }
 	}
@@ -102,7 +100,7 @@ namespace UnityEngine
 
 	public class AudioClip : Object { }
 
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { Logarithmic, Linear }
 
 	public class AudioSource : Behaviour
 	{
@@ -110,10 +108,8 @@ namespace UnityEngine
 		public bool loop;
 		public float volume = 1f, pitch = 1f, minDistance = 1f, maxDistance = 500f;
 		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
-		[NonSerialized] bool m_playing;
-		public bool isPlaying { get { return m_playing; } }
-		public void Play() { m_playing = clip != null; }
-		public void Stop() { m_playing = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class Material : Object
@@ -140,7 +136,6 @@ namespace UnityEngine
 				}
 				return m_own;
 			}
-			set { m_own = value; sharedMaterial = value; }
 		}
 	}
 

@@ -4,7 +4,7 @@ using StandIn;
 
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperCenter }
 
 	public class GUIStyleState
 	{
@@ -21,8 +21,6 @@ namespace UnityEngine
 	public class GUIContent
 	{
 		public string text;
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
 	}
 
 	public static class GUI

@@ -179,12 +179,10 @@ namespace StandIn
 			return null;
 		}
 
-		internal static Array Typed<T>(Type type, T[] items, bool onlyOfType)
+		internal static Array Typed<T>(Type type, T[] items)
 		{
-			List<T> res = new List<T>();
-			foreach (T i in items) if (!onlyOfType || type.IsInstanceOfType(i)) res.Add(i);
-			Array arr = Array.CreateInstance(type, res.Count);
-			for (int i = 0; i < res.Count; i++) arr.SetValue(res[i], i);
+			Array arr = Array.CreateInstance(type, items.Length);
+			for (int i = 0; i < items.Length; i++) arr.SetValue(items[i], i);
 			return arr;
 		}
 
@@ -231,21 +229,14 @@ namespace StandIn
 		// original's tree point into the copy. The copy's scripts awake after the whole copy is made.
 		internal static UnityEngine.Object Clone(UnityEngine.Object original, Action<Transform> place)
 		{
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null)
-			{
-				UnityEngine.Object o = (UnityEngine.Object)Activator.CreateInstance(original.GetType(), true);
-				CopyFields(original, o, new Dictionary<object, object>());
-				o.m_name = original.name + "(Clone)";
-				return o;
-			}
+			GameObject src = (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<Component> made = new List<Component>();
 			GameObject copy = CopyTree(src, null, map, made);
 			foreach (KeyValuePair<object, object> p in map)
 				if (p.Key is Component) CopyFields(p.Key, p.Value, map);
 			copy.m_name = src.name + "(Clone)";
-			if (place != null) place(copy.transform);
+			place(copy.transform);
 			foreach (Component c in made)
 			{
 				if (!(c is MonoBehaviour)) continue;

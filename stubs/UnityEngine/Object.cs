@@ -34,7 +34,6 @@ namespace UnityEngine
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go) go.transform.root.gameObject.m_keep = true;
 		}
-		public static Object Instantiate(Object original) { return Host.Clone(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			return Host.Clone(original, t => { t.position = position; t.rotation = rotation; });
@@ -52,7 +51,7 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go)) res.Add(go);
 				foreach (Component c in go.m_comps) if (type.IsInstanceOfType(c)) res.Add(c);
 			}
-			return (Object[])Host.Typed(type, res.ToArray(), false);
+			return (Object[])Host.Typed(type, res.ToArray());
 		}
 	}
 
@@ -63,7 +62,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		internal GameObject(string name, bool asset)
 		{
@@ -73,16 +71,12 @@ namespace UnityEngine
 			Host.Attach(this, new Transform());
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return (Transform)m_comps[0]; } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(string className) { return AddComponent(Host.FindType(className)); }
@@ -101,11 +95,8 @@ namespace UnityEngine
 			return null;
 		}
 		public T[] GetComponents<T>() where T : class { return Collect<T>(false); }
-		public Component[] GetComponents(Type type) { return (Component[])Host.Typed(type, Collect<Component>(false), true); }
 		public T GetComponentInChildren<T>() where T : class { T[] a = Collect<T>(true); return a.Length > 0 ? a[0] : null; }
-		public Component GetComponentInChildren(Type type) { Component[] a = GetComponentsInChildren(type); return a.Length > 0 ? a[0] : null; }
 		public T[] GetComponentsInChildren<T>() where T : class { return Collect<T>(true); }
-		public Component[] GetComponentsInChildren(Type type) { return (Component[])Host.Typed(type, Collect<Component>(true), true); }
 		T[] Collect<T>(bool deep) where T : class
 		{
 			List<T> res = new List<T>();
@@ -114,13 +105,11 @@ namespace UnityEngine
 			return res.ToArray();
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value)
 		{
 			foreach (Component c in m_comps.ToArray())
 				if (c is MonoBehaviour) Host.Call(c, methodName, value == null ? null : new object[] { value });
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null); }
 		public void BroadcastMessage(string methodName, object value)
 		{
 			SendMessage(methodName, value);
@@ -155,32 +144,18 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal GameObject m_go;
 
-		public override string name { get { return m_go.name; } set { m_go.name = value; } }
+		public override string name { get { return m_go.name; } }
 		public GameObject gameObject { get { return m_go; } }
 		public Transform transform { get { return m_go.transform; } }
-		public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
 		public Rigidbody rigidbody { get { return m_go.rigidbody; } }
 		public Renderer renderer { get { return m_go.renderer; } }
 		public AudioSource audio { get { return m_go.audio; } }
 		public GUITexture guiTexture { get { return m_go.guiTexture; } }
-		public Light light { get { return m_go.light; } }
-		public Camera camera { get { return m_go.camera; } }
-		public Collider collider { get { return m_go.collider; } }
-		public ParticleSystem particleSystem { get { return m_go.particleSystem; } }
 
 		public T GetComponent<T>() where T : class { return m_go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_go.GetComponent(type); }
-		public Component GetComponent(string type) { return m_go.GetComponent(type); }
 		public T[] GetComponents<T>() where T : class { return m_go.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return m_go.GetComponents(type); }
 		public T GetComponentInChildren<T>() where T : class { return m_go.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type type) { return m_go.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() where T : class { return m_go.GetComponentsInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type) { return m_go.GetComponentsInChildren(type); }
-		public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
-		public void BroadcastMessage(string methodName) { m_go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { m_go.BroadcastMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -200,7 +175,6 @@ namespace UnityEngine
 			co.Resume();
 			return co;
 		}
-		public void StopAllCoroutines() { foreach (Coroutine co in m_routines) co.m_done = true; }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -220,24 +194,15 @@ namespace UnityEngine
 			if (m_done || (m_started && m_frame == Time.frameCount)) return;
 			m_started = true;
 			object cur = m_it.Current;
-			if (cur is WaitForSeconds && Time.time < ((WaitForSeconds)cur).m_until) return;
 			if (cur is WWW && !((WWW)cur).isDone) return;
 			if (cur is Coroutine && !((Coroutine)cur).m_done) return;
 			try { m_done = !m_it.MoveNext(); }
 			catch (Exception e) { m_done = true; Host.Log(e); }
-			if (m_done) return;
-			if (m_it.Current is WaitForSeconds) ((WaitForSeconds)m_it.Current).m_until = Time.time + ((WaitForSeconds)m_it.Current).m_seconds;
 		}
 	}
 
 	// Here the routine goes on at the next frame's coroutine pass, after that frame's drawing.
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float m_seconds, m_until;
-		public WaitForSeconds(float seconds) { m_seconds = seconds; }
-	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

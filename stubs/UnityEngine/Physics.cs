@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public Vector3 min, max;
 		public Vector3 center { get { return (min + max) * 0.5f; } }
-		public Vector3 size { get { return max - min; } }
 		public bool Intersects(Bounds b)
 		{
 			return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
@@ -72,17 +71,16 @@ namespace UnityEngine
 
 	public struct WheelFrictionCurve
 	{
-		public float extremumSlip, extremumValue, asymptoteSlip, asymptoteValue, stiffness;
+		public float stiffness;
 	}
 
 	public struct JointSpring
 	{
-		public float spring, damper, targetPosition;
 	}
 
 	public class WheelCollider : Collider
 	{
-		public float steerAngle, motorTorque, brakeTorque, radius = 0.5f, suspensionDistance = 0.1f, mass = 1f, rpm;
+		public float steerAngle, motorTorque, suspensionDistance = 0.1f;
 		public WheelFrictionCurve sidewaysFriction, forwardFriction;
 		public JointSpring suspensionSpring;
 	}
@@ -90,7 +88,6 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
 	}
 
 	public class Collision
@@ -102,9 +99,8 @@ namespace UnityEngine
 
 	public struct RaycastHit
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 		public float distance;
-		public Collider collider;
 	}
 
 	public static class Physics
@@ -171,7 +167,7 @@ namespace UnityEngine
 			if (d.x <= d.y && d.x <= d.z) n = new Vector3(dir.x < 0 ? -1 : 1, 0, 0);
 			else if (d.y <= d.z) n = new Vector3(0, dir.y < 0 ? -1 : 1, 0);
 			else n = new Vector3(0, 0, dir.z < 0 ? -1 : 1);
-			ContactPoint cp = new ContactPoint { point = (lo + hi) * 0.5f, normal = n, thisCollider = self, otherCollider = other };
+			ContactPoint cp = new ContactPoint { point = (lo + hi) * 0.5f, normal = n };
 			return new Collision { collider = other, contacts = new ContactPoint[] { cp } };
 		}
 
@@ -185,7 +181,6 @@ namespace UnityEngine
 				Bounds b;
 				if (!c.GetBounds(out b)) continue;
 				float near = 0f, far = distance;
-				int axis = -1;
 				bool miss = false;
 				for (int k = 0; k < 3 && !miss; k++)
 				{
@@ -195,17 +190,13 @@ namespace UnityEngine
 					if (Math.Abs(v) < 1e-8f) { miss = o < lo || o > hi; continue; }
 					float t1 = (lo - o) / v, t2 = (hi - o) / v;
 					if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-					if (t1 > near) { near = t1; axis = k; }
+					if (t1 > near) near = t1;
 					if (t2 < far) far = t2;
 					miss = near > far;
 				}
 				if (miss || (hit && near >= hitInfo.distance)) continue;
 				hit = true;
-				Vector3 n = Vector3.zero;
-				if (axis == 0) n.x = ray.direction.x > 0 ? -1 : 1;
-				if (axis == 1) n.y = ray.direction.y > 0 ? -1 : 1;
-				if (axis == 2) n.z = ray.direction.z > 0 ? -1 : 1;
-				hitInfo = new RaycastHit { point = ray.GetPoint(near), normal = n, distance = near, collider = c };
+				hitInfo = new RaycastHit { point = ray.GetPoint(near), distance = near };
 			}
 			return hit;
 		}

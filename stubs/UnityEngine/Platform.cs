@@ -7,8 +7,8 @@ using StandIn;
 
 namespace UnityEngine
 {
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum WrapMode { Once = 1, Loop = 2, Clamp = 1 }
 
 	public static class Application
 	{
@@ -35,33 +35,22 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow
+		Escape = 27, J = 106, K, L, M
 	}
 
 	public static class Input
 	{
 		public static Touch[] touches { get { return Host.Touches.ToArray(); } }
-		public static int touchCount { get { return Host.Touches.Count; } }
-		public static Touch GetTouch(int index) { return Host.Touches[index]; }
 		public static Vector3 acceleration { get { return Host.Acceleration; } }
 		public static bool GetKey(KeyCode key) { return Host.Keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return Host.Keys.Contains(key) && !Host.s_prevKeys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return !Host.Keys.Contains(key) && Host.s_prevKeys.Contains(key); }
 	}
 
 	public static class Screen
@@ -90,7 +79,6 @@ namespace UnityEngine
 			Host.Printed.Add(s);
 			Console.WriteLine(s);
 		}
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
@@ -99,11 +87,9 @@ namespace UnityEngine
 	{
 		static readonly HttpClient s_http = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
 		readonly Task<byte[]> m_task;
-		readonly string m_url;
 
 		public WWW(string url)
 		{
-			m_url = url;
 			m_task = Fetch(url);
 		}
 
@@ -114,7 +100,6 @@ namespace UnityEngine
 			return await r.Content.ReadAsByteArrayAsync();
 		}
 
-		public string url { get { return m_url; } }
 		public bool isDone { get { return m_task.IsCompleted; } }
 		public string error
 		{

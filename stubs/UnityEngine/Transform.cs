@@ -72,7 +72,6 @@ namespace UnityEngine
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Mul(lossyScale, p); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 s = lossyScale, v = Inv(rotation) * (p - position);
@@ -81,14 +80,12 @@ namespace UnityEngine
 		public Vector3 InverseTransformDirection(Vector3 d) { return Inv(rotation) * d; }
 
 		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{

@@ -47,11 +47,9 @@ namespace iGUI
 	{
 		int g_nValue;
 
-		// Setting the value calls the screen's <variableName>_ValueChange; setValueSilent does not.
 		public int value
 		{
 			get { return g_nValue; }
-			set { g_nValue = value; send("_ValueChange"); }
 		}
 
 		public void setValueSilent(int nValue)

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public Vector3 normalized { get { return Normalize(this); } }
-		public void Normalize() { this = Normalize(this); }
 
 		public static float Magnitude(Vector3 v) { return v.magnitude; }
 		public static Vector3 Normalize(Vector3 v)
