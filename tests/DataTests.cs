@@ -8,7 +8,7 @@ using Xunit;
 public class DataTests
 {
 	// A game process starting: XML_DB builds its tables only once per process, and reads its saves from the folder.
-	static void StartGame(string saveFolder)
+	internal static void StartGame(string saveFolder)
 	{
 		Host.Reset();
 		Host.SaveFolder = saveFolder;

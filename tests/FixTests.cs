@@ -1,7 +1,6 @@
 // The parts the first commit never joined: the jet's helicopter prefab, the owner record's
 // reload and CarAI_CKIT's weapon mounts.
 using System.IO;
-using System.Reflection;
 using ngn;
 using StandIn;
 using UnityEngine;
@@ -13,15 +12,7 @@ public class FixTests
 	public void JetCallsAHelicopterThatFollowsTheTrack()
 	{
 		WeaponTests.Track();
-		GameObject heli = Host.NewPrefab("Heli_0");
-		heli.AddComponent<Rigidbody>();
-		heli.AddComponent<Heli>();
-		Host.RegisterPrefab("PreFabWeap/Heli_0", heli);
-		GameObject jet = new GameObject("jet_0");
-		jet.transform.position = new Vector3(-50, 5, 0);
-		jet.AddComponent<Rigidbody>();
-		jet.AddComponent<AudioSource>();
-		JetAI ja = jet.AddComponent<JetAI>();
+		JetAI ja = Program.NewJet("jet_0", new Vector3(-50, 5, 0), Quaternion.identity).GetComponent<JetAI>();
 		Host.Step();
 		ja.enabled = false;
 		ja.g_nRunStage = 1;
@@ -36,20 +27,11 @@ public class FixTests
 		Assert.InRange(h.transform.position.x, -53f, -47f);
 	}
 
-	static void StartGame(string strFolder)
-	{
-		Host.Reset();
-		Host.SaveFolder = strFolder;
-		typeof(XML_DB).GetField("g_b_InitXMLDone", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		new GameObject("XML_DB").AddComponent<XML_DB>().g_obj_camera = new GameObject("Main Camera");
-		Host.Step();
-	}
-
 	[Fact]
 	public void OwnerItemsComeBackWhenTheGameStartsAgain()
 	{
 		string strFolder = Directory.CreateTempSubdirectory("owner").FullName;
-		StartGame(strFolder);
+		DataTests.StartGame(strFolder);
 		XML_DB.clsOwnerData o = XML_DB.g_lis_Owner[0];
 		o.nRec_Item_Gun_G = 40;
 		o.nRec_Item_Mine = 3;
@@ -61,7 +43,7 @@ public class FixTests
 		o.nWD_L_Launcher = 1;
 		XML_DB.Owner_Data_Save();
 
-		StartGame(strFolder);
+		DataTests.StartGame(strFolder);
 		o = XML_DB.g_lis_Owner[0];
 		Assert.Equal(new[] { 40, 3, 5, 7, 11, 13, 2, 1 }, new[] { o.nRec_Item_Gun_G, o.nRec_Item_Mine,
 			o.nRec_Item_Missile_SRAM_G, o.nRec_Item_Speed, o.nRec_Item_Gun_S, o.nRec_Item_Missile_AIR,
@@ -72,10 +54,7 @@ public class FixTests
 	public void CarAiGunActionsFireFromBothSides()
 	{
 		WeaponTests.Track();
-		GameObject car = new GameObject("Car_caa_1");
-		car.AddComponent<Rigidbody>();
-		CarAI_CKIT ck = car.AddComponent<CarAI_CKIT>();
-		WeaponTests.Guns(car);
+		CarAI_CKIT ck = Program.NewCarAI("Car_caa_1", Vector3.zero, Quaternion.identity).GetComponent<CarAI_CKIT>();
 		ck.g_nItem_Gun = 2;
 		ck.Update_Inside_Property();
 		ck.RunStart(GC.STAGE_RUN);
