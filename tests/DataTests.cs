@@ -7,12 +7,18 @@ using Xunit;
 
 public class DataTests
 {
-	// A game process starting: XML_DB builds its tables only once per process, and reads its saves from the folder.
-	internal static void StartGame(string saveFolder)
+	// A new game process on a save folder: XML_DB builds its tables once per process, so it builds them again.
+	internal static void NewProcess(string saveFolder)
 	{
 		Host.Reset();
 		Host.SaveFolder = saveFolder;
 		typeof(XML_DB).GetField("g_b_InitXMLDone", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+	}
+
+	// The game starting: XML_DB loads its tables and the saves in the folder.
+	internal static void StartGame(string saveFolder)
+	{
+		NewProcess(saveFolder);
 		GameObject cam = new GameObject("Main Camera");
 		new GameObject("XML_DB").AddComponent<XML_DB>().g_obj_camera = cam;
 		Host.Step();

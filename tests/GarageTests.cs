@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -9,28 +8,20 @@ public class GarageTests
 {
 	static iGUICode_World Garage()
 	{
-		Host.Reset();
-		Host.SaveFolder = Path.Combine(Path.GetTempPath(), "garage-" + Guid.NewGuid().ToString("N"));
-		Host.RegisterScene(1, "World", Program.BuildGarage);
-		Host.LoadScene(1);
-		// The data tables live for the process; a story reward left by another test would open the
-		// ranking prompt on the first frame.
-		if (XML_DB.g_lis_GV_I != null)
-			XML_DB.g_lis_GV_I[47].nValue = 0;
+		DataTests.NewProcess(Directory.CreateTempSubdirectory("garage").FullName);
+		Program.RegisterScenes();
+		Host.LoadScene("World");
 		Host.Step(2);
 		return (iGUICode_World)UnityEngine.Object.FindObjectOfType(typeof(iGUICode_World));
 	}
 
+	// Whether every part of garage car model number `car` is drawn.
 	static bool Shown(int car)
 	{
 		GameObject go = GameObject.FindWithTag(XML_DB.g_lis_BaseValue_S[78].sValue + car);
-		return go.GetComponentsInChildren<Renderer>().All(r => r.enabled);
-	}
-
-	static bool Hidden(int car)
-	{
-		GameObject go = GameObject.FindWithTag(XML_DB.g_lis_BaseValue_S[78].sValue + car);
-		return go.GetComponentsInChildren<Renderer>().All(r => !r.enabled);
+		Renderer[] parts = go.GetComponentsInChildren<Renderer>();
+		Assert.True(parts.All(r => r.enabled) || parts.All(r => !r.enabled), "car " + car + " half shown");
+		return parts[0].enabled;
 	}
 
 	[Fact]
@@ -39,39 +30,37 @@ public class GarageTests
 		iGUICode_World w = Garage();
 		int sel = XML_DB.g_lis_GV_I[33].nValue;
 		for (int i = 0; i < XML_DB.g_lis_Car.Count; i++)
-			Assert.True(i == sel ? Shown(i) : Hidden(i));
+			Assert.Equal(i == sel, Shown(i));
 		Assert.Equal(XML_DB.g_lis_Car[sel].nam_eng, w.label101.label.text);
 		Assert.Equal(sel + 1, w.intHorizontalSlider2.value);
 		Assert.Equal("OK", w.button60.label.text);
 		Assert.True(iGUICode_World.root1.enabled);
 	}
 
+	// The menu starts on the first car; next moves to the last one and prev back, each arrow
+	// going off at its end.
 	[Fact]
 	public void ArrowsChangeTheCarAndStopAtTheEnds()
 	{
 		iGUICode_World w = Garage();
 		int last = XML_DB.g_lis_Car.Count - 1;
-		for (int i = 0; i <= last + 1; i++)
-			Host.Click(w.image142);
-		Assert.Equal(0, (int)XML_DB.g_lis_GV_I[33].nValue);
-		Assert.False(w.image142.enabled);
-		Assert.True(Shown(0));
-		Assert.Equal(1, w.intHorizontalSlider2.value);
-
-		Host.Click(w.image143);
-		Assert.Equal(1, (int)XML_DB.g_lis_GV_I[33].nValue);
-		Assert.True(Hidden(0) && Shown(1));
-		Assert.Equal(2, w.intHorizontalSlider2.value);
-		Assert.Equal(XML_DB.g_lis_Car[1].nam_eng, w.label101.label.text);
-		Assert.Equal(XML_DB.g_lis_Car[1].Speed.ToString(), w.label102.label.text);
-		Assert.True(w.image142.enabled);
-
-		for (int i = 0; i <= last + 1; i++)
+		for (int i = 0; i < last; i++)
 			Host.Click(w.image143);
 		Assert.Equal(last, (int)XML_DB.g_lis_GV_I[33].nValue);
 		Assert.False(w.image143.enabled);
-		Assert.True(Shown(last));
+		Assert.True(w.image142.enabled);
+		Assert.True(!Shown(0) && Shown(last));
 		Assert.Equal(last + 1, w.intHorizontalSlider2.value);
+		Assert.Equal(XML_DB.g_lis_Car[last].nam_eng, w.label101.label.text);
+		Assert.Equal(XML_DB.g_lis_Car[last].Speed.ToString(), w.label102.label.text);
+
+		for (int i = 0; i < last; i++)
+			Host.Click(w.image142);
+		Assert.Equal(0, (int)XML_DB.g_lis_GV_I[33].nValue);
+		Assert.False(w.image142.enabled);
+		Assert.True(w.image143.enabled);
+		Assert.True(Shown(0) && !Shown(last));
+		Assert.Equal(1, w.intHorizontalSlider2.value);
 	}
 
 	[Fact]

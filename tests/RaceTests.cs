@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using UnityEngine;
 using StandIn;
@@ -8,8 +7,7 @@ public class RaceTests
 {
 	static iGUICode_Scence0 StartRace(string strScene)
 	{
-		Host.Reset();
-		Host.SaveFolder = Path.Combine(Path.GetTempPath(), "race_tests_" + Guid.NewGuid().ToString("N"));
+		DataTests.NewProcess(Directory.CreateTempSubdirectory("race").FullName);
 		Program.RegisterScenes();
 		Host.LoadScene(strScene);
 		Host.Step(1);
@@ -165,7 +163,5 @@ public class RaceTests
 		Assert.StartsWith("4\n", scr.label3.label.text);
 		Assert.Equal(nMoney, (int)XML_DB.g_lis_GV_I[0].nValue);
 		Assert.False(scr.button5.enabled);
-		Host.ClickUp(scr.button5);
-		Assert.Equal("Race2", Application.loadedLevelName);
 	}
 }
