@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using iGUI;
 using StandIn;
 using UnityEngine;
@@ -12,10 +13,8 @@ public class StubTests
 	[Fact]
 	public void SplineGivesTheCarAPointAheadOnTheTrack()
 	{
-		Host.Reset();
-		XML_DB.g_lis_GV_I = new List<XML_DB.clsBaseIntValue>();
-		for (int i = 0; i < 70; i++)
-			XML_DB.g_lis_GV_I.Add(new XML_DB.clsBaseIntValue());
+		DataTests.StartGame(Directory.CreateTempSubdirectory("ring").FullName);
+		Program.RegisterScenes();
 		gDat_Battle.lis_WayPoint = new List<gDat_Battle.clsWayPoint>();
 		RCar2 car = null;
 		Host.RegisterScene(0, "Ring", () =>
@@ -24,27 +23,15 @@ public class StubTests
 			wp1.AddComponent<Spline>();
 			for (int i = 0; i < 12; i++)
 			{
-				GameObject node = new GameObject("Node_" + i);
-				node.transform.parent = wp1.transform;
+				GameObject node = Child(wp1, "Node_" + i);
 				node.transform.position = Ring(50f, i * 30f);
 				gDat_Battle.clsWayPoint wp = new gDat_Battle.clsWayPoint();
 				wp.v3Centre = node.transform.position;
 				gDat_Battle.lis_WayPoint.Add(wp);
 			}
-			GameObject go = new GameObject("Car");
-			go.transform.position = Ring(50f, 0f);
-			go.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
-			CarControllerV2 ctrl = go.AddComponent<CarControllerV2>();
-			ctrl.FrontLeftWheelCollider = Child(go, "FL").AddComponent<WheelCollider>();
-			ctrl.FrontRightWheelCollider = Child(go, "FR").AddComponent<WheelCollider>();
-			ctrl.RearLeftWheelCollider = Child(go, "RL").AddComponent<WheelCollider>();
-			ctrl.RearRightWheelCollider = Child(go, "RR").AddComponent<WheelCollider>();
-			Child(go, "FrontCube").AddComponent<FrontCube>();
-			Child(go, "Shadow").AddComponent<SwiftShadow>();
-			car = go.AddComponent<RCar2>();
+			car = Program.NewRCar2("Car", Ring(50f, 0f), Quaternion.Euler(0f, 90f, 0f), false).GetComponent<RCar2>();
 			car.g_nRunStage = 1;
 			car.g_nTotalCar = 1;
-			car.RedLightsSpeedUp = new Light[0];
 		});
 		Host.LoadScene("Ring");
 		Host.Step();
