@@ -236,7 +236,7 @@ public partial class iGUICode_World : MonoBehaviour
 		else if(_strPart == XML_DB.g_lis_BaseValue_S[81].sValue)
 		{
 			button101.setEnabled(bLock);
-			button101.passive = XML_DB.g_lis_Car[nCar].EnB != 0 || XML_DB.g_lis_GV_I[1].nValue < XML_DB.g_lis_Car[nCar].Price;
+			button101.passive = XML_DB.g_lis_Car[nCar].EnB != 0 || XML_DB.g_lis_GV_I[0].nValue < XML_DB.g_lis_Car[nCar].Price;
 		}
 	}
 
@@ -261,7 +261,7 @@ public partial class iGUICode_World : MonoBehaviour
 			label109.label.text = XML_DB.g_lis_Scene[nScene].Price.ToString();
 			label109.setEnabled(bLock);
 			button102.setEnabled(bLock);
-			button102.passive = XML_DB.g_lis_Scene[nScene].EnB != 0 || XML_DB.g_lis_GV_I[1].nValue < XML_DB.g_lis_Scene[nScene].Price;
+			button102.passive = XML_DB.g_lis_Scene[nScene].EnB != 0 || XML_DB.g_lis_GV_I[0].nValue < XML_DB.g_lis_Scene[nScene].Price;
 		}
 	}
 
@@ -371,7 +371,7 @@ public partial class iGUICode_World : MonoBehaviour
 				int nAt = XML_DB.g_lis_cardetail[i].nLv;
 				if(nAt>=0 && nAt<g_lis_igui_Color.Count)
 				{
-					g_lis_igui_Color[nAt].passive = nAt != XML_DB.lis_CarData[nCar].nColor && XML_DB.g_lis_GV_I[1].nValue < XML_DB.g_lis_cardetail[i].nP;
+					g_lis_igui_Color[nAt].passive = nAt != XML_DB.lis_CarData[nCar].nColor && XML_DB.g_lis_GV_I[0].nValue < XML_DB.g_lis_cardetail[i].nP;
 				}
 			}
 		}
@@ -388,7 +388,7 @@ public partial class iGUICode_World : MonoBehaviour
 
 	void Update_Label_moeny_now()
 	{
-		label107.label.text = XML_DB.g_lis_GV_I[1].nValue.ToString();
+		label107.label.text = XML_DB.g_lis_GV_I[0].nValue.ToString();
 		label108.label.text = XML_DB.g_lis_GV_I[2].nValue.ToString();
 	}
 

@@ -45,7 +45,7 @@ public class DataTests
 		Assert.Equal(3, XML_DB.Get_Max_CarDetail_Parts(1));
 		Assert.Equal("1_1_0_0", XML_DB.Get_WeaponDetail_Content(0, 0, 1));
 		// Base values: TBV seeds the money, TBT holds the save keys up to 263 and the car tag prefix.
-		Assert.Equal(2000, (int)XML_DB.g_lis_GV_I[1].nValue);
+		Assert.Equal(2000, (int)XML_DB.g_lis_GV_I[0].nValue);
 		Assert.True(XML_DB.g_lis_BaseValue_S.Count >= 264);
 		Assert.Equal("Car", (string)XML_DB.g_lis_BaseValue_S[78].sValue);
 		Assert.StartsWith("http://127.0.0.1:", (string)XML_DB.g_lis_BaseValue_S[82].sValue);
@@ -60,7 +60,7 @@ public class DataTests
 	{
 		FreshStart();
 		string folder = Host.SaveFolder;
-		XML_DB.g_lis_GV_I[1].nValue = 1234;
+		XML_DB.g_lis_GV_I[0].nValue = 1234;
 		XML_DB.lis_CarData[1].nLock = 0;
 		XML_DB.lis_CarData[1].nL_Wheels = 2;
 		XML_DB.lis_SceneData[1].nLock = 0;
@@ -69,7 +69,7 @@ public class DataTests
 
 		StartGame(folder);
 
-		Assert.Equal(1234, (int)XML_DB.g_lis_GV_I[1].nValue);
+		Assert.Equal(1234, (int)XML_DB.g_lis_GV_I[0].nValue);
 		Assert.Equal(0, XML_DB.lis_CarData[1].nLock);
 		Assert.Equal(2, XML_DB.lis_CarData[1].nSel_Wheels);
 		Assert.Equal(0, XML_DB.lis_SceneData[1].nLock);
@@ -109,7 +109,7 @@ public class DataTests
 	public void AnotherDeviceResetsProgressOnce()
 	{
 		FreshStart();
-		XML_DB.g_lis_GV_I[1].nValue = 500;
+		XML_DB.g_lis_GV_I[0].nValue = 500;
 		XML_DB.lis_CarData[1].nLock = 0;
 		XML_DB.lis_CarData[0].nL_Engine = 2;
 		XML_DB.lis_SceneData[1].nLock = 0;
@@ -121,7 +121,7 @@ public class DataTests
 			XML_DB.g_b_Req_Money_Label_Update = false;
 			XML_DB.GV_Load();
 			Assert.True(XML_DB.g_b_Req_Money_Label_Update);
-			Assert.Equal(0, (int)XML_DB.g_lis_GV_I[1].nValue);
+			Assert.Equal(0, (int)XML_DB.g_lis_GV_I[0].nValue);
 			Assert.Equal(1, XML_DB.lis_CarData[1].nLock);
 			Assert.Equal(0, XML_DB.lis_CarData[0].nLock);
 			Assert.Equal(0, XML_DB.lis_CarData[0].nSel_Engine);
@@ -129,7 +129,7 @@ public class DataTests
 
 			// The new device is recorded, so the next load keeps the saved progress.
 			XML_DB.GV_Load();
-			Assert.Equal(500, (int)XML_DB.g_lis_GV_I[1].nValue);
+			Assert.Equal(500, (int)XML_DB.g_lis_GV_I[0].nValue);
 			Assert.Equal(0, XML_DB.lis_CarData[1].nLock);
 		}
 		finally
