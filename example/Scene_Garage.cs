@@ -39,6 +39,7 @@ public static partial class Program
 		foreach (string name in new[] { "label101", "label102", "label103", "label104", "label105", "label106", "label107", "label108" })
 			Element<iGUILabel>(car_menu, name, true);
 		Element<iGUIButton>(car_menu, "button101", true);
+		Element<iGUIButton>(car_menu, "button103", true);
 		Transform scenes = Element<iGUIContainer>(world.transform, "container15", false);
 		Element<iGUIImage>(scenes, "image151", true);
 		Element<iGUILabel>(scenes, "label109", true);

@@ -31,6 +31,7 @@ public partial class iGUICode_World : MonoBehaviour
 	[HideInInspector] public iGUIButton button143;
 	[HideInInspector] public iGUIButton button101;
 	[HideInInspector] public iGUIButton button102;
+	[HideInInspector] public iGUIButton button103;
 	[HideInInspector] public iGUILabel label101;
 	[HideInInspector] public iGUILabel label102;
 	[HideInInspector] public iGUILabel label103;
@@ -98,6 +99,8 @@ public partial class iGUICode_World : MonoBehaviour
 	int g_n_Car_Detail_Sel = 0;
 	// The status the game-init post answers with; "upgrade" when a newer version is out.
 	string g_str_Version_Status = string.Empty;
+	// This build's version, sent with the device id report.
+	string g_str_App_Version = "1.0";
 
 
 	void Awake ()
@@ -138,10 +141,7 @@ public partial class iGUICode_World : MonoBehaviour
 				Show_Car(XML_DB.g_lis_BaseValue_S[78].sValue+i, i == nCar);
 			}
 			intHorizontalSlider2.setValueSilent(nCar+1);
-			image142.setEnabled(nCar > 0);
-			image287.setEnabled(nCar > 0);
-			image143.setEnabled(nCar < XML_DB.lis_CarData.Count-1);
-			image288.setEnabled(nCar < XML_DB.lis_CarData.Count-1);
+			Car_Sel_Arrows(nCar);
 
 			g_lis_igui_Color = new List<iGUIImage>();
 			g_lis_igui_Color.Add(image160);
@@ -184,9 +184,83 @@ public partial class iGUICode_World : MonoBehaviour
 		Cam_Activity();
 	}
 
+	public void image287_Click(iGUIImage caller)
+	{
+		Car_Sel_Prev();
+	}
+
+	public void image288_Click(iGUIImage caller)
+	{
+		Car_Sel_Next();
+	}
+
+	/// <summary>
+	/// The slider shows car value-1 as the arrows do.
+	/// </summary>
+	public void intHorizontalSlider2_ValueChange(iGUIIntHorizontalSlider caller)
+	{
+		Show_Car(XML_DB.g_lis_BaseValue_S[78].sValue+XML_DB.g_lis_GV_I[33].nValue, false);
+		XML_DB.g_lis_GV_I[33].nValue = caller.value-1;
+		Show_Car(XML_DB.g_lis_BaseValue_S[78].sValue+XML_DB.g_lis_GV_I[33].nValue, true);
+		Car_Sel_Arrows(XML_DB.g_lis_GV_I[33].nValue);
+
+		sel_car();
+		Car_Action(XML_DB.g_lis_BaseValue_S[79].sValue, XML_DB.g_lis_BaseValue_S[80].sValue);
+		Car_Action(XML_DB.g_lis_BaseValue_S[79].sValue, XML_DB.g_lis_BaseValue_S[81].sValue);
+		CarDetail_Display_FULL();
+		Car_Skin_Init();
+	}
+
+	// The arrows at either end of the car list are off.
+	void Car_Sel_Arrows(int nCar)
+	{
+		image142.setEnabled(nCar > 0);
+		image287.setEnabled(nCar > 0);
+		image143.setEnabled(nCar < XML_DB.lis_CarData.Count-1);
+		image288.setEnabled(nCar < XML_DB.lis_CarData.Count-1);
+	}
+
+	// OK of the message box: it closes and the menu can be pressed again.
+	public void button60_ClickUp(iGUIButton caller)
+	{
+		XML_DB.SndEffect_Play(0);
+		container24.setEnabled(false);
+		Set_All_Container_Passive(false);
+	}
+
+	/// <summary>
+	/// Starts the race at GV_I[51] with the selected car, when both are unlocked.
+	/// </summary>
+	public void button103_ClickUp(iGUIButton caller)
+	{
+		XML_DB.SndEffect_Play(0);
+		int nScene = XML_DB.g_lis_GV_I[51].nValue;
+		if(XML_DB.lis_SceneData[nScene].nLock == 1 || XML_DB.lis_CarData[XML_DB.g_lis_GV_I[33].nValue].nLock == 1)
+		{
+			return;
+		}
+		XML_DB.GV_Save();
+		Application.LoadLevel(XML_DB.g_lis_Scene[nScene].strLoadScene);
+	}
+
+	/// <summary>
+	/// The save's device id against this device's: a save with none takes this device's.
+	/// </summary>
+	void Check_Device_UDID()
+	{
+		string strFileUDID = XML_DB.g_strUDID;
+		XML_DB.g_strUDID = SystemInfo.deviceUniqueIdentifier;
+		if(strFileUDID == string.Empty)
+		{
+			XML_DB.GV_Save();
+			return;
+		}
+		Check_Valid_File_UDID_2_Device_UDID(strFileUDID, SystemInfo.deviceUniqueIdentifier, g_str_App_Version);
+	}
+
 	/// <summary>
 	/// Shows the car at GV_I[33]: its name in the chosen language, its figures, and its price while
-	/// it is locked. The owner's car follows the selection.
+	/// it is locked. The owner's car follows the selection, with its part levels and colour.
 	/// </summary>
 	void sel_car()
 	{
@@ -212,7 +286,15 @@ public partial class iGUICode_World : MonoBehaviour
 		label106.label.text = car.Price.ToString();
 		label106.setEnabled(XML_DB.lis_CarData[nCar].nLock == 1);
 
-		XML_DB.g_lis_Owner[0].nCarSel = nCar;
+		XML_DB.clsOwnerData od = XML_DB.g_lis_Owner[0];
+		od.nCarSel = nCar;
+		od.nColor = Get_Car_Color(nCar);
+		od.nL_Engine = XML_DB.lis_CarData[nCar].nL_Engine;
+		od.nL_Turbo = XML_DB.lis_CarData[nCar].nL_Turbo;
+		od.nL_Gears = XML_DB.lis_CarData[nCar].nL_Gears;
+		od.nL_Wheels = XML_DB.lis_CarData[nCar].nL_Wheels;
+		od.nL_Brake = XML_DB.lis_CarData[nCar].nL_Brake;
+		od.nL_Susp = XML_DB.lis_CarData[nCar].nL_Susp;
 	}
 
 	/// <summary>
@@ -340,17 +422,23 @@ public partial class iGUICode_World : MonoBehaviour
 	void Car_Skin_Init()
 	{
 		int nCar = XML_DB.g_lis_GV_I[33].nValue;
-		int nColor = XML_DB.lis_CarData[nCar].nColor;
-		if(nColor < 0)
-		{
-			nColor = XML_DB.g_lis_Car[nCar].nColor;
-		}
+		int nColor = Get_Car_Color(nCar);
 		GameObject Car_GO = GameObject.FindWithTag(XML_DB.g_lis_BaseValue_S[78].sValue+nCar);
 		carSkin[] skins = Car_GO.GetComponentsInChildren<carSkin>();
 		foreach(carSkin skin in skins)
 		{
 			skin.Skin_Change(XML_DB.g_lis_Car[nCar].CarID, nColor);
 		}
+	}
+
+	int Get_Car_Color(int _nCar)
+	{
+		int nColor = XML_DB.lis_CarData[_nCar].nColor;
+		if(nColor < 0)
+		{
+			nColor = XML_DB.g_lis_Car[_nCar].nColor;
+		}
+		return nColor;
 	}
 
 	/// <summary>
@@ -512,6 +600,7 @@ public partial class iGUICode_World : MonoBehaviour
 		g_lis_igui_btn.Add(button83);
 		g_lis_igui_btn.Add(button101);
 		g_lis_igui_btn.Add(button102);
+		g_lis_igui_btn.Add(button103);
 		g_lis_igui_btn.Add(button143);
 	}
 

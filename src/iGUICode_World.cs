@@ -527,6 +527,7 @@ public partial class iGUICode_World : MonoBehaviour
 			if(!XML_DB.g_bPost_GameInit)
 			{
 				XML_DB.g_bPost_GameInit = true;	
+				Check_Device_UDID();
 				StartCoroutine(Post_GameInit());
 			}
 		}

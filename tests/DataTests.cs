@@ -13,6 +13,8 @@ public class DataTests
 		Host.Reset();
 		Host.SaveFolder = saveFolder;
 		typeof(XML_DB).GetField("g_b_InitXMLDone", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		XML_DB.g_bPost_GameInit = false;
+		XML_DB.g_strUDID = string.Empty;
 	}
 
 	// The game starting: XML_DB loads its tables and the saves in the folder.

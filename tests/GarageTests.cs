@@ -6,9 +6,9 @@ using Xunit;
 
 public class GarageTests
 {
-	static iGUICode_World Garage()
+	static iGUICode_World Garage(string strFolder = null)
 	{
-		DataTests.NewProcess(Directory.CreateTempSubdirectory("garage").FullName);
+		DataTests.NewProcess(strFolder ?? Directory.CreateTempSubdirectory("garage").FullName);
 		Program.RegisterScenes();
 		Host.LoadScene("World");
 		Host.Step(2);
@@ -90,6 +90,7 @@ public class GarageTests
 		Host.Step();
 		Assert.True(w.container19.enabled);
 		Assert.True(w.container11.passive);
+		Assert.StartsWith("Thanks for sharing.", w.label117.label.text);
 		Assert.Equal(posts + 1, (int)XML_DB.g_lis_GV_I[21].nValue);
 
 		Host.Click(w.image188);
@@ -97,5 +98,85 @@ public class GarageTests
 		Assert.False(w.container19.enabled);
 		Assert.False(w.container11.passive);
 		Assert.Equal(posts + 1, (int)XML_DB.g_lis_GV_I[21].nValue);
+	}
+
+	[Fact]
+	public void SliderAndSecondArrowsShowTheirCar()
+	{
+		iGUICode_World w = Garage();
+		Host.Slide(w.intHorizontalSlider2, 2);
+		Assert.Equal(1, (int)XML_DB.g_lis_GV_I[33].nValue);
+		Assert.True(!Shown(0) && Shown(1));
+		Assert.Equal(XML_DB.g_lis_Car[1].nam_eng, w.label101.label.text);
+		Assert.True(w.image150.enabled);
+		Assert.False(w.image288.enabled);
+		Assert.True(w.image287.enabled);
+
+		Host.Click(w.image287);
+		Assert.True(Shown(0) && !Shown(1));
+		Assert.Equal(1, w.intHorizontalSlider2.value);
+		Host.Click(w.image288);
+		Assert.Equal(1, (int)XML_DB.g_lis_GV_I[33].nValue);
+	}
+
+	[Fact]
+	public void MessageBoxOkUnlocksTheMenu()
+	{
+		iGUICode_World w = Garage();
+		cdo_adv_work.g_n_BannerLeaveApp = 1;
+		Host.Step();
+		Assert.True(w.container24.enabled);
+		Assert.True(w.container11.passive);
+
+		Host.ClickUp(w.button60);
+		Assert.False(w.container24.enabled);
+		Assert.False(w.container11.passive);
+	}
+
+	// A new save takes the device's id; a save from another device resets once, as the new
+	// device's id is saved with the reset.
+	[Fact]
+	public void SaveFromAnotherDeviceResetsProgressOnce()
+	{
+		Garage();
+		string strFolder = Host.SaveFolder;
+		Assert.Equal(Host.DeviceUniqueIdentifier, ES2.Load<string>(XML_DB.g_lis_BaseValue_S[2].sValue));
+		XML_DB.g_lis_GV_I[0].nValue = 500;
+		XML_DB.GV_Save();
+		string strDevice = Host.DeviceUniqueIdentifier;
+		try
+		{
+			Host.DeviceUniqueIdentifier = "cafe";
+			Garage(strFolder);
+			Assert.Equal(0, (int)XML_DB.g_lis_GV_I[0].nValue);
+			XML_DB.g_lis_GV_I[0].nValue = 500;
+			XML_DB.GV_Save();
+
+			Garage(strFolder);
+			Assert.Equal(500, (int)XML_DB.g_lis_GV_I[0].nValue);
+		}
+		finally
+		{
+			Host.DeviceUniqueIdentifier = strDevice;
+		}
+	}
+
+	[Fact]
+	public void RaceButtonStartsTheSceneWithTheSelectedCarOnlyWhenUnlocked()
+	{
+		iGUICode_World w = Garage();
+		Host.Click(w.image143);
+		Host.ClickUp(w.button103);
+		Assert.Equal("World", Application.loadedLevelName);
+
+		XML_DB.lis_CarData[0].nL_Engine = 2;
+		XML_DB.lis_CarData[0].nColor = 3;
+		Host.Click(w.image142);
+		Host.ClickUp(w.button103);
+		Assert.Equal(XML_DB.g_lis_Scene[XML_DB.g_lis_GV_I[51].nValue].strLoadScene, Application.loadedLevelName);
+		Host.Step();
+		RCar2 car = ((iGUICode_Scence0)Object.FindObjectOfType(typeof(iGUICode_Scence0))).gobjs_Car[0].GetComponent<RCar2>();
+		Assert.Equal(2, car.g_n_CS1_Engine);
+		Assert.Equal(3, car.g_n_CS0_Color);
 	}
 }

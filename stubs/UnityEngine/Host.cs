@@ -20,6 +20,7 @@ namespace StandIn
 		public static HashSet<KeyCode> Keys = new HashSet<KeyCode>();
 		public static int ScreenWidth = 1024, ScreenHeight = 768;
 		public static string DeviceModel = "StandIn", GraphicsDeviceName = "StandIn", GraphicsDeviceVendor = "StandIn";
+		public static string DeviceUniqueIdentifier = "StandIn";
 		public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		internal static List<GameObject> s_objects = new List<GameObject>();

@@ -64,6 +64,7 @@ namespace UnityEngine
 		public static string deviceModel { get { return Host.DeviceModel; } }
 		public static string graphicsDeviceName { get { return Host.GraphicsDeviceName; } }
 		public static string graphicsDeviceVendor { get { return Host.GraphicsDeviceVendor; } }
+		public static string deviceUniqueIdentifier { get { return Host.DeviceUniqueIdentifier; } }
 	}
 
 	public static class Handheld
