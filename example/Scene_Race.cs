@@ -51,7 +51,7 @@ public static partial class Program
 		s_Heli.AddComponent<Heli>().gobj_Explo = s_Hit;
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject gun = Part(s_Heli, "Heli_Gun_" + i, i * 2 - 1, -1, 1);
+			GameObject gun = Part(s_Heli, "Heli_Gun_" + i, i * 2 - 1, -1, 4);
 			Heli_Shoot hs = gun.AddComponent<Heli_Shoot>();
 			hs.g_nGunPosSide = i;
 			hs.gobj_Bullet = s_Bullet;
@@ -126,17 +126,20 @@ public static partial class Program
 
 	/// <summary>
 	/// From the waypoint file: a trigger "T0SB_nnn" across the road at each waypoint (as the
-	/// waypoint tool of the screen names them), the WP0 and WP1 splines through the centres, and
-	/// RoadSet_1 at waypoint 0. Returns the centres.
+	/// waypoint tool of the screen names them), a plain "Wall" box on each of its edge points, the
+	/// WP0 and WP1 splines through the centres, and RoadSet_1 at waypoint 0. Returns the centres.
 	/// </summary>
 	public static List<Vector3> BuildTrack(string strWPFile)
 	{
 		XmlDocument doc = new XmlDocument();
 		doc.Load(Path.Combine(Application.dataPath, "Resources", "xml", strWPFile + ".xml"));
 		List<Vector3> lisWP = new List<Vector3>();
+		List<Vector3> lisEdge = new List<Vector3>();
 		foreach (XmlElement e in doc.GetElementsByTagName("WAYPOINT"))
 		{
 			lisWP.Add(new Vector3(Num(e, "x0"), Num(e, "y0"), Num(e, "z0")));
+			lisEdge.Add(new Vector3(Num(e, "x1"), Num(e, "y1"), Num(e, "z1")));
+			lisEdge.Add(new Vector3(Num(e, "x2"), Num(e, "y2"), Num(e, "z2")));
 		}
 
 		GameObject wp0 = new GameObject("WP0");
@@ -154,6 +157,15 @@ public static partial class Program
 			bc.isTrigger = true;
 			bc.size = new Vector3(30, 20, 2);
 			bc.center = new Vector3(0, 5, 0);
+			for (int k = 0; k < 2; k++)
+			{
+				GameObject wall = new GameObject("Wall");
+				wall.transform.position = lisEdge[i * 2 + k];
+				wall.transform.rotation = q;
+				BoxCollider wc = wall.AddComponent<BoxCollider>();
+				wc.size = new Vector3(1, 2, 10);
+				wc.center = new Vector3(0, 1, 0);
+			}
 			foreach (GameObject spline in new GameObject[] { wp0, wp1 })
 			{
 				GameObject node = new GameObject("Node_" + i);
@@ -196,11 +208,11 @@ public static partial class Program
 		rc.RedLightsSpeedUp = car.GetComponentsInChildren<Light>();
 		// The player's car starts on auto run (image24 turns it off).
 		rc.g_b_PlayerAutoRun = bPlayer;
+		rc.g_nItem_Shield = 1;
 		if (!bPlayer)
 		{
 			rc.g_nItem_Speed = 2;
 			rc.g_nItem_Gun = 30;
-			rc.g_nItem_Shield = 1;
 		}
 		return car;
 	}
@@ -325,6 +337,7 @@ public static partial class Program
 		Element<iGUILabel>(root, "label23", 140, 100, 300, 80);
 		Element<iGUIImage>(root, "image33", 312, 200, 400, 300);
 		Element<iGUIImage>(root, "image34", 10, 200, 100, 100);
+		Element<iGUIButton>(root, "button7", 10, 310, 120, 40);
 
 		Element<iGUIImage>(root, "image43", 810, 120, 80, 80);
 		Element<iGUIImage>(root, "image55", 900, 120, 80, 80);

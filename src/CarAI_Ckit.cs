@@ -1130,16 +1130,6 @@ public class CarAI_CKIT : MonoBehaviour
             }
         }
 
-        if (g_b_InitG)
-        {
-            g_b_InitG = false;
-            AudioSource my_script = GetComponentInChildren<AudioSource>();
-            if (g_nSet_SW_Snd == 1)
-            {
-                my_script.Play();
-            }
-        }
-
         // -999 marks the initial yaw from Set_Init_Rot as already applied, so it is added only
         // once. Passing -999 to Set_Init_Rot means no rotation.
         if (g_f_Init_RotY != -999)
@@ -1218,11 +1208,21 @@ public class CarAI_CKIT : MonoBehaviour
             }
         }
 
-        // Nothing below runs before the race stage starts. This includes lap time, distance, AI
-        // and boost.
+        // Nothing below runs before the race stage starts: the engine sound (so it waits for the
+        // race's sound option), lap time, distance, AI and boost.
         if (g_nRunStage == GC.STAGE_NOT_RUN)
         {
             return;
+        }
+
+        if (g_b_InitG)
+        {
+            g_b_InitG = false;
+            AudioSource my_script = GetComponentInChildren<AudioSource>();
+            if (g_nSet_SW_Snd == 1)
+            {
+                my_script.Play();
+            }
         }
 
         g_nChangeLineCount++;

@@ -273,6 +273,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 				rc.g_bClockWise = (scene.nClockWise == 1);
 				rc.g_nAntiSODir = scene.AntiSODir;
 				rc.g_nGameMode = XML_DB.g_lis_GV_I[50].nValue;
+				rc.g_nSet_SW_Snd = XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue;
 				rc.Update_Inside_Property();
 			}
 			if (ck)
@@ -281,6 +282,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 				ck.g_nRace_TotalCircle = scene.Laps;
 				ck.g_nAntiSODir = scene.AntiSODir;
 				ck.g_nGameMode = XML_DB.g_lis_GV_I[50].nValue;
+				ck.g_nSet_SW_Snd = XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue;
 				ck.Update_Inside_Property();
 				ck.Init_Set_TargetPos();
 			}
@@ -291,6 +293,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 				jet.g_bClockWise = (scene.nClockWise == 1);
 				jet.g_nAntiSODir = scene.AntiSODir;
 				jet.g_nGameMode = XML_DB.g_lis_GV_I[50].nValue;
+				jet.g_nSet_SW_Snd = XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue;
 				jet.Update_Inside_Property();
 			}
 

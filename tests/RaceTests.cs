@@ -1,4 +1,5 @@
 using System.IO;
+using System.Xml;
 using UnityEngine;
 using StandIn;
 using Xunit;
@@ -163,5 +164,77 @@ public class RaceTests
 		Assert.StartsWith("4\n", scr.label3.label.text);
 		Assert.Equal(nMoney, (int)XML_DB.g_lis_GV_I[0].nValue);
 		Assert.False(scr.button5.enabled);
+	}
+
+	[Fact]
+	public void WithTheSoundOptionOffNoRacerPlaysItsEngine()
+	{
+		StartRace("Race2");
+		XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue = 0;
+		Host.LoadScene("Race2");
+		Host.Step(100);
+
+		foreach (GameObject car in RaceScreen().gobjs_Car)
+			Assert.DoesNotContain(car.GetComponentsInChildren<AudioSource>(), a => a.isPlaying);
+	}
+
+	[Fact]
+	public void ShieldButtonRaisesThePlayerCarsShield()
+	{
+		iGUICode_Scence0 scr = StartRace("Race1");
+		RCar2 car = scr.gobjs_Car[0].GetComponent<RCar2>();
+
+		Host.Touches.Add(TouchOn(scr.image43, 0.5f));
+		Host.Step(1);
+
+		Assert.True(car.GetComponentInChildren<ShieldUp>().renderer.enabled);
+		Assert.Equal("0", scr.image43.label.text);
+	}
+
+	// The jet calls a helicopter over the grid; it flies up the track and shoots the player's car ahead.
+	[Fact]
+	public void CalledHelicopterShootsTheCarAhead()
+	{
+		iGUICode_Scence0 scr = StartRace("Race2");
+		RCar2 car = scr.gobjs_Car[0].GetComponent<RCar2>();
+		car.transform.position = gDat_Battle.lis_WayPoint[3].v3Centre;
+
+		scr.gobjs_Car[3].GetComponent<JetAI>().Car_Touch_Ctrl(100, 0, 0, 0);
+		Host.Step(30);
+
+		// A helicopter bullet's power.
+		Assert.Equal(30, car.g_n_Hit_Brake_Count);
+	}
+
+	// button7 writes the track's waypoints, with the edges where rays across the road meet its walls
+	// (10 units out, less half a wall), into a copy of Resources.
+	[Fact]
+	public void WaypointButtonWritesEdgesOnTheWalls()
+	{
+		string strData = Application.dataPath;
+		string strCopy = Directory.CreateTempSubdirectory("data").FullName;
+		foreach (string f in Directory.GetFiles(Path.Combine(strData, "Resources"), "*", SearchOption.AllDirectories))
+		{
+			string t = Path.Combine(strCopy, Path.GetRelativePath(strData, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(t));
+			File.Copy(f, t);
+		}
+		Application.dataPath = strCopy;
+		try
+		{
+			StartRace("Race1");
+			Host.ClickUp(GameObject.Find("button7").GetComponent<iGUI.iGUIButton>());
+
+			XmlDocument doc = new XmlDocument();
+			doc.Load(Path.Combine(strCopy, "Resources", "xml", "WP_Race1.XML"));
+			XmlElement w = (XmlElement)doc.GetElementsByTagName("WAYPOINT")[0];
+			float x0 = float.Parse(w.GetAttribute("x0"));
+			Assert.Equal(9.5f, float.Parse(w.GetAttribute("x1")) - x0, 3);
+			Assert.Equal(9.5f, x0 - float.Parse(w.GetAttribute("x2")), 3);
+		}
+		finally
+		{
+			Application.dataPath = strData;
+		}
 	}
 }

@@ -67,8 +67,8 @@ public class WeaponTests
 	{
 		Track();
 		Shoot_Missile sm = Racer(new Vector3(-50, 0, 0), false).GetComponentInChildren<Shoot_Missile>();
-		// 18 degrees left of the car's heading, 38 units on.
-		Car("Car_1", new Vector3(-62, 0, 40));
+		// 12 degrees left of the car's heading, 38 units on, inside the track's left wall (x = -60).
+		Car("Car_1", new Vector3(-58, 0, 40));
 
 		sm.Fire_Start(0, 0);
 		GameObject m = GameObject.Find("Missile");
@@ -76,7 +76,7 @@ public class WeaponTests
 		Host.Step(60);
 
 		Assert.False(m);
-		Assert.InRange(GameObject.Find("Hit000(Clone)").transform.position.x, -63f, -60f);
+		Assert.InRange(GameObject.Find("Hit000(Clone)").transform.position.x, -59f, -57f);
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Stands in for Unity's assets and what shows or sounds them: Resources.Load from files under
 // Application.dataPath/Resources, TextAsset, Texture/Texture2D, AudioClip/AudioSource, Material,
-// Renderer, Light, Camera, RenderSettings, GUITexture, ParticleSystem. Their state is kept, nothing renders.
+// Renderer, Light, Camera, RenderSettings, GUITexture, ParticleSystem. Their state is kept, nothing renders
+// or sounds; an AudioSource is playing from Play to Stop.
 using System;
 using System.IO;
 using StandIn;
@@ -108,8 +109,9 @@ namespace UnityEngine
 		public bool loop;
 		public float volume = 1f, pitch = 1f, minDistance = 1f, maxDistance = 500f;
 		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
-		public void Play() { }
-		public void Stop() { }
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
 	}
 
 	public class Material : Object

@@ -1,6 +1,6 @@
 // Stands in for Unity's physics: Rigidbody moved by its velocity each fixed step, box colliders
-// whose overlapping bounds send trigger/collision messages, raycasts against collider bounds,
-// and WheelCollider settings kept as set.
+// whose overlapping bounds send trigger/collision messages, raycasts against collider bounds
+// (a ray starting inside a collider does not hit it, as in Unity), and WheelCollider settings kept as set.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -115,19 +115,22 @@ namespace UnityEngine
 			return res;
 		}
 
-		// One fixed step: each overlapping pair with a body between them gets
-		// Enter on the first step it overlaps and Stay on the later ones; then bodies move.
+		// One fixed step: each pair overlapping where it stands as the step starts, with a body between
+		// them, gets Enter on the first step it overlaps and Stay on the later ones; then bodies move.
 		internal static void Simulate(float dt)
 		{
-			List<Collider> all = Colliders();
+			List<Collider> all = new List<Collider>();
+			List<Bounds> boxes = new List<Bounds>();
+			foreach (Collider c in Colliders()) { Bounds box; if (c.GetBounds(out box)) { all.Add(c); boxes.Add(box); } }
+			List<Rigidbody> bodies = all.ConvertAll(c => c.attachedRigidbody);
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					Bounds ba, bb;
-					if ((!ra && !rb) || ra == rb && ra || !a.GetBounds(out ba) || !b.GetBounds(out bb) || !ba.Intersects(bb)) continue;
+					Rigidbody ra = bodies[i], rb = bodies[j];
+					Bounds ba = boxes[i], bb = boxes[j];
+					if ((!ra && !rb) || ra == rb && ra || !ba.Intersects(bb)) continue;
 					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(a, b);
 					now.Add(pair);
 					bool enter = !s_touching.Contains(pair);
@@ -194,7 +197,7 @@ namespace UnityEngine
 					if (t2 < far) far = t2;
 					miss = near > far;
 				}
-				if (miss || (hit && near >= hitInfo.distance)) continue;
+				if (miss || near <= 0f || (hit && near >= hitInfo.distance)) continue;
 				hit = true;
 				hitInfo = new RaycastHit { point = ray.GetPoint(near), distance = near };
 			}
