@@ -62,11 +62,13 @@ public class Heli : MonoBehaviour {
 
 	/// <summary>
 	/// An nView of 10 or more flies backwards. The next waypoint wraps at both ends and is aimed 20
-	/// units above its centre. Every child gun gets the car ID.
+	/// units above its centre. Every child gun gets the car ID. The helicopter joins the battle's
+	/// objects, where air missiles look for it.
 	/// </summary>
 	public void Create(int nView, int _nCurrent_WP, int _CarID)
 	{
 		g_nCarID = _CarID;
+		gDat_Battle.g_lis_gameobj.Add(gameObject);
 		//--- Which direction the Heli go for?
 		if(nView >= 10)
 			g_bFlyForward = false;

@@ -244,6 +244,27 @@ public partial class iGUICode_World : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Buys the car at GV_I[33] under the rule that makes button101 pressable (see Car_Action).
+	/// </summary>
+	public void button101_ClickUp(iGUIButton caller)
+	{
+		XML_DB.SndEffect_Play(0);
+		int nCar = XML_DB.g_lis_GV_I[33].nValue;
+		if(XML_DB.g_lis_Car[nCar].EnB != 0 || XML_DB.g_lis_GV_I[0].nValue < XML_DB.g_lis_Car[nCar].Price)
+		{
+			return;
+		}
+		XML_DB.g_lis_GV_I[0].nValue -= XML_DB.g_lis_Car[nCar].Price;
+		XML_DB.lis_CarData[nCar].nLock = 0;
+		XML_DB.GV_Save();
+
+		sel_car();
+		Car_Action(XML_DB.g_lis_BaseValue_S[79].sValue, XML_DB.g_lis_BaseValue_S[80].sValue);
+		Car_Action(XML_DB.g_lis_BaseValue_S[79].sValue, XML_DB.g_lis_BaseValue_S[81].sValue);
+		Update_Label_moeny_now();
+	}
+
+	/// <summary>
 	/// The save's device id against this device's: a save with none takes this device's.
 	/// </summary>
 	void Check_Device_UDID()

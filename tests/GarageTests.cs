@@ -179,4 +179,29 @@ public class GarageTests
 		Assert.Equal(2, car.g_n_CS1_Engine);
 		Assert.Equal(3, car.g_n_CS0_Color);
 	}
+
+	// button101 buys the shown car when the money covers its price; the Race button then takes it.
+	[Fact]
+	public void BuyButtonUnlocksTheCarOnlyWhenTheMoneyCoversItsPrice()
+	{
+		iGUICode_World w = Garage();
+		int price = XML_DB.g_lis_Car[1].Price;
+		XML_DB.g_lis_GV_I[0].nValue = price - 1;
+		Host.Click(w.image143);
+		Host.ClickUp(w.button101);
+		Assert.Equal(1, XML_DB.lis_CarData[1].nLock);
+		Assert.Equal(price - 1, (int)XML_DB.g_lis_GV_I[0].nValue);
+
+		XML_DB.g_lis_GV_I[0].nValue = price + 5;
+		Host.Click(w.image142);
+		Host.Click(w.image143);
+		Host.ClickUp(w.button101);
+		Assert.Equal(0, XML_DB.lis_CarData[1].nLock);
+		Assert.Equal("5", w.label107.label.text);
+		Assert.False(w.button101.enabled || w.image150.enabled || w.label106.enabled);
+		Host.ClickUp(w.button103);
+		Host.Step();
+		RCar2 car = ((iGUICode_Scence0)Object.FindObjectOfType(typeof(iGUICode_Scence0))).gobjs_Car[0].GetComponent<RCar2>();
+		Assert.Equal(1, car.g_n_Car_Sel);
+	}
 }

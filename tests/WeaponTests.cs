@@ -79,6 +79,30 @@ public class WeaponTests
 		Assert.InRange(GameObject.Find("Hit000(Clone)").transform.position.x, -59f, -57f);
 	}
 
+	// The air missile (pad image22) needs a level 1 launcher and looks only for helicopters; a jet
+	// calls one 55 units up the track.
+	[Fact]
+	public void AirMissileHitsACalledHelicopter()
+	{
+		Track();
+		RCar2 rc = Racer(new Vector3(-50, 0, 0), false);
+		rc.g_nWD_L_Launcher = 1;
+		rc.Update_Inside_Property();
+		rc.g_nItem_Missile_AIR = 3;
+		JetAI ja = Program.NewJet("jet_0", new Vector3(-50, 5, 55), Quaternion.identity).GetComponent<JetAI>();
+		Host.Step();
+		ja.enabled = false;
+		ja.g_nRunStage = 1;
+		ja.Car_Touch_Ctrl(100, 0, 0, 0);
+		GameObject h = GameObject.Find("Heli_0(Clone)ID0_");
+
+		rc.Car_Touch_Ctrl(3, 0, 1, 0);
+		Assert.Equal(2, (int)rc.g_nItem_Missile_AIR);
+		Host.Step(100);
+
+		Assert.False(h);
+	}
+
 	[Fact]
 	public void DroppedMineGoesOffUnderTheCarBehind()
 	{
