@@ -12,13 +12,7 @@ public class FixTests
 	public void JetCallsAHelicopterThatFollowsTheTrack()
 	{
 		WeaponTests.Track();
-		JetAI ja = Program.NewJet("jet_0", new Vector3(-50, 5, 0), Quaternion.identity).GetComponent<JetAI>();
-		Host.Step();
-		ja.enabled = false;
-		ja.g_nRunStage = 1;
-
-		ja.Car_Touch_Ctrl(100, 0, 0, 0);
-		GameObject h = GameObject.Find("Heli_0(Clone)ID0_");
+		GameObject h = WeaponTests.CallHeli(new Vector3(-50, 5, 0));
 		Assert.Equal(20f, h.transform.position.y, 3);
 		Host.Step(100);
 

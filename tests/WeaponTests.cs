@@ -38,6 +38,17 @@ public class WeaponTests
 		rc.Update_Inside_Property();
 		return rc;
 	}
+	// A jet of the race scene, held still at v3Pos, calls a helicopter (its action 100).
+	internal static GameObject CallHeli(Vector3 v3Pos)
+	{
+		JetAI ja = Program.NewJet("jet_0", v3Pos, Quaternion.identity).GetComponent<JetAI>();
+		Host.Step();
+		ja.enabled = false;
+		ja.g_nRunStage = 1;
+		ja.Car_Touch_Ctrl(100, 0, 0, 0);
+		return GameObject.Find("Heli_0(Clone)ID0_");
+	}
+
 	[Fact]
 	public void CarGunFiresABulletThatHitsAPillarAhead()
 	{
@@ -89,12 +100,7 @@ public class WeaponTests
 		rc.g_nWD_L_Launcher = 1;
 		rc.Update_Inside_Property();
 		rc.g_nItem_Missile_AIR = 3;
-		JetAI ja = Program.NewJet("jet_0", new Vector3(-50, 5, 55), Quaternion.identity).GetComponent<JetAI>();
-		Host.Step();
-		ja.enabled = false;
-		ja.g_nRunStage = 1;
-		ja.Car_Touch_Ctrl(100, 0, 0, 0);
-		GameObject h = GameObject.Find("Heli_0(Clone)ID0_");
+		GameObject h = CallHeli(new Vector3(-50, 5, 55));
 
 		rc.Car_Touch_Ctrl(3, 0, 1, 0);
 		Assert.Equal(2, (int)rc.g_nItem_Missile_AIR);
