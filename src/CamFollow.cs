@@ -194,9 +194,9 @@ public class camfollow : MonoBehaviour {
             GetComponent<Camera>().nearClipPlane = 1.0f;
             // Local value hides the distance2 field inside this mode.
             float distance2 = 5;
-            // Eases toward the negated car yaw, taking 20% of the gap per frame regardless of
-            // frame time.
-            y = Mathf.LerpAngle(transform.eulerAngles.y, -target.eulerAngles.y, 0.2f);
+            // Eases toward the car's yaw, taking 20% of the gap per frame regardless of frame
+            // time.
+            y = Mathf.LerpAngle(transform.eulerAngles.y, target.eulerAngles.y, 0.2f);
 
             transform.rotation = Quaternion.Euler(0, y, 0);
             transform.position = target.position - (transform.rotation * Vector3.forward * distance2 / 1f + new Vector3(0, -targetHeight / 2.5f, 0));
@@ -256,7 +256,7 @@ public class camfollow : MonoBehaviour {
         {
             GetComponent<Camera>().nearClipPlane = 1.0f;
             float distance2 = 4.5f;
-            y = Mathf.LerpAngle(transform.eulerAngles.y, -target.eulerAngles.y, 0.2f);
+            y = Mathf.LerpAngle(transform.eulerAngles.y, target.eulerAngles.y + 180, 0.2f);
 
             transform.rotation = Quaternion.Euler(0, y, 0);
             transform.position = target.position - (transform.rotation * Vector3.forward * distance2 / 2.0f + new Vector3(0, -targetHeight / 4.0f, 0));

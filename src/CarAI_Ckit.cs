@@ -1547,7 +1547,7 @@ public class CarAI_CKIT : MonoBehaviour
                 v3Pos.z = Random.Range(-0.5f, 0.5f);
                 // Upward force is (power − armor) × 1000 at a random point near the centre. Armor
                 // at or above power gives no push, or a downward one.
-                GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * ff * 1000f, v3Pos);
+                GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * ff * 1000f, transform.position + v3Pos);
 
 
                 my_script = transform.Find("Body").GetComponent<blink>();
@@ -1633,7 +1633,7 @@ public class CarAI_CKIT : MonoBehaviour
                 v3Pos.y = 0;
                 v3Pos.z = Random.Range(-0.5f, 0.5f);
                 ff = (my_bullet.g_nDestoryPower - g_nArmorDefend) * 1000;
-                GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * ff, v3Pos);
+                GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * ff, transform.position + v3Pos);
 
                 my_script = transform.Find("Body").GetComponent<blink>();
                 my_script.BlinkStart(90, true);
@@ -1674,8 +1674,8 @@ public class CarAI_CKIT : MonoBehaviour
 
     #region Event: OnCollisionStay
     /// <summary>
-    /// Continuous contact. Scraping the side wall for over 30 contacts re-aims the car. The
-    /// off-path and on-path surfaces set the road speed factor to 0.8 or 1.
+    /// Continuous contact. Scraping the side wall for over 30 contacts re-aims the car and starts
+    /// the count again. The off-path and on-path surfaces set the road speed factor to 0.8 or 1.
     /// </summary>
     void OnCollisionStay(Collision collision)
     {
@@ -1687,6 +1687,7 @@ public class CarAI_CKIT : MonoBehaviour
                 if (g_n_StickSideWallCount > 30)
                 {
                     Turn_Head_To_WayPoint();
+                    g_n_StickSideWallCount = 0;
                 }
 
                 Rand_LineID();

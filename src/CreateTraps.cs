@@ -18,7 +18,7 @@ public class CreateTraps : MonoBehaviour {
 
 	private float g_f_HeliCount;
 
-	public	static	int		g_Net_nCreateType;
+	public	static	int		g_Net_nCreateType	=	-1;
 	public	static	Vector3	g_Net_v3_Pos;
 	public	static	Quaternion	g_Net_qua_Rot;
 

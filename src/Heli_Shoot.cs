@@ -29,9 +29,9 @@ public class Heli_Shoot : MonoBehaviour
 	{
 		g_nRunCount = 0;
 		g_bFire     = true;
-		// Restarts only from step 3. Mid-burst it just resets the count, which fires again at
+		// Restarts from step 2 or 3. Mid-burst it just resets the count, which fires again at
 		// count 0.
-		if( g_nStep == 3)
+		if( g_nStep >= 2)
 		{
 			g_nStep = 0;
 		}
@@ -44,7 +44,7 @@ public class Heli_Shoot : MonoBehaviour
         {
             g_nRunCount = 0;
 		    g_bFire     = true;
-		    if( g_nStep == 3)
+		    if( g_nStep >= 2)
 		    {
 			    g_nStep = 0;
 		    }
@@ -87,7 +87,7 @@ public class Heli_Shoot : MonoBehaviour
 						    if(ang < 60.0f && distance > 1.0f && distance < 200.0f && distance < dist)
 						    {
 							    angSum = ang * 2.0f;
-							    dist = distance * 1.5f;
+							    dist = distance;
 							    g_bTargetFound = true;
 							    objTarget = gDat_Battle.g_lis_gameobj[m];
 						    }

@@ -948,7 +948,7 @@ public class JetAI : MonoBehaviour {
 		
 		Anti_Fly_Back();
 		
-		if (Input.GetKey(KeyCode.M)&& g_bPlayerControl)
+		if (Input.GetKeyDown(KeyCode.M)&& g_bPlayerControl)
         {
 			if(g_bClockWise)
 			{
@@ -1103,7 +1103,7 @@ public class JetAI : MonoBehaviour {
 			force.z = Random.Range(-0.5f,0.5f);
 			
 			
-	        rigidbody.AddForceAtPosition(Vector3.up * 1000,force);
+	        rigidbody.AddForceAtPosition(Vector3.up * 1000,transform.position + force);
 			
 			transform.position += Vector3.up * 2;
 			
@@ -1551,7 +1551,8 @@ public class JetAI : MonoBehaviour {
 	/// </summary>
 	private void OnGUI()
 	{
-		g_f_Time2ShowArmorText -= Time.deltaTime;
+		if (Event.current.type == EventType.Repaint)
+			g_f_Time2ShowArmorText -= Time.deltaTime;
 		
 		if(g_f_Time2ShowArmorText < 0) return;
 		

@@ -365,8 +365,8 @@ public class Missile : MonoBehaviour
 		if(g_n_MisType == 2)
 		{
 			
-			// Integer division: power 250 gives scale 2, power 99 gives 0.
-			float fScale = g_nDestoryPower / 100;
+			// Power 250 gives scale 2.5, power 99 gives 0.99.
+			float fScale = g_nDestoryPower / 100f;
 			GameObject gobj_Area = Instantiate(gobj_NukeArea, pos, rot) as GameObject;
 			
 			Nuke_Area cuNukeArea = gobj_Area.GetComponent<Nuke_Area>() as Nuke_Area;

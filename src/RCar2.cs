@@ -830,7 +830,7 @@ public class RCar2 : MonoBehaviour
                     g_f_LowSpeedTimeCount = 0.0f;
 
 
-                    if (Mathf.Abs(transform.eulerAngles.x) > 30.0f)
+                    if (transform.eulerAngles.x > 30.0f && transform.eulerAngles.x < 330.0f)
                     {
                         RePos(true);
                     }
@@ -1499,9 +1499,8 @@ public class RCar2 : MonoBehaviour
             if (g_n_ShieldUPStage == 0)
             {
                 Missile scp_d_1 = collision.gameObject.GetComponent<Missile>(); 
-                // Missile and mine damage is their power minus current armour; this can be
-                // negative and then pushes the car down.
-                float Dest_Level = scp_d_1.g_nDestoryPower - g_nArmorDefend;
+                // Missile and mine damage is their power less 10 per armour level, as traps cost.
+                float Dest_Level = scp_d_1.g_nDestoryPower - g_nArmor * 10;
 
                 g_n_Non_Accel_Count = 0;
                 g_n_Non_Accel_Level = 60;
@@ -1512,7 +1511,7 @@ public class RCar2 : MonoBehaviour
                 vc.z = Random.Range(-0.5f, 0.5f);
                 // The lift force is 1000 per damage point, e.g. 20 damage gives 20000 upward.
                 Vector3 vForce = Vector3.up * Dest_Level * 1000;
-                rigidbody.AddForceAtPosition(vForce, vc);
+                rigidbody.AddForceAtPosition(vForce, transform.position + vc);
 
                 Rand_LineID();
 
@@ -1615,7 +1614,7 @@ public class RCar2 : MonoBehaviour
         else if (collision.gameObject.name.Contains("Mine"))
         {
             Mine scp_m_1 = collision.gameObject.GetComponent<Mine>(); Vector3 vd;
-            float Dest_Level = scp_m_1.g_nDestoryPower - g_nArmorDefend;
+            float Dest_Level = scp_m_1.g_nDestoryPower - g_nArmor * 10;
 
             g_n_Hit_Brake_Count = 3;
             g_n_Non_Accel_Count = 0;
@@ -1625,7 +1624,7 @@ public class RCar2 : MonoBehaviour
             vd.y = 0;
             vd.z = Random.Range(-0.5f, 0.5f);
             Vector3 vForce = Vector3.up * Dest_Level * 1000;
-            rigidbody.AddForceAtPosition(vForce, vd);
+            rigidbody.AddForceAtPosition(vForce, transform.position + vd);
 			
 
 			if( ( ! g_bPlayerControl )&&(g_nGameMode == 10))

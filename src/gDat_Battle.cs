@@ -95,10 +95,9 @@ public class gDat_Battle : MonoBehaviour
             // Offsets are a fifth of the centre-to-edge span; with edge 10 units away the step is
             // 2.
             tmp_way.v3Right_Dir = (tmp_way.v3Left - tmp_way.v3Centre) / 5.0f;
-            // Reads v3Left_Dir before it is set below, so on a fresh waypoint this is zero.
-            tmp_way.fLen_Right = Vector3.Magnitude(tmp_way.v3Left_Dir);
 
             tmp_way.v3Left_Dir = (tmp_way.v3Right - tmp_way.v3Centre) / 5.0f;
+            tmp_way.fLen_Right = Vector3.Magnitude(tmp_way.v3Left_Dir);
             tmp_way.fLen_Left = Vector3.Magnitude(tmp_way.v3Right_Dir);
 
             lis_WayPoint.Add(tmp_way);

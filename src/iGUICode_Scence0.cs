@@ -241,10 +241,10 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 						//We are limiting the array to 80 so we don't have
 						//to parse the entire html document
 						char[] cs = new char[80];
-						reader.Read(cs, 0, cs.Length);
-						foreach (char ch in cs)
+						int nRead = reader.Read(cs, 0, cs.Length);
+						for (int i = 0; i < nRead; i++)
 						{
-							html += ch;
+							html += cs[i];
 						}
 					}
 				}
@@ -310,6 +310,8 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 	IEnumerator Load_Facebook_Image(string _strFBID)
 	{
+		if (Texx2D)
+			Destroy(Texx2D);
 		Texx2D = new Texture2D(4, 4);
 
 		string url = "http://graph.facebook.com/" + _strFBID + "/picture?type=large";
@@ -780,6 +782,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 				_v3Center.y = _v3Center.y + 0.2f;
 				//Make the ray shoot from the an origin towards a certain direction
 				ra.origin = _v3Center;
+				_v3Right = _v3Left = _v3Center;
 				ra.direction = _objTemp.transform.right;
 				if (Physics.Raycast(ra, out rh, 1000))
 				{

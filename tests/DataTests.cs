@@ -99,6 +99,7 @@ public class DataTests
 				// Closed track of ~10-unit steps; each edge 10 units out, so a fifth is 2, on the right and left of travel.
 				Assert.InRange(ahead.magnitude, 5f, 15f);
 				Assert.InRange(w.v3Right_Dir.magnitude, 1.99f, 2.01f);
+				Assert.InRange(w.fLen_Right, 1.99f, 2.01f);
 				Assert.True(Vector3.Cross(ahead, w.v3Right_Dir).y > 0f);
 				Assert.True((w.v3Left_Dir + w.v3Right_Dir).magnitude < 0.01f);
 				Assert.True(w.P0 > 0f);

@@ -98,6 +98,62 @@ public class RaceTests
 		Assert.Equal("4", scr.image56.label.text);
 	}
 
+	// View 3 eases in behind the car, facing its way; view 13 ahead of it, facing back at it.
+	[Fact]
+	public void ChaseCameraFollowsBehindInView3AndFacesBackInView13()
+	{
+		iGUICode_Scence0 scr = StartRace("Race1");
+		Transform car = scr.gobjs_Car[0].transform;
+		car.GetComponent<RCar2>().enabled = false;
+		car.rotation = Quaternion.Euler(0, 45, 0);
+		Transform cam = Camera.main.transform;
+
+		XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.CAM_VIEW_TYPE].nValue = 3;
+		Host.Step(40);
+		Assert.True(Vector3.Dot(cam.forward, car.forward) > 0.99f);
+		Assert.True(Vector3.Dot(cam.position - car.position, car.forward) < -4f);
+
+		XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.CAM_VIEW_TYPE].nValue = 13;
+		Host.Step(40);
+		Assert.True(Vector3.Dot(cam.forward, car.forward) < -0.99f);
+		Assert.True(Vector3.Dot(cam.position - car.position, car.forward) > 2f);
+	}
+
+	// In a network mode (GV_I[50] of 15) traps are sent, and CreateTraps builds one only when it arrives.
+	[Fact]
+	public void InANetworkModeATrapIsBuiltOnlyWhenOneArrives()
+	{
+		StartRace("Race1");
+		XML_DB.g_lis_GV_I[50].nValue = 15;
+		Host.LoadScene("Race1");
+		Host.Step(1);
+		Assert.Null(GameObject.Find("traps000(Clone)"));
+
+		CreateTraps.g_Net_v3_Pos = gDat_Battle.lis_WayPoint[3].v3Centre;
+		CreateTraps.g_Net_qua_Rot = Quaternion.identity;
+		CreateTraps.g_Net_nCreateType = 0;
+		Host.Step(1);
+		Assert.Equal(gDat_Battle.lis_WayPoint[3].v3Centre, GameObject.Find("traps000(Clone)").transform.position);
+	}
+
+	// Scraping a side wall for over 30 steps turns CarAI_CKIT to its next waypoint; the count then starts again.
+	[Fact]
+	public void ComputerCarScrapingTheSideWallTurnsToItsWaypointAndCountsAgain()
+	{
+		iGUICode_Scence0 scr = StartRace("Race2");
+		Transform ck = scr.gobjs_Car[2].transform;
+		GameObject wall = new GameObject("COLLIDER_SIDE_OUT");
+		wall.transform.position = ck.position;
+		wall.AddComponent<BoxCollider>().size = new Vector3(4, 4, 6);
+		ck.rotation = Quaternion.Euler(0, 90, 0);
+		Host.Step(40);
+		Assert.NotEqual(90f, ck.eulerAngles.y, 1);
+
+		ck.rotation = Quaternion.Euler(0, 90, 0);
+		Host.Step(5);
+		Assert.Equal(90f, ck.eulerAngles.y, 1);
+	}
+
 	[Fact]
 	public void PauseThenResumeRestoresTime()
 	{

@@ -125,6 +125,31 @@ public class WeaponTests
 		Assert.NotNull(GameObject.Find("Hit000(Clone)"));
 	}
 
+	// Missiles and mines throw a car up by their power less 10 per armour level; in game mode 2 a
+	// missile also takes that out of the car's armour points.
+	[Fact]
+	public void MissileAndMineThrowTheCarUpAndTheMissileCostsArmourInMode2()
+	{
+		Track();
+		RCar2 rc = Racer(new Vector3(-50, 0, 40), false);
+		gDat_Battle.g_lis_gameobj.Add(rc.gameObject);
+		rc.g_nGameMode = 2;
+		rc.g_nArmor = 2;
+		rc.g_nArmorDefend = 500;
+
+		Racer(new Vector3(-50, 0, 0), false).GetComponentInChildren<Shoot_Missile>().Fire_Start(0, 0);
+		Host.Step(60);
+		Assert.Equal(420, rc.g_nArmorDefend);
+		Assert.True(rc.rigidbody.velocity.y > 0f);
+
+		Racer(new Vector3(-50, 0, 80), false).GetComponentInChildren<Shoot_Mine>().Fire_Start();
+		Host.Step(5);
+		rc.transform.position = new Vector3(-50, 0, 60);
+		rc.rigidbody.velocity = new Vector3(0, 0, 40);
+		Host.Step(30);
+		Assert.True(rc.rigidbody.velocity.y > 0f);
+	}
+
 	// RCar2 hides the shield when it starts, shows it for three seconds on the shield action
 	// (12) and blinks it out in the last half second.
 	[Fact]

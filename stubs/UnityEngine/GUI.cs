@@ -6,6 +6,15 @@ namespace UnityEngine
 {
 	public enum TextAnchor { UpperCenter }
 
+	public enum EventType { Layout, Repaint }
+
+	// The GUI event that OnGUI is called for; the stand-in host calls OnGUI once a frame, to paint.
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	public class GUIStyleState
 	{
 		public Color textColor = new Color(0f, 0f, 0f, 1f);
