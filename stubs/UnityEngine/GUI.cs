@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public enum TextAnchor { UpperCenter }
 
-	public enum EventType { Layout, Repaint }
+	public enum EventType { Repaint }
 
 	// The GUI event that OnGUI is called for; the stand-in host calls OnGUI once a frame, to paint.
 	public class Event
