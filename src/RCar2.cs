@@ -1,4 +1,5 @@
 using UnityEngine;
+using ngn;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -330,7 +331,7 @@ public class RCar2 : MonoBehaviour
             return;
  
        // If game is not running now.
-        if (g_nRunStage == 0)
+        if (g_nRunStage == GC.STAGE_NOT_RUN)
             return;
 
         if (!g_bPlayerControl)
@@ -370,7 +371,7 @@ public class RCar2 : MonoBehaviour
         float angle_forward = Vector3.Angle(_forward, g_v3_Target_Dir);
         float angle_right = Vector3.Angle(_right, g_v3_Target_Dir);
 
-        int PosFlag = 0;
+        int nSteerMode = 0;
 
        Vector3 v3_Front_cube_Pos = Vector3.zero;
        v3_Front_cube_Pos = transform.position + transform.forward * 30.0f;
@@ -382,18 +383,18 @@ public class RCar2 : MonoBehaviour
        // the car reverses.
        if (angle_forward > 80.0f)
        {
-           PosFlag = 1;
+           nSteerMode = 1;
        }
 
        if (angle_forward >= 90.0f)
        {
-           PosFlag = 2;
+           nSteerMode = 2;
        }
 
        // A front sensor count above 50 is read as a blocked nose, and the car reverses even when
        // facing the right way.
        if ( g_scp_FrontCube.g_n_FrontBlockCount > 50 )
-           PosFlag = 2;
+           nSteerMode = 2;
 
        if (g_n_FrontBlockCountHere != g_scp_FrontCube.g_n_FrontBlockCount)
        {
@@ -419,10 +420,10 @@ public class RCar2 : MonoBehaviour
            }
        }
 
-       float fdummy = angle_forward;
-       float fdummy2 = angle_right;
+       float fSteerAngle = angle_forward;
+       float fAngleRight = angle_right;
 
-       if (PosFlag == 0)
+       if (nSteerMode == 0)
        {
            Vector3 closestPosition = Vector3.zero;
            Quaternion closestRotation;
@@ -450,23 +451,23 @@ public class RCar2 : MonoBehaviour
            float angle_forward_t = Vector3.Angle(_forward_t, dir);
            float angle_right_t = Vector3.Angle(_right_t, dir);
 
-           fdummy = angle_forward_t;
-           fdummy2 = angle_right_t;
+           fSteerAngle = angle_forward_t;
+           fAngleRight = angle_right_t;
        }
-       if (PosFlag < 2)
+       if (nSteerMode < 2)
        {
            g_n_HitSide = 0;
            // The angle to the right vector picks the sign: over 90 degrees the target lies to the
            // left, so the steer angle is negated.
-           if (fdummy2 > 90.0f)
+           if (fAngleRight > 90.0f)
            {
-               g_CarCtrl.FrontLeftWheelCollider.steerAngle = -fdummy;
-               g_CarCtrl.FrontRightWheelCollider.steerAngle = -fdummy;
+               g_CarCtrl.FrontLeftWheelCollider.steerAngle = -fSteerAngle;
+               g_CarCtrl.FrontRightWheelCollider.steerAngle = -fSteerAngle;
            }
            else
            {
-               g_CarCtrl.FrontLeftWheelCollider.steerAngle = fdummy;
-               g_CarCtrl.FrontRightWheelCollider.steerAngle = fdummy;
+               g_CarCtrl.FrontLeftWheelCollider.steerAngle = fSteerAngle;
+               g_CarCtrl.FrontRightWheelCollider.steerAngle = fSteerAngle;
            }
 
            float fMag = rigidbody.velocity.magnitude * 3.0f;
@@ -494,7 +495,7 @@ public class RCar2 : MonoBehaviour
            // behind) drives forward while steering the other way.
            if (g_n_HitSide < 2)
            {
-               if (fdummy2 <= 90.0f)
+               if (fAngleRight <= 90.0f)
                {
                    g_CarCtrl.FrontLeftWheelCollider.steerAngle = -15.0f;
                    g_CarCtrl.FrontRightWheelCollider.steerAngle = -15.0f;
@@ -510,7 +511,7 @@ public class RCar2 : MonoBehaviour
            {
                if (g_n_HitSide == 2)
                {
-                   if (fdummy2 <= 90.0f)
+                   if (fAngleRight <= 90.0f)
                    {
                        g_CarCtrl.FrontLeftWheelCollider.steerAngle = 15.0f;
                        g_CarCtrl.FrontRightWheelCollider.steerAngle = 15.0f;
@@ -537,7 +538,7 @@ public class RCar2 : MonoBehaviour
             return;
  
        // If game is not running now.
-        if (g_nRunStage == 0)
+        if (g_nRunStage == GC.STAGE_NOT_RUN)
             return;
 
         // Each cars run one frame every 6 frame.
@@ -639,8 +640,8 @@ public class RCar2 : MonoBehaviour
         float wheelAngle = 1.0f;
         float unSteered = 0.0f;
 
-        float _AngleForSteerL_Dummy = angle_forward_t;
-        float _AngleForSteerR_Dummy = angle_forward_t;
+        float fSteerAngleL = angle_forward_t;
+        float fSteerAngleR = angle_forward_t;
 
         g_f_FaceToTargetAngle = angle_forward_t;
 
@@ -649,13 +650,13 @@ public class RCar2 : MonoBehaviour
             if (angle_right_t > 90.0f)
             {
 
-                g_CarCtrl.FrontLeftWheelCollider.steerAngle = -_AngleForSteerL_Dummy;
-                g_CarCtrl.FrontRightWheelCollider.steerAngle = -_AngleForSteerR_Dummy;
+                g_CarCtrl.FrontLeftWheelCollider.steerAngle = -fSteerAngleL;
+                g_CarCtrl.FrontRightWheelCollider.steerAngle = -fSteerAngleR;
             }
             else
             {
-                g_CarCtrl.FrontLeftWheelCollider.steerAngle = _AngleForSteerL_Dummy;
-                g_CarCtrl.FrontRightWheelCollider.steerAngle = _AngleForSteerR_Dummy;
+                g_CarCtrl.FrontLeftWheelCollider.steerAngle = fSteerAngleL;
+                g_CarCtrl.FrontRightWheelCollider.steerAngle = fSteerAngleR;
             }
 
             float fMag = rigidbody.velocity.magnitude * 3.0f;
@@ -677,7 +678,7 @@ public class RCar2 : MonoBehaviour
 
             // After a tree hit the car reverses for 20 steering turns, then clears the hit state
             // and drives on.
-            if (g_nRunStage == 1 && g_b_HitTree && g_scp_FrontCube.g_n_FrontBlockCount > 10)
+            if (g_nRunStage == GC.STAGE_RUN && g_b_HitTree && g_scp_FrontCube.g_n_FrontBlockCount > 10)
             {
                 g_n_HitTreeCount++;
 
@@ -690,13 +691,13 @@ public class RCar2 : MonoBehaviour
                     if (angle_right_t > 90.0f)
                     {
 
-                        g_CarCtrl.FrontLeftWheelCollider.steerAngle = -_AngleForSteerL_Dummy;
-                        g_CarCtrl.FrontRightWheelCollider.steerAngle = -_AngleForSteerR_Dummy;
+                        g_CarCtrl.FrontLeftWheelCollider.steerAngle = -fSteerAngleL;
+                        g_CarCtrl.FrontRightWheelCollider.steerAngle = -fSteerAngleR;
                     }
                     else
                     {
-                        g_CarCtrl.FrontLeftWheelCollider.steerAngle = _AngleForSteerL_Dummy;
-                        g_CarCtrl.FrontRightWheelCollider.steerAngle = _AngleForSteerR_Dummy;
+                        g_CarCtrl.FrontLeftWheelCollider.steerAngle = fSteerAngleL;
+                        g_CarCtrl.FrontRightWheelCollider.steerAngle = fSteerAngleR;
                     }
                 }
                 else
@@ -751,7 +752,7 @@ public class RCar2 : MonoBehaviour
         transform.position = closestPosition;
 
 
-        if (bReqFace2Next == true)
+        if (bReqFace2Next)
         {
             transform.position = g_v3Pos_Curr;
 
@@ -777,7 +778,7 @@ public class RCar2 : MonoBehaviour
 // initial setting.
 //
 
-        if (g_b_InitG == true)
+        if (g_b_InitG)
         {
             g_b_InitG = false;
 			
@@ -791,7 +792,7 @@ public class RCar2 : MonoBehaviour
             g_SShadow.enabled = false;
            
             // Shadows stay hidden when global setting 55 is 1 or lower.
-            if( (int)XML_DB.g_lis_GV_I[55].nValue <= 1 )
+            if( XML_DB.g_lis_GV_I[55].nValue <= 1 )
             {
                 g_b_Req_HideSwiftShadow = true;
             }
@@ -813,7 +814,7 @@ public class RCar2 : MonoBehaviour
 
         ShieldUp_Update();
 
-        if ( (g_nRunStage == 1) || g_b_HitTree )
+        if ( (g_nRunStage == GC.STAGE_RUN) || g_b_HitTree )
         {
             float fMag = rigidbody.velocity.magnitude * 3.0f;
 
@@ -836,7 +837,7 @@ public class RCar2 : MonoBehaviour
                     }
                     else
                     {
-                        if (g_b_HitTree == false)
+                        if (!g_b_HitTree)
                             RePos(false);
                         else
                         {
@@ -855,7 +856,7 @@ public class RCar2 : MonoBehaviour
             // dropped.
             if ( fMag > 80.0f )
             {
-                if (g_b_HitTree == true)
+                if (g_b_HitTree)
                 {
                     g_b_HitTree = false;
                     g_n_HitTreeCount = 0;
@@ -867,7 +868,7 @@ public class RCar2 : MonoBehaviour
             }
         }
 
-        if (g_nRunStage == 1)
+        if (g_nRunStage == GC.STAGE_RUN)
         {
             // Facing within 60 degrees of the target keeps the stuck timer at zero unless a tree
             // hit is being handled.
@@ -879,7 +880,7 @@ public class RCar2 : MonoBehaviour
 
         }
 
-        if(g_nRunStage == 1)
+        if(g_nRunStage == GC.STAGE_RUN)
         {
             g_fCircleTime += Time.deltaTime;
         }
@@ -899,25 +900,25 @@ public class RCar2 : MonoBehaviour
         {
             RePos( true );
         }
-        if (g_bRun && g_nRunStage == 1)
+        if (g_bRun && g_nRunStage == GC.STAGE_RUN)
         {
             g_faccRaceTime += Time.deltaTime;
         }
 
-        // flying
+        // upright
 
-        bool flying = true;
-        // The car counts as flying, and its shadow is shown, only while pitch and roll are within
+        bool bUpright = true;
+        // The car counts as upright, and its shadow is shown, only while pitch and roll are within
         // 45 degrees of level; Euler angles are 0..360, so the 180 split covers both tilt
         // directions.
         if ((transform.eulerAngles.x > 45 && transform.eulerAngles.x < 180 || transform.eulerAngles.x < 315 && transform.eulerAngles.x > 180) ||
             (transform.eulerAngles.z > 45 && transform.eulerAngles.z < 180 || transform.eulerAngles.z < 315 && transform.eulerAngles.z > 180))
         {
-            flying = false;
+            bUpright = false;
         }
 
         if (!g_b_Req_HideSwiftShadow)
-        g_SShadow.enabled = flying;
+        g_SShadow.enabled = bUpright;
 	}
 
 
@@ -983,16 +984,16 @@ public class RCar2 : MonoBehaviour
             g_n_SpeedUp_Count++;
             g_n_SpeedUpStage = 0;
 
-            bool bFlag = true;
+            bool bLightOn = true;
             if (g_n_SpeedUp_Count > 3)
             {
                 g_n_SpeedUp_Count = 0;
-                bFlag = false;
+                bLightOn = false;
             }
 
             for (int i = 0; i < RedLightsSpeedUp.Length; i++)
             {
-                RedLightsSpeedUp[i].enabled = bFlag;
+                RedLightsSpeedUp[i].enabled = bLightOn;
             }
         }
         else
@@ -1026,9 +1027,9 @@ public class RCar2 : MonoBehaviour
 
 		switch (nType)
 		{
-		     case 2: // Machine gun.
+		     case GC.CST_SHOT_GUN: // Machine gun.
 			{
-                 if ((int)g_nItem_Gun > 0)
+                 if (g_nItem_Gun > 0)
 				 {
                      g_nItem_Gun--;
 
@@ -1063,24 +1064,24 @@ public class RCar2 : MonoBehaviour
                  }
 			}
 			break;
-		     case 3: // Missile
+		     case GC.CST_SHOT_MISSILE: // Missile
 			{
 				bFireFlag = false;
 
                  // nPara0 picks the missile type: 0 normal, 1 air, 2 zeus. Air and zeus need the
                  // launcher to allow them, and nPara1 must be 0.
-                 if ( ( (int)g_nItem_Missile > 0 ) && ( nPara1 == 0 ) 
+                 if ( ( g_nItem_Missile > 0 ) && ( nPara1 == 0 ) 
                     && (nPara0 == 0) )
                  {
                      g_nItem_Missile--;
 					 bFireFlag=true;
                  }
-                else if (((int)g_nItem_Missile_AIR > 0) && (nPara1 == 0) && (nPara0 == 1) && g_b_Missile_Air_Allow)
+                else if ((g_nItem_Missile_AIR > 0) && (nPara1 == 0) && (nPara0 == 1) && g_b_Missile_Air_Allow)
                 {
                     g_nItem_Missile_AIR--;
                     bFireFlag = true;
                 }
-                else if (((int)g_nItem_Missile_ZEUS > 0) && (nPara1 == 0) && (nPara0 == 2) && g_b_Missile_Zeus_Allow)
+                else if ((g_nItem_Missile_ZEUS > 0) && (nPara1 == 0) && (nPara0 == 2) && g_b_Missile_Zeus_Allow)
                 {
                     g_nItem_Missile_ZEUS--;
                     bFireFlag = true;
@@ -1100,9 +1101,9 @@ public class RCar2 : MonoBehaviour
                 }
 			}
 			break;
-		     case 4: // Mine
+		     case GC.CST_INSTALL_MINE: // Mine
 			{
-                if ( ( (int)g_nItem_Mine > 0 ) && g_Script_Now_Mine )
+                if ( ( g_nItem_Mine > 0 ) && g_Script_Now_Mine )
 				 {
                     g_nItem_Mine--;
 
@@ -1117,9 +1118,9 @@ public class RCar2 : MonoBehaviour
 				 }
 			}
 			break;
-			case 5:
+			case GC.CST_SPEED_UP:
 			{
-                 if ((int)g_nItem_Speed > 0)
+                 if (g_nItem_Speed > 0)
                  {
 
                      g_nItem_Speed--;
@@ -1131,12 +1132,12 @@ public class RCar2 : MonoBehaviour
 
 			}
 			break;
-			 case 6:
+			 case GC.CST_BRAKE_ON:
 			{
 				g_bBrake = true;
 			}
 			break;
-			 case 7:
+			 case GC.CST_BRAKE_OFF:
 			{
 				g_bBrake = false;
 			}
@@ -1157,7 +1158,7 @@ public class RCar2 : MonoBehaviour
 		    break;
             case 12:
                 {
-                    if ((int)g_nItem_Shield > 0)
+                    if (g_nItem_Shield > 0)
                     {
                         g_nItem_Shield--;
                         ShieldUp_Enable();
@@ -1199,56 +1200,56 @@ public class RCar2 : MonoBehaviour
     }
 
     Component[] comp = GetComponentsInChildren<Shoot_Missile>();
-    foreach( Shoot_Missile p_1 in comp )
+    foreach( Shoot_Missile scp_Missile in comp )
     {
-        p_1.BodyShow( g_nWD_L_Launcher, g_nWD_L_Rocket_G, g_nWD_L_Rocket_A, g_nWD_L_Rocket_Z);
-        if( p_1.g_nModel_ID == g_nWD_L_Launcher )
+        scp_Missile.BodyShow( g_nWD_L_Launcher, g_nWD_L_Rocket_G, g_nWD_L_Rocket_A, g_nWD_L_Rocket_Z);
+        if( scp_Missile.g_nModel_ID == g_nWD_L_Launcher )
         {
-            g_Script_Now_Missile = p_1;
+            g_Script_Now_Missile = scp_Missile;
         }
     }
 
     comp = GetComponentsInChildren<SMis_Disp>();
-    foreach( SMis_Disp p_2 in comp )
+    foreach( SMis_Disp scp_MisDisp in comp )
     {
-        p_2.BodyShow( g_nWD_L_Launcher);
+        scp_MisDisp.BodyShow( g_nWD_L_Launcher);
     }
 
 
 
     comp = GetComponentsInChildren<Shoot_Gun>();
-    foreach( Shoot_Gun p_3 in comp )
+    foreach( Shoot_Gun scp_Gun in comp )
     {
-        p_3.BodyShow( g_nWD_L_Gun );
+        scp_Gun.BodyShow( g_nWD_L_Gun );
         // Each gun model has a left (0) and right (1) mount. Both must match the chosen gun for
         // fire to alternate.
-        if( p_3.g_nModel_ID == g_nWD_L_Gun && p_3.g_nGunPosSide == 0 )
+        if( scp_Gun.g_nModel_ID == g_nWD_L_Gun && scp_Gun.g_nGunPosSide == 0 )
         {
-            g_Script_Now_Gun0 = p_3;
+            g_Script_Now_Gun0 = scp_Gun;
         }
-        if( p_3.g_nModel_ID == g_nWD_L_Gun && p_3.g_nGunPosSide == 1 )
+        if( scp_Gun.g_nModel_ID == g_nWD_L_Gun && scp_Gun.g_nGunPosSide == 1 )
         {
-            g_Script_Now_Gun1 = p_3;
+            g_Script_Now_Gun1 = scp_Gun;
         }
     }
     comp = GetComponentsInChildren<SGun_Disp>();
-    foreach( SGun_Disp p_4 in comp )
+    foreach( SGun_Disp scp_GunDisp in comp )
     {
-        p_4.BodyShow( g_nWD_L_Gun );
+        scp_GunDisp.BodyShow( g_nWD_L_Gun );
     }
 
     comp = GetComponentsInChildren<Shoot_Mine>();
-    foreach( Shoot_Mine p_5 in comp )
+    foreach( Shoot_Mine scp_Mine in comp )
     {
-        p_5.BodyShow( g_nWD_L_Mine );
+        scp_Mine.BodyShow( g_nWD_L_Mine );
         // The last mine script found becomes the active one.
-        g_Script_Now_Mine = p_5;
+        g_Script_Now_Mine = scp_Mine;
     }
 
     comp = GetComponentsInChildren<BodyClr>();
-    foreach( BodyClr p_6 in comp )
+    foreach( BodyClr scp_BodyClr in comp )
     {
-        p_6.ChangeClr( g_n_CS0_Color );
+        scp_BodyClr.ChangeClr( g_n_CS0_Color );
     }
 
 
@@ -1267,9 +1268,7 @@ public class RCar2 : MonoBehaviour
                 strData = XML_DB.g_lis_cardetail[i].strContent;
                 strr = strData.Split('_');
 
-                float fVal1 = float.Parse(strr[0]);
-
-                g_CarCtrl.maxspeed = fVal1; 
+                g_CarCtrl.maxspeed = float.Parse(strr[0]);
             }
         }
 
@@ -1283,7 +1282,7 @@ public class RCar2 : MonoBehaviour
                 strr = strData.Split('_');
 
                 // The turbo value is a percent bonus, e.g. 25 gives a boost of 1.25.
-                g_turbo_f_boost = (float.Parse(strr[0]) + 100.0f) / 100.0f;;
+                g_turbo_f_boost = (float.Parse(strr[0]) + 100.0f) / 100.0f;
                 g_turbo_f_lastingTime = 5.0f;
             }
         }
@@ -1300,8 +1299,8 @@ public class RCar2 : MonoBehaviour
             }
         }
 
-    float fb = 0;
-    float fb2 = 0;
+    float fWheelStiffness = 0;
+    float fSuspDistance = 0;
     for (int i = 0; i < XML_DB.g_lis_cardetail.Count; i++)
         {
             if (XML_DB.g_lis_cardetail[i].nT == 4 &&
@@ -1310,7 +1309,7 @@ public class RCar2 : MonoBehaviour
                 strData = XML_DB.g_lis_cardetail[i].strContent;
                 strr = strData.Split('_');
 
-                fb = float.Parse(strr[0]);
+                fWheelStiffness = float.Parse(strr[0]);
 
 
             }
@@ -1324,7 +1323,7 @@ public class RCar2 : MonoBehaviour
                 strData = XML_DB.g_lis_cardetail[i].strContent;
                 strr = strData.Split('_');
 
-                fb2 = float.Parse(strr[0]);
+                fSuspDistance = float.Parse(strr[0]);
             }
         }
 
@@ -1333,34 +1332,31 @@ public class RCar2 : MonoBehaviour
         foreach (WheelCollider wc in compt)
         {
             WheelFrictionCurve fc = wc.sidewaysFriction;
-            fc.stiffness = fb;
+            fc.stiffness = fWheelStiffness;
             wc.sidewaysFriction = fc;
 
             WheelFrictionCurve fc2 = wc.forwardFriction;
-            fc2.stiffness = fb;
+            fc2.stiffness = fWheelStiffness;
             wc.forwardFriction = fc2;
 
             JointSpring js = wc.suspensionSpring;
-            wc.suspensionDistance = fb2;
+            wc.suspensionDistance = fSuspDistance;
         }
 
 
-    string strr2 = XML_DB.Get_WeaponDetail_Content(0, 0, g_nWD_L_Launcher);
+    string strLauncher = XML_DB.Get_WeaponDetail_Content(0, 0, g_nWD_L_Launcher);
 
-    string strr3;
-    string[] strrr = strr2.Split('_');
+    string[] strLauncherParts = strLauncher.Split('_');
 
     // Launcher rows need at least four fields; fields 1 and 2 equal to "1" unlock the air and zeus
     // missiles.
-    if (strrr.Length >= 4)
+    if (strLauncherParts.Length >= 4)
     {
-        strr3 = strrr[1];
-        if (strr3 == "1")
+        if (strLauncherParts[1] == "1")
         {
             g_b_Missile_Air_Allow = true;
         }
-        strr3 = strrr[2];
-        if (strr3 == "1")
+        if (strLauncherParts[2] == "1")
         {
             g_b_Missile_Zeus_Allow = true;
         }
@@ -1383,7 +1379,7 @@ public class RCar2 : MonoBehaviour
    {
       g_nRunStage = _stage;
 
-      if( _stage == 1 )
+      if( _stage == GC.STAGE_RUN )
       {
       }
 
@@ -1427,14 +1423,14 @@ public class RCar2 : MonoBehaviour
         {
             if (g_n_ShieldUPStage == 0)
             {
-                bullet scp_n_1 = collision.gameObject.GetComponent<bullet>();
-                float Val1 = Random.Range(-scp_n_1.g_nDestoryPower, scp_n_1.g_nDestoryPower);
+                bullet scp_Bullet = collision.gameObject.GetComponent<bullet>();
+                float fYawOffset = Random.Range(-scp_Bullet.g_nDestoryPower, scp_Bullet.g_nDestoryPower);
                 Vector3 vAngle = transform.eulerAngles;
-                vAngle.y += Val1;
+                vAngle.y += fYawOffset;
                 transform.rotation = Quaternion.Euler(vAngle);
 
                 g_CarCtrl.motorInput = -0.5f;
-                g_n_Hit_Brake_Count = scp_n_1.g_nDestoryPower;
+                g_n_Hit_Brake_Count = scp_Bullet.g_nDestoryPower;
                 g_n_Non_Accel_Count = 0;
                 g_n_Non_Accel_Level = 10;
 				
@@ -1449,7 +1445,7 @@ public class RCar2 : MonoBehaviour
         else if (collision.gameObject.name.Contains("Tree"))
         {
                 // Only a front hit while driving forward starts the tree recovery.
-                if (bForwardTouch == true && g_CarCtrl.motorInput > 0)
+                if (bForwardTouch && g_CarCtrl.motorInput > 0)
                 {
                     g_b_HitTree = true;
                 }
@@ -1471,7 +1467,7 @@ public class RCar2 : MonoBehaviour
         else if (collision.gameObject.name.Contains("Pillar"))
         {
             
-                    if (bForwardTouch == true && g_CarCtrl.motorInput > 0)
+                    if (bForwardTouch && g_CarCtrl.motorInput > 0)
                     {
                         g_b_HitTree = true;
                     }
@@ -1498,9 +1494,9 @@ public class RCar2 : MonoBehaviour
         {
             if (g_n_ShieldUPStage == 0)
             {
-                Missile scp_d_1 = collision.gameObject.GetComponent<Missile>(); 
+                Missile scp_Missile = collision.gameObject.GetComponent<Missile>(); 
                 // Missile and mine damage is their power less 10 per armour level, as traps cost.
-                float Dest_Level = scp_d_1.g_nDestoryPower - g_nArmor * 10;
+                float Dest_Level = scp_Missile.g_nDestoryPower - g_nArmor * 10;
 
                 g_n_Non_Accel_Count = 0;
                 g_n_Non_Accel_Level = 60;
@@ -1517,11 +1513,10 @@ public class RCar2 : MonoBehaviour
 
 
                 Quaternion q1 = Quaternion.FromToRotation(Vector3.up, Vector3.zero);
-                Vector3 vec = transform.position;
 
-                GameObject s_spark
-                    = (GameObject)GameObject.Instantiate(Effect_Smoke_Small, vec, q1);
-                followObj fScp = s_spark.GetComponent<followObj>();
+                GameObject s_smoke
+                    = (GameObject)GameObject.Instantiate(Effect_Smoke_Small, transform.position, q1);
+                followObj fScp = s_smoke.GetComponent<followObj>();
                 fScp.follow_GObj = gameObject;
 
                 if ((!g_bPlayerControl) && 
@@ -1584,7 +1579,7 @@ public class RCar2 : MonoBehaviour
 
             // The wall side steers the recovery in NPC_Running_T2: front hit reverses, rear hit
             // drives forward.
-            if (bForwardTouch == true)
+            if (bForwardTouch)
             {
                 g_n_HitSide = 1;
             }
@@ -1613,8 +1608,8 @@ public class RCar2 : MonoBehaviour
 
         else if (collision.gameObject.name.Contains("Mine"))
         {
-            Mine scp_m_1 = collision.gameObject.GetComponent<Mine>(); Vector3 vd;
-            float Dest_Level = scp_m_1.g_nDestoryPower - g_nArmor * 10;
+            Mine scp_Mine = collision.gameObject.GetComponent<Mine>(); Vector3 vd;
+            float Dest_Level = scp_Mine.g_nDestoryPower - g_nArmor * 10;
 
             g_n_Hit_Brake_Count = 3;
             g_n_Non_Accel_Count = 0;
@@ -1758,21 +1753,18 @@ public class RCar2 : MonoBehaviour
    {
         bool bQuerySetPos = false;
         int nIn = 0;
-        int nCurrIN = 0;
         int nPrevIN = 0;
         int nNextIN = 0;
         int nNext2 = 0;
 
         if (other.gameObject.name.Contains("SB_"))
         {
-            string Msg1 = other.gameObject.name;
-            string[] Val1 = Msg1.Split('_');
+            string[] strNameParts = other.gameObject.name.Split('_');
 
-            nIn = int.Parse(Val1[1]);
-            nCurrIN = nIn;
+            nIn = int.Parse(strNameParts[1]);
             // Distance counting starts only on the first touch of waypoint 0, so driving before
             // the start line does not count.
-            if ((!g_b_ZeroWPTouch) && (nCurrIN == 0))
+            if ((!g_b_ZeroWPTouch) && (nIn == 0))
             {
                 g_b_Start_Distance_Count = true;
                 g_b_ZeroWPTouch = true;
@@ -1839,7 +1831,7 @@ public class RCar2 : MonoBehaviour
             else
             {
                 nIn--;
-                if (g_nRunStage == 1)
+                if (g_nRunStage == GC.STAGE_RUN)
                 {
                     if (nIn == 0 && g_b_ZeroWPTouch && g_b_HalfWPTouch )
                     {
@@ -1869,7 +1861,7 @@ public class RCar2 : MonoBehaviour
 
                 g_v3Pos_Next = gDat_Battle.lis_WayPoint[nIn].v3Centre;
 
-                 if (g_nRunStage == 1)
+                 if (g_nRunStage == GC.STAGE_RUN)
                  {
                      // In clockwise order the lap flag is raised when the wrap lands on index 0;
                      // counter-clockwise raises it earlier, when the decrement reaches 0.
@@ -1925,7 +1917,7 @@ public class RCar2 : MonoBehaviour
             if (g_b_Start_Distance_Count)
             {
                 Vector3 vTemp = g_v3Pos_Next - g_v3Pos_Curr;
-                vTemp.y = 0; ;
+                vTemp.y = 0;
 
                 g_Race_fRunLength = 0;
                 g_Race_fAccDistance += Vector3.Magnitude(vTemp);
@@ -1980,7 +1972,7 @@ public class RCar2 : MonoBehaviour
     {
         if (g_bPlayerControl && g_nRunStage != 2)
             return;
-        if (g_nRunStage == 0)
+        if (g_nRunStage == GC.STAGE_NOT_RUN)
             return;
        
         if (!g_bPlayerControl)
@@ -2016,7 +2008,7 @@ public class RCar2 : MonoBehaviour
 				case 1:
 				case 2:
 				case 3:
-                        Car_Touch_Ctrl(2, 0, 0, 0);
+                        Car_Touch_Ctrl(GC.CST_SHOT_GUN, 0, 0, 0);
 					break;
 				case 6:
 				case 7:
@@ -2025,23 +2017,23 @@ public class RCar2 : MonoBehaviour
                         break;
 				case 10:
 				case 11:
-                        Car_Touch_Ctrl(3, 0, 0, 0);
+                        Car_Touch_Ctrl(GC.CST_SHOT_MISSILE, 0, 0, 0);
 					break;
 				case 13:
 				case 14:
-                        Car_Touch_Ctrl(3, 0, 1, 0);
+                        Car_Touch_Ctrl(GC.CST_SHOT_MISSILE, 0, 1, 0);
 					break;
 				case 15:
 				case 16:
-                        Car_Touch_Ctrl(3, 0, 2, 0);
+                        Car_Touch_Ctrl(GC.CST_SHOT_MISSILE, 0, 2, 0);
 					break;
 				case 20:
 				case 21:
-                        Car_Touch_Ctrl(4, 0, 0, 0);
+                        Car_Touch_Ctrl(GC.CST_INSTALL_MINE, 0, 0, 0);
 					break;
 				case 30:
 				case 31:
-                        Car_Touch_Ctrl(5, 0, 0, 0);
+                        Car_Touch_Ctrl(GC.CST_SPEED_UP, 0, 0, 0);
 					break;
                 }
                 g_n_CPU_Shot_Count = 0;
@@ -2068,15 +2060,15 @@ public class RCar2 : MonoBehaviour
         if (v3.y < 0 || v3.y > Screen.height)
             return;
 
-        Vector3 vD1 = transform.position-Camera.main.transform.position;
-        vD1.y = 0;
+        Vector3 vToCar = transform.position-Camera.main.transform.position;
+        vToCar.y = 0;
 
         Vector3 vF = Camera.main.transform.forward;
         vF.y = 0;
 
-        float fDot = Vector3.Angle(vF, vD1);
+        float fAngle = Vector3.Angle(vF, vToCar);
 
-        if (fDot > 80)
+        if (fAngle > 80)
             return;
 
 
