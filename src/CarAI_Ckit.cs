@@ -73,7 +73,7 @@ public class CarAI_CKIT : MonoBehaviour
     public int g_nWD_L_Gun = 0;
     public int g_nWD_L_Mine = 0;
     public int g_nArmorDefend = 0;
-    public int g_nRunStage = 0;
+    public int g_nRunStage = GC.STAGE_NOT_RUN;
     public int g_n_DirFlag = 0;
     public float g_fRT_SteerAngle = 0;
     public int g_n_AnitSlipOut = 0;
@@ -203,17 +203,16 @@ public class CarAI_CKIT : MonoBehaviour
     private void SndEffect_Init_T2()
     {
         as_Snd = new AudioSource[5];
-        TextAsset actttt = ((TextAsset)Resources.Load("xml/CAR_Snd", typeof(TextAsset)));
+        TextAsset ta_CarSnd = ((TextAsset)Resources.Load("xml/CAR_Snd", typeof(TextAsset)));
         int nAddCount = 0;
-        string path = actttt.ToString();
-        XMLInStream dbIn = new XMLInStream(path);
+        string strXml = ta_CarSnd.ToString();
+        XMLInStream dbIn = new XMLInStream(strXml);
         dbIn.List("SND", (XMLInStream entryStream) =>
         {
             string str;
             entryStream.Attribute("NAME", out str);
             as_Snd[nAddCount] = (AudioSource)gameObject.AddComponent("AudioSource");
-            AudioClip x000 = ((AudioClip)Resources.Load("snd/" + str, typeof(AudioClip)));
-            as_Snd[nAddCount].clip = x000;
+            as_Snd[nAddCount].clip = (AudioClip)Resources.Load("snd/" + str, typeof(AudioClip));
             as_Snd[nAddCount].volume = 1;
             nAddCount++;
         });
@@ -257,13 +256,11 @@ public class CarAI_CKIT : MonoBehaviour
         g_v3pos = gDat_Battle.lis_WayPoint[0].v3Centre;
         g_v3Pos_Next_L = gDat_Battle.lis_WayPoint[0].v3Left_Dir;
         g_v3Pos_Next_R = gDat_Battle.lis_WayPoint[0].v3Right_Dir;
-        int nID1 = gDat_Battle.lis_WayPoint.Count - 1;
-        g_v3Pos_Next_Dir = gDat_Battle.lis_WayPoint[0].v3Centre - gDat_Battle.lis_WayPoint[nID1].v3Centre;
+        int nLastWP = gDat_Battle.lis_WayPoint.Count - 1;
+        g_v3Pos_Next_Dir = gDat_Battle.lis_WayPoint[0].v3Centre - gDat_Battle.lis_WayPoint[nLastWP].v3Centre;
 
 
-        Vector3 v3Shift;
-        v3Shift = new Vector3();
-        v3Shift = Vector3.zero;
+        Vector3 v3Shift = Vector3.zero;
 
         //					Allocate the Diff
         if (g_fRaceTrackLineID < 0)
@@ -307,8 +304,8 @@ public class CarAI_CKIT : MonoBehaviour
         g_v3pos = gDat_Battle.lis_WayPoint[0].v3Centre;
         g_v3Pos_Next_L = gDat_Battle.lis_WayPoint[0].v3Left_Dir;
         g_v3Pos_Next_R = gDat_Battle.lis_WayPoint[0].v3Right_Dir;
-        int nID1 = gDat_Battle.lis_WayPoint.Count - 1;
-        g_v3Pos_Next_Dir = gDat_Battle.lis_WayPoint[0].v3Centre - gDat_Battle.lis_WayPoint[nID1].v3Centre;
+        int nLastWP = gDat_Battle.lis_WayPoint.Count - 1;
+        g_v3Pos_Next_Dir = gDat_Battle.lis_WayPoint[0].v3Centre - gDat_Battle.lis_WayPoint[nLastWP].v3Centre;
 
         g_v3Pos_Next = g_v3pos;
         g_v3pos2 = g_v3pos;
@@ -321,10 +318,8 @@ public class CarAI_CKIT : MonoBehaviour
         g_fLastPosY = transform.position.y;
         g_v3LastPos = transform.position;
         #region		Effect	init
-        SndEffect_Crash = new AudioSource();
         SndEffect_Crash = (AudioSource)gameObject.AddComponent("AudioSource");
-        AudioClip x000 = ((AudioClip)Resources.Load("snd/cr0", typeof(AudioClip)));
-        SndEffect_Crash.clip = x000;
+        SndEffect_Crash.clip = (AudioClip)Resources.Load("snd/cr0", typeof(AudioClip));
         SndEffect_Crash.minDistance = 5;
         SndEffect_Crash.maxDistance = 500;
         SndEffect_Crash.rolloffMode = AudioRolloffMode.Logarithmic;
@@ -373,7 +368,7 @@ public class CarAI_CKIT : MonoBehaviour
         {
             return;
         }
-        if (g_bRun == false)
+        if (!g_bRun)
         {
             return;
         }
@@ -416,7 +411,7 @@ public class CarAI_CKIT : MonoBehaviour
                 break;
 
             case GC.CST_SHOT_GUN: //shoot  gun
-                if ((int)g_nItem_Gun > 0)
+                if (g_nItem_Gun > 0)
                 {
                     g_nItem_Gun--;
                     // Guns alternate sides each shot. The ammo is spent even if that side's gun
@@ -442,13 +437,13 @@ public class CarAI_CKIT : MonoBehaviour
             case GC.CST_SHOT_MISSILE: //shoot missile
                 // This overload only decrements the missile count. The launch itself is done by
                 // the four-argument overload.
-                if ((int)g_nItem_Missile > 0)
+                if (g_nItem_Missile > 0)
                 {
                     g_nItem_Missile--;
                 }
                 break;
             case GC.CST_INSTALL_MINE: //shoot  mine
-                if ((int)g_nItem_Mine > 0 && g_Script_Now_Mine)
+                if (g_nItem_Mine > 0 && g_Script_Now_Mine)
                 {
                     g_nItem_Mine--;
                     if (g_Script_Now_Mine)
@@ -458,20 +453,20 @@ public class CarAI_CKIT : MonoBehaviour
                 }
                 break;
 
-            case 5://add  turbo
-                if ((int)g_nItem_Speed > 0)
+            case GC.CST_SPEED_UP://add  turbo
+                if (g_nItem_Speed > 0)
                 {
                     g_nItem_Speed--;
                     mv_Speed_Up();
                 }
                 break;
 
-            case 6:
+            case GC.CST_BRAKE_ON:
                 g_bBrake = true;
                 backLightShow(true);
                 break;
 
-            case 7:
+            case GC.CST_BRAKE_OFF:
                 g_bBrake = false;
                 backLightShow(false);
                 break;
@@ -489,7 +484,7 @@ public class CarAI_CKIT : MonoBehaviour
         {
             return;
         }
-        if (g_bRun == false)
+        if (!g_bRun)
         {
             return;
         }
@@ -530,7 +525,7 @@ public class CarAI_CKIT : MonoBehaviour
                 break;
 
             case GC.CST_SHOT_GUN: //shoot  gun
-                if ((int)g_nItem_Gun > 0)
+                if (g_nItem_Gun > 0)
                 {
                     g_nItem_Gun--;
                     if (g_GunShotSide == 0)
@@ -555,32 +550,32 @@ public class CarAI_CKIT : MonoBehaviour
                 break;
             case GC.CST_SHOT_MISSILE: //shoot missile
                 bDo = false;
-                if ((int)g_nItem_Missile > 0 && nPara1 == 0 && nPara0 == 0)
+                if (g_nItem_Missile > 0 && nPara1 == 0 && nPara0 == 0)
                 {
                     g_nItem_Missile--;
                     bDo = true;
                 }
-                else if ((int)g_nItem_Missile_SRAM_S > 0 && nPara1 == 0 && nPara0 == 1)
+                else if (g_nItem_Missile_SRAM_S > 0 && nPara1 == 0 && nPara0 == 1)
                 {
                     g_nItem_Missile_SRAM_S--;
                     bDo = true;
                 }
-                else if ((int)g_nItem_Missile_LRCM_G > 0 && nPara1 == 1 && nPara0 == 0)
+                else if (g_nItem_Missile_LRCM_G > 0 && nPara1 == 1 && nPara0 == 0)
                 {
                     g_nItem_Missile_LRCM_G--;
                     bDo = true;
                 }
-                else if ((int)g_nItem_Missile_LRCM_S > 0 && nPara1 == 1 && nPara0 == 1)
+                else if (g_nItem_Missile_LRCM_S > 0 && nPara1 == 1 && nPara0 == 1)
                 {
                     g_nItem_Missile_LRCM_S--;
                     bDo = true;
                 }
-                else if ((int)g_nItem_Missile_AMM_G > 0 && nPara1 == 2 && nPara0 == 0)
+                else if (g_nItem_Missile_AMM_G > 0 && nPara1 == 2 && nPara0 == 0)
                 {
                     g_nItem_Missile_AMM_G--;
                     bDo = true;
                 }
-                else if ((int)g_nItem_Missile_AMM_S > 0 && nPara1 == 2 && nPara0 == 1)
+                else if (g_nItem_Missile_AMM_S > 0 && nPara1 == 2 && nPara0 == 1)
                 {
                     g_nItem_Missile_AMM_S--;
                     bDo = true;
@@ -592,7 +587,7 @@ public class CarAI_CKIT : MonoBehaviour
                 }
                 break;
             case GC.CST_INSTALL_MINE: //shoot  mine
-                if ((int)g_nItem_Mine > 0 && g_Script_Now_Mine)
+                if (g_nItem_Mine > 0 && g_Script_Now_Mine)
                 {
                     g_nItem_Mine--;
                     if (g_Script_Now_Mine)
@@ -602,8 +597,8 @@ public class CarAI_CKIT : MonoBehaviour
                 }
                 break;
 
-            case 5://add  turbo
-                if ((int)g_nItem_Speed > 0)
+            case GC.CST_SPEED_UP://add  turbo
+                if (g_nItem_Speed > 0)
                 {
                     g_nItem_Speed--;
                     mv_Speed_Up();
@@ -635,12 +630,12 @@ public class CarAI_CKIT : MonoBehaviour
                     v3TargetPos.x = transform.position.x;
                     v3TargetPos.z = transform.position.z;
                     v3TargetPos.y = v3TargetPos.y + 20;
-                    GameObject obj1 = Instantiate(gobj_Heli_0, v3TargetPos
+                    GameObject gobj_Heli = Instantiate(gobj_Heli_0, v3TargetPos
                                                  , transform.rotation)
                                                  as GameObject;
                     // The line number in the name identifies which car called the helicopter.
-                    obj1.name = obj1.name + "ID" + nLine.ToString() + "_";
-                    Heli sHeli = obj1.GetComponent<Heli>();
+                    gobj_Heli.name = gobj_Heli.name + "ID" + nLine.ToString() + "_";
+                    Heli sHeli = gobj_Heli.GetComponent<Heli>();
                     sHeli.Create(nPara0, g_Race_nLastSetBlock, nLine);
                 }
                 break;
@@ -706,7 +701,7 @@ public class CarAI_CKIT : MonoBehaviour
                 g_nItem_Speed++;
                 break;
             case 1:
-                g_nItem_Gun = (int)g_nItem_Gun + 10;
+                g_nItem_Gun = g_nItem_Gun + 10;
                 break;
             case 2:
                 g_nItem_Missile++;
@@ -747,7 +742,7 @@ public class CarAI_CKIT : MonoBehaviour
             {
                 g_n_CPU_Shot_Count++;
 
-                if (g_n_CPU_Shot_Count > 15 && g_bRun == true)
+                if (g_n_CPU_Shot_Count > 15 && g_bRun)
                 {
                     int nRand = 0;
                     if (gDat_Battle.g_s_nSceneID < 16)
@@ -862,7 +857,7 @@ public class CarAI_CKIT : MonoBehaviour
         {
             return;
         }
-        if (g_bPlayerControl == false)
+        if (!g_bPlayerControl)
         {
             return;
         }
@@ -891,9 +886,9 @@ public class CarAI_CKIT : MonoBehaviour
         g_v3NexTargetPos = g_v3Pos_Next + v3OutDir * g_nAntiSODir;
         g_v3NexTargetPos2 = g_v3pos2 + v3OutDir2 * g_nAntiSODir;
 
-        float g_f_Local_Distance = Vector3.Magnitude(transform.position - g_v3NexTargetPos) / Vector3.Magnitude(g_v3Pos_Curr - g_v3NexTargetPos);
-        Vector3 v3Posx = (g_v3NexTargetPos + g_v3NexTargetPos2) / 2;
-        Vector3 v3Dir01 = Vector3.Normalize(v3Posx - transform.position);
+        float fLocalDistance = Vector3.Magnitude(transform.position - g_v3NexTargetPos) / Vector3.Magnitude(g_v3Pos_Curr - g_v3NexTargetPos);
+        Vector3 v3PosGoal = (g_v3NexTargetPos + g_v3NexTargetPos2) / 2;
+        Vector3 v3Dir01 = Vector3.Normalize(v3PosGoal - transform.position);
         v3Dir01.y = 0;
         Vector3 v3Truck_fwd = transform.forward;
 
@@ -922,7 +917,7 @@ public class CarAI_CKIT : MonoBehaviour
     #region Class Method :	Player_Run
     private void Player_Run()
     {
-        if (g_bPlayerControl == true && g_bRun == true)
+        if (g_bPlayerControl && g_bRun)
         {
             float ff = GetComponent<Rigidbody>().velocity.magnitude * 14;
             float fDamp = 1;
@@ -975,9 +970,9 @@ public class CarAI_CKIT : MonoBehaviour
 
         v3Dir2 = v3Dir2 + transform.position;
 
-        Vector3 v3Posah = g_v3NexTargetPos;
-        v3Posah.y = transform.position.y;
-        transform.LookAt(v3Posah);
+        Vector3 v3LookPos = g_v3NexTargetPos;
+        v3LookPos.y = transform.position.y;
+        transform.LookAt(v3LookPos);
     }
     #endregion
 
@@ -999,15 +994,15 @@ public class CarAI_CKIT : MonoBehaviour
         float fTurn_Angle = Vector3.Angle(v3Truck_fwd, g_v3Pos_Next_Dir);
         Vector3 v3Posx = g_v3NexTargetPos - transform.position;
         v3Truck_fwd = transform.forward;
-        Vector3 v3Posah = Vector3.Lerp(transform.forward, g_v3Pos_Next_Dir, 0.3f);
-        v3Posah = v3Posah + transform.position;
+        Vector3 v3LookPos = Vector3.Lerp(transform.forward, g_v3Pos_Next_Dir, 0.3f);
+        v3LookPos = v3LookPos + transform.position;
 
         if (fTurn_Angle > 80)
         {
             g_n_Face2PointCount++;
             if (g_n_Face2PointCount > 60)
             {
-                transform.LookAt(v3Posah);
+                transform.LookAt(v3LookPos);
             }
         }
         else
@@ -1049,7 +1044,7 @@ public class CarAI_CKIT : MonoBehaviour
             g_n_SpeedUp_Count = 0;
         }
 
-        if (g_b_SpeedUp == true)
+        if (g_b_SpeedUp)
         {
             g_f_Local_Speed = 1;
             g_n_SpeedUp_Count++;
@@ -1095,7 +1090,7 @@ public class CarAI_CKIT : MonoBehaviour
         }
 
         g_f_Local_Speed = 1;
-        if (g_bBrake == true)
+        if (g_bBrake)
         {
             g_f_Local_Speed = -1;
         }
@@ -1134,15 +1129,11 @@ public class CarAI_CKIT : MonoBehaviour
         // once. Passing -999 to Set_Init_Rot means no rotation.
         if (g_f_Init_RotY != -999)
         {
-            Vector3 angle1 = new Vector3(0, g_f_Init_RotY, 0);
-            transform.Rotate(angle1);
+            transform.Rotate(new Vector3(0, g_f_Init_RotY, 0));
             g_f_Init_RotY = -999;
         }
 
-        if (!g_bPlayerControl && g_nGameMode == 10)
-        {
-        }
-        else
+        if (g_bPlayerControl || g_nGameMode != 10)
         {
             // Local cars are made non-kinematic on the first step and kinematic again on step 90.
             // RunStart(GC.STAGE_RUN) is what turns physics back on for the race.
@@ -1177,7 +1168,7 @@ public class CarAI_CKIT : MonoBehaviour
 
         // Remote cars are driven by the transform alone. Rigidbody motion is zeroed so physics
         // cannot fight the received rotation and per-step delta.
-        if (!g_bPlayerControl && g_nGameMode == 10 && g_Net_b_PlayerQuit == false)
+        if (!g_bPlayerControl && g_nGameMode == 10 && !g_Net_b_PlayerQuit)
         {
             GetComponent<Rigidbody>().velocity = Vector3.zero;
             GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
@@ -1188,13 +1179,13 @@ public class CarAI_CKIT : MonoBehaviour
 
             transform.position +=  g_v3_Moving_delta ;
 
-            Vector3 v3TxT9 = transform.position;
+            Vector3 v3Pos = transform.position;
             // Height is snapped to the network value only when it drifts by more than 0.5, which
             // avoids jitter from small differences.
-            if(Mathf.Abs(v3TxT9.y - g_Net_v3_Pos.y) > 0.5f)
+            if(Mathf.Abs(v3Pos.y - g_Net_v3_Pos.y) > 0.5f)
             {
-                v3TxT9.y = g_Net_v3_Pos.y;
-                transform.position = v3TxT9;
+                v3Pos.y = g_Net_v3_Pos.y;
+                transform.position = v3Pos;
             }
 
             // The lerp value grows by 0.01 per step and wraps past 1. Roughly every 90 physics
@@ -1218,10 +1209,10 @@ public class CarAI_CKIT : MonoBehaviour
         if (g_b_InitG)
         {
             g_b_InitG = false;
-            AudioSource my_script = GetComponentInChildren<AudioSource>();
+            AudioSource as_Engine = GetComponentInChildren<AudioSource>();
             if (g_nSet_SW_Snd == 1)
             {
-                my_script.Play();
+                as_Engine.Play();
             }
         }
 
@@ -1270,7 +1261,7 @@ public class CarAI_CKIT : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         bool bDo = false;
-        int nBnColliderID = 0;
+        int nBlockID = 0;
 
         if (other.gameObject.name.Contains("SB_"))
         {
@@ -1279,8 +1270,8 @@ public class CarAI_CKIT : MonoBehaviour
 
             // int.Parse throws if the text after the first underscore is not an integer. Track
             // trigger names must keep the "SB_<number>" form.
-            nBnColliderID = int.Parse(arrs[1]);
-            nBnColliderID++;
+            nBlockID = int.Parse(arrs[1]);
+            nBlockID++;
         }
         else if (other.gameObject.name.Contains("Sensor_Acc"))
         {
@@ -1288,26 +1279,26 @@ public class CarAI_CKIT : MonoBehaviour
         }
         else if (other.gameObject.name.Contains("Sensor_Item"))
         {
-            if (g_bRun == true)
+            if (g_bRun)
             {
                 Rand_GetItem();
             }
         }
 
-        // Non-"SB_" triggers leave nBnColliderID at 0, which always passes this test. The result
+        // Non-"SB_" triggers leave nBlockID at 0, which always passes this test. The result
         // is only used inside the "SB_" branch below, so it has no effect for them.
-        if (nBnColliderID < (nColliderID + 5))
+        if (nBlockID < (nColliderID + 5))
         {
             bDo = true;
         }
 
         if (other.gameObject.name.Contains("SB_"))
         {
-            if (bDo == true)
+            if (bDo)
             {
                 // The lap count only advances on the first block trigger after the last waypoint
                 // has wrapped the target back to index 0.
-                if (g_bNextRoadSet_CircleUp == true)
+                if (g_bNextRoadSet_CircleUp)
                 {
                     g_bNextRoadSet_CircleUp = false;
                     g_nCircle++;
@@ -1332,17 +1323,17 @@ public class CarAI_CKIT : MonoBehaviour
                 // segment on top of this.
                 g_Race_fAccDistance = g_Race_fAccDistance + (g_v3Pos_Next - g_v3Pos_Curr).magnitude;
                 g_v3Pos_Curr = g_v3Pos_Next;
-                g_Race_nLastSetBlock = nBnColliderID;
+                g_Race_nLastSetBlock = nBlockID;
                 if (g_bPlayerControl)
                 {
                     // Only the player car publishes its reached block, so trap placement follows
                     // the player and not the CPU cars.
-                    CreateTraps.g_n_Player_Rech_Block = nBnColliderID;
+                    CreateTraps.g_n_Player_Rech_Block = nBlockID;
                 }
 
-                nID = nBnColliderID + 1;
+                nID = nBlockID + 1;
                 Vector3 v3Pos_chk;
-                int nID1 = gDat_Battle.lis_WayPoint.Count - 1;
+                int nLastWP = gDat_Battle.lis_WayPoint.Count - 1;
                 // Waypoint index nID - 1 equals the block number just reached. Any index outside
                 // the list wraps to waypoint 0 and flags the next block trigger as a lap crossing.
                 if (nID - 1 < gDat_Battle.lis_WayPoint.Count && nID - 1 >= 0)
@@ -1360,7 +1351,7 @@ public class CarAI_CKIT : MonoBehaviour
                     }
                     else
                     {
-                        g_v3Pos_Next_Dir = gDat_Battle.lis_WayPoint[0].v3Centre - gDat_Battle.lis_WayPoint[nID1].v3Centre;
+                        g_v3Pos_Next_Dir = gDat_Battle.lis_WayPoint[0].v3Centre - gDat_Battle.lis_WayPoint[nLastWP].v3Centre;
                     }
                 }
                 else
@@ -1370,7 +1361,7 @@ public class CarAI_CKIT : MonoBehaviour
                     g_bNextRoadSet_CircleUp = true;
                     v3Pos_L = gDat_Battle.lis_WayPoint[0].v3Left_Dir;
                     v3Pos_R = gDat_Battle.lis_WayPoint[0].v3Right_Dir;
-                    g_v3Pos_Next_Dir = gDat_Battle.lis_WayPoint[0].v3Centre - gDat_Battle.lis_WayPoint[nID1].v3Centre;
+                    g_v3Pos_Next_Dir = gDat_Battle.lis_WayPoint[0].v3Centre - gDat_Battle.lis_WayPoint[nLastWP].v3Centre;
                 }
                 g_v3Pos_Next = v3Pos;
                 g_v3Pos_Next_L = v3Pos_L;
@@ -1381,9 +1372,7 @@ public class CarAI_CKIT : MonoBehaviour
 
 
 
-                Vector3 v3Shift;
-                v3Shift = new Vector3();
-                v3Shift = Vector3.zero;
+                Vector3 v3Shift = Vector3.zero;
                 // CPU cars offset their target sideways by their racing line. For example, a line
                 // ID of -2 targets 2 × v3Left_Dir from the waypoint centre. The player car uses
                 // g_fSteerWheel instead. When anti-slip is on, Player_AntiSlipOut_Run recomputes
@@ -1520,10 +1509,10 @@ public class CarAI_CKIT : MonoBehaviour
                 ff = my_bullet.g_nDestoryPower - g_nArmorDefend;
                 // A bullet yaws the car by a random angle within ± its power in degrees, and
                 // brakes for that many steps.
-                int nTemp = Random.Range(-my_bullet.g_nDestoryPower, my_bullet.g_nDestoryPower);
-                Vector3 euler2 = transform.eulerAngles;
-                euler2.y += nTemp;
-                transform.rotation = Quaternion.Euler(euler2);
+                int nYaw = Random.Range(-my_bullet.g_nDestoryPower, my_bullet.g_nDestoryPower);
+                Vector3 v3Euler = transform.eulerAngles;
+                v3Euler.y += nYaw;
+                transform.rotation = Quaternion.Euler(v3Euler);
                 g_n_Hit_Brake_Count = my_bullet.g_nDestoryPower;
                 my_script = transform.Find("Body").GetComponent<blink>();
                 my_script.BlinkStart(30, true);
@@ -1537,9 +1526,9 @@ public class CarAI_CKIT : MonoBehaviour
             }
             else if (collision.gameObject.name.Contains("Missile"))
             {
-                Missile my_bullet;
-                my_bullet = collision.gameObject.GetComponent<Missile>();
-                ff = my_bullet.g_nDestoryPower - g_nArmorDefend;
+                Missile my_missile;
+                my_missile = collision.gameObject.GetComponent<Missile>();
+                ff = my_missile.g_nDestoryPower - g_nArmorDefend;
                 g_n_Non_Accel_Count = 0;
                 g_n_Non_Accel_Level = 60;
                 v3Pos.x = Random.Range(-0.5f, 0.5f);
@@ -1556,13 +1545,11 @@ public class CarAI_CKIT : MonoBehaviour
                 Rand_LineID();
 
 
-                Quaternion q501 = Quaternion.identity;
-                q501 = Quaternion.FromToRotation(Vector3.up, Vector3.zero);
-                Vector3 v3pos701 = transform.position;
-                GameObject efc01 = Instantiate(Effect_Smoke_Big, v3pos701, q501)
+                Quaternion qRot = Quaternion.FromToRotation(Vector3.up, Vector3.zero);
+                GameObject gobj_Effect = Instantiate(Effect_Smoke_Big, transform.position, qRot)
                                               as GameObject;
-                followObj my_script2 = efc01.GetComponent<followObj>();
-                my_script2.follow_GObj = this.gameObject;
+                followObj my_follow = gobj_Effect.GetComponent<followObj>();
+                my_follow.follow_GObj = gameObject;
 
                 if (!g_bPlayerControl && g_nGameMode == 10)
                 {
@@ -1572,11 +1559,9 @@ public class CarAI_CKIT : MonoBehaviour
             }
             else if (collision.gameObject.name.Contains("caa"))
             {
-                ContactPoint q502 = collision.contacts[0];
-                Quaternion q501 = Quaternion.identity;
-                q501 = Quaternion.FromToRotation(Vector3.up, q502.normal);
-                Vector3 v3pos701 = q502.point;
-                GameObject efc01 = Instantiate(Effect_Spark, v3pos701, q501)
+                ContactPoint contact = collision.contacts[0];
+                Quaternion qRot = Quaternion.FromToRotation(Vector3.up, contact.normal);
+                GameObject gobj_Effect = Instantiate(Effect_Spark, contact.point, qRot)
                                               as GameObject;
 
 
@@ -1604,11 +1589,9 @@ public class CarAI_CKIT : MonoBehaviour
             }
             else if (collision.gameObject.name.Contains("COLLIDER_SIDE_OUT"))
             {
-                ContactPoint q502 = collision.contacts[0];
-                Quaternion q501 = Quaternion.identity;
-                q501 = Quaternion.FromToRotation(Vector3.up, q502.normal);
-                Vector3 v3pos701 = q502.point;
-                GameObject efc01 = Instantiate(Effect_Spark, v3pos701, q501)
+                ContactPoint contact = collision.contacts[0];
+                Quaternion qRot = Quaternion.FromToRotation(Vector3.up, contact.normal);
+                GameObject gobj_Effect = Instantiate(Effect_Spark, contact.point, qRot)
                                               as GameObject;
                 if (g_nSet_SW_Snd == 1)
                 {
@@ -1624,15 +1607,15 @@ public class CarAI_CKIT : MonoBehaviour
             }
             else if (collision.gameObject.name.Contains("Mine"))
             {
-                Mine my_bullet;
-                my_bullet = collision.gameObject.GetComponent<Mine>();
+                Mine my_mine;
+                my_mine = collision.gameObject.GetComponent<Mine>();
                 g_n_Hit_Brake_Count = 3;
                 g_n_Non_Accel_Count = 0;
                 g_n_Non_Accel_Level = 120;
                 v3Pos.x = Random.Range(-0.5f, 0.5f);
                 v3Pos.y = 0;
                 v3Pos.z = Random.Range(-0.5f, 0.5f);
-                ff = (my_bullet.g_nDestoryPower - g_nArmorDefend) * 1000;
+                ff = (my_mine.g_nDestoryPower - g_nArmorDefend) * 1000;
                 GetComponent<Rigidbody>().AddForceAtPosition(Vector3.up * ff, transform.position + v3Pos);
 
                 my_script = transform.Find("Body").GetComponent<blink>();
@@ -1813,10 +1796,9 @@ public class CarAI_CKIT : MonoBehaviour
     public void Enable_Wheel_Collider()
     {
         GetComponent<Rigidbody>().isKinematic = true;
-        Component[] rens = GetComponentsInChildren<Renderer>();
-        foreach (Renderer Aniob in rens)
+        foreach (Renderer ren in GetComponentsInChildren<Renderer>())
         {
-            Aniob.enabled = false;
+            ren.enabled = false;
         }
     }
     #endregion
@@ -1838,8 +1820,7 @@ public class CarAI_CKIT : MonoBehaviour
     {
         JSONOutStream jsonOutStream = new JSONOutStream();
         jsonOutStream.Content("a", _a).Content("b", _b).Content("c", _c).Content("d", _d).End();
-        string strContent = jsonOutStream.Serialize();
-        return strContent;
+        return jsonOutStream.Serialize();
     }
 
     #endregion
@@ -1849,9 +1830,7 @@ public class CarAI_CKIT : MonoBehaviour
     {
         g_nWeaponOrient = _View;
         print("ssset view   aaaa");
-        Component[] spt;
-        spt = GetComponentsInChildren<Shoot_Missile>();
-        foreach (Shoot_Missile sM in spt)
+        foreach (Shoot_Missile sM in GetComponentsInChildren<Shoot_Missile>())
         {
             sM.g_n_WeaponOritent = _View;
         }
