@@ -1,4 +1,5 @@
 using UnityEngine;
+using ngn;
 
 using CodeStage.AntiCheat.ObscuredTypes; 
 
@@ -304,7 +305,7 @@ public class JetAI : MonoBehaviour {
 	/// </summary>
 	public void Car_Touch_Ctrl(int nType, int _Dir, int nPara0,int nPara1)
 	{
-		if(g_nRunStage != 1) return;
+		if(g_nRunStage != GC.STAGE_RUN) return;
 		
 		if(!g_bRun)
 		{
@@ -326,7 +327,7 @@ public class JetAI : MonoBehaviour {
 		
 		switch(nType)
 		{
-			case -1://end
+			case GC.CST_NON_TOUCH://end
 				if(g_PlayerControlType == 0)
 				{
 					flight.g_b_TouchDown = false;
@@ -340,7 +341,7 @@ public class JetAI : MonoBehaviour {
 			
 			
 			
-			case 0://left
+			case GC.CST_LEFT://left
 
 				if(g_PlayerControlType == 0)
 				{
@@ -360,7 +361,7 @@ public class JetAI : MonoBehaviour {
 			
 			
 			
-			case 1://right
+			case GC.CST_RIGHT://right
 				
 				if(g_PlayerControlType == 0)
 				{
@@ -379,11 +380,11 @@ public class JetAI : MonoBehaviour {
 			
 			// Guns alternate sides per shot: side 0 fires and hands the next shot to side 1, and
 			// back. One ammo unit is spent even when the gun script for that side is missing.
-			case 2:
+			case GC.CST_SHOT_GUN:
 				
 				if(g_nItem_Gun>0)
 				{
-					g_nItem_Gun = (int) g_nItem_Gun-1;
+					g_nItem_Gun = g_nItem_Gun-1;
 					
 					if(g_GunShotSide == 0)
 					{
@@ -402,39 +403,39 @@ public class JetAI : MonoBehaviour {
 			// nPara1 picks the missile family (0 plain/SRAM, 1 LRCM, 2 AMM) and nPara0 picks
 			// ground (0) or sky (1). Exactly one stock is decremented, and the launcher fires only
 			// if that stock was above zero.
-			case 3:
+			case GC.CST_SHOT_MISSILE:
 
 				b_OK = false;
 				
 				if(g_nItem_Missile>0 && nPara1 == 0 && nPara0 == 0)
 				{
 					b_OK = true;
-					g_nItem_Missile = (int) g_nItem_Missile-1;
+					g_nItem_Missile = g_nItem_Missile-1;
 					
 				}else if(g_nItem_Missile_SRAM_S>0 && nPara1 == 0 && nPara0 == 1)
 				{
 					b_OK = true;
-					g_nItem_Missile_SRAM_S = (int) g_nItem_Missile_SRAM_S-1;
+					g_nItem_Missile_SRAM_S = g_nItem_Missile_SRAM_S-1;
 					
 				}else if(g_nItem_Missile_LRCM_G>0 && nPara1 == 1 && nPara0 == 0)
 				{
 					b_OK = true;
-					g_nItem_Missile_LRCM_G = (int) g_nItem_Missile_LRCM_G-1;
+					g_nItem_Missile_LRCM_G = g_nItem_Missile_LRCM_G-1;
 					
 				}else if(g_nItem_Missile_LRCM_S>0 && nPara1 == 1 && nPara0 == 1)
 				{
 					b_OK = true;
-					g_nItem_Missile_LRCM_S = (int) g_nItem_Missile_LRCM_S-1;
+					g_nItem_Missile_LRCM_S = g_nItem_Missile_LRCM_S-1;
 					
 				}else if(g_nItem_Missile_AMM_G>0 && nPara1 == 2 && nPara0 == 0)
 				{
 					b_OK = true;
-					g_nItem_Missile_AMM_G = (int) g_nItem_Missile_AMM_G-1;
+					g_nItem_Missile_AMM_G = g_nItem_Missile_AMM_G-1;
 					
 				}else if(g_nItem_Missile_AMM_S>0 && nPara1 == 2 && nPara0 == 1)
 				{
 					b_OK = true;
-					g_nItem_Missile_AMM_S = (int) g_nItem_Missile_AMM_S-1;
+					g_nItem_Missile_AMM_S = g_nItem_Missile_AMM_S-1;
 					
 				}
 				
@@ -445,7 +446,7 @@ public class JetAI : MonoBehaviour {
 				
 				break;
 				
-			case 4:				
+			case GC.CST_INSTALL_MINE:				
 
 				if(g_nItem_Mine>0)
 				{
@@ -453,7 +454,7 @@ public class JetAI : MonoBehaviour {
 					// missiles.
 					if(g_Script_Now_Mine)
 					{
-						g_nItem_Mine = (int) g_nItem_Mine-1;
+						g_nItem_Mine = g_nItem_Mine-1;
 					
 						if(g_Script_Now_Mine) g_Script_Now_Mine.Fire_Start();
 					}
@@ -461,23 +462,23 @@ public class JetAI : MonoBehaviour {
 				
 				break;
 				
-			case 5:
+			case GC.CST_SPEED_UP:
 				
 				if(g_nItem_Speed>0)
 				{
-					g_nItem_Speed = (int) g_nItem_Speed-1;
+					g_nItem_Speed = g_nItem_Speed-1;
 					mv_Speed_Up ();
 				}
 				
 				break;
-			case 6:
+			case GC.CST_BRAKE_ON:
 				g_bBrake = true;
 				
 				break;
 			
 			
 			
-			case 7:
+			case GC.CST_BRAKE_OFF:
 				g_bBrake = false;
 				
 				break;
@@ -491,7 +492,7 @@ public class JetAI : MonoBehaviour {
 			// Spawns a helicopter 20 units above the jet, using the last reached waypoint's height
 			// but the jet's own x and z. Falls back to waypoint 0 when the last block index is out
 			// of range, so the waypoint list must not be empty.
-			case 100:
+			case GC.CST_MOBILE_HELI:
 				Vector3 v3_now_block_pos = gDat_Battle.lis_WayPoint[0].v3Centre;
 				if(g_Race_nLastSetBlock>=0 && g_Race_nLastSetBlock < gDat_Battle.lis_WayPoint.Count)
 				{
@@ -595,7 +596,7 @@ public class JetAI : MonoBehaviour {
 		}
 
 		
-		string str_Ret="";
+		string str_Content="";
 		
 		
 		for(int i=0; i< XML_DB.g_lis_cardetail.Count;i++)
@@ -604,13 +605,13 @@ public class JetAI : MonoBehaviour {
 			// Content is split on '_'; for the engine row (type 1), field 0 is a speed that is
 			// multiplied by 0.1389 (about 1/7.2). For example, 180 gives 25.0.
 			if(
-				(int)XML_DB.g_lis_cardetail[i].nT == 1
-				&& (int)XML_DB.g_lis_cardetail[i].nLv == g_n_CS1_Engine
+				XML_DB.g_lis_cardetail[i].nT == 1
+				&& XML_DB.g_lis_cardetail[i].nLv == g_n_CS1_Engine
 			)
 			{
-				str_Ret = (string)XML_DB.g_lis_cardetail[i].strContent;
+				str_Content = XML_DB.g_lis_cardetail[i].strContent;
 				
-				string[] word = str_Ret.Split('_');
+				string[] word = str_Content.Split('_');
 				
 				float f_speed = float.Parse(word[0]);
                 flight.Speed = f_speed * 0.1389f;
@@ -624,13 +625,13 @@ public class JetAI : MonoBehaviour {
 			// For the turbo row (type 2), fields 1..3 are boost rate, boost duration in seconds
 			// and cooling time. float.Parse throws if a field is missing or malformed.
 			if(
-				(int)XML_DB.g_lis_cardetail[i].nT == 2
-				&& (int)XML_DB.g_lis_cardetail[i].nLv == g_n_CS2_Turbo
+				XML_DB.g_lis_cardetail[i].nT == 2
+				&& XML_DB.g_lis_cardetail[i].nLv == g_n_CS2_Turbo
 			)
 			{
-				str_Ret = (string)XML_DB.g_lis_cardetail[i].strContent;
+				str_Content = XML_DB.g_lis_cardetail[i].strContent;
 				
-				string[] word = str_Ret.Split('_');
+				string[] word = str_Content.Split('_');
 				
 				g_turbo_f_boost = float.Parse(word[1]);
 				g_turbo_f_lastingTime = float.Parse(word[2]);
@@ -657,7 +658,7 @@ public class JetAI : MonoBehaviour {
 	public void RunStart(int _stage)
 	{
 		g_nRunStage = _stage;
-		if(_stage == 1)
+		if(_stage == GC.STAGE_RUN)
 		{
 			flight.g_b_Allow_Flying = true;
 			if(!g_bPlayerControl) flight.g_f_LineID = g_fRaceTrackLineID; 
@@ -670,16 +671,13 @@ public class JetAI : MonoBehaviour {
 	void OnTriggerEnter(Collider other) {
 		
 		int nBlock = 0;
-		int nNext = 0;
 		
 		// Trigger names like "Time_N" set the countdown to N; a name without a numeric second
 		// field throws.
 		if(other.gameObject.name.Contains("Time_"))
 		{
 
-			    string szDebug = other.gameObject.name;
-				
-                string[] word = szDebug.Split('_');
+                string[] word = other.gameObject.name.Split('_');
 				
 				g_nTimeCountDown = int.Parse(word[1]);
 
@@ -695,8 +693,7 @@ public class JetAI : MonoBehaviour {
 			Repos();
 			if(g_nArmorDefend>0)
 			{
-				blink g = transform.Find("Body").GetComponent<blink>();
-				g.BlinkStart(30, true);
+				transform.Find("Body").GetComponent<blink>().BlinkStart(30, true);
 				
 				
 			}else
@@ -721,13 +718,11 @@ public class JetAI : MonoBehaviour {
 		// total.
 		if(other.gameObject.name.Contains("SB_"))
 		{
-			string szDebug = other.gameObject.name;
-			
-            string[] word = szDebug.Split('_');
+            string[] word = other.gameObject.name.Split('_');
 			
 			nBlock = int.Parse(word[1]);
 			
-			if(g_bNextRoadSet_CircleUp == true)
+			if(g_bNextRoadSet_CircleUp)
 			{
 				g_bNextRoadSet_CircleUp = false;
 				
@@ -747,10 +742,10 @@ public class JetAI : MonoBehaviour {
 			// restarts at zero.
 			if(g_b_Start_Distance_Count)
 			{
-				Vector3 uv = g_v3Pos_Next - g_v3Pos_Curr;
-				uv.y = 0;
+				Vector3 v3_Span = g_v3Pos_Next - g_v3Pos_Curr;
+				v3_Span.y = 0;
 				
-				g_Race_fAccDistance += Vector3.Magnitude(uv);
+				g_Race_fAccDistance += Vector3.Magnitude(v3_Span);
 				
 				g_Race_fRunLength = 0;
 				
@@ -783,7 +778,7 @@ public class JetAI : MonoBehaviour {
 			}else
 			{
 				nBlock=nBlock-1;
-				if(g_nRunStage == 1 && nBlock == 1)
+				if(g_nRunStage == GC.STAGE_RUN && nBlock == 1)
 				{
 					g_bNextRoadSet_CircleUp = true;
 				}
@@ -807,7 +802,7 @@ public class JetAI : MonoBehaviour {
 				
 				g_b_Start_Distance_Count = true;
 				
-				if(g_nRunStage == 1)
+				if(g_nRunStage == GC.STAGE_RUN)
 				{
 					if(g_bClockWise)
 					{
@@ -816,34 +811,32 @@ public class JetAI : MonoBehaviour {
 				}
 			}
 			
-			nNext = nBlock;
-			
 			//================
 			//next_next
-			int nNN = 0;
+			int nNext2 = 0;
 			if(g_bClockWise)
 			{
-				nNN = nBlock+1;//block + 1 = next
+				nNext2 = nBlock+1;//block + 1 = next
 			}else
 			{
-				nNN = nBlock-1;
+				nNext2 = nBlock-1;
 			}
 			
 			// The waypoint after next wraps modulo the list size, so with 10 points, 10 becomes 0
 			// and -1 becomes 9.
-			if(nNN > gDat_Battle.lis_WayPoint.Count-1)
+			if(nNext2 > gDat_Battle.lis_WayPoint.Count-1)
 			{
-				nNN -= gDat_Battle.lis_WayPoint.Count;
+				nNext2 -= gDat_Battle.lis_WayPoint.Count;
 			}
-			if(nNN < 0)
+			if(nNext2 < 0)
 			{
-				nNN += gDat_Battle.lis_WayPoint.Count;
+				nNext2 += gDat_Battle.lis_WayPoint.Count;
 			}
 			
 			
-			if(nNN < gDat_Battle.lis_WayPoint.Count && nNN >=0)
+			if(nNext2 < gDat_Battle.lis_WayPoint.Count && nNext2 >=0)
 			{
-				g_v3Pos_Next2 = gDat_Battle.lis_WayPoint[nNN].v3Centre;
+				g_v3Pos_Next2 = gDat_Battle.lis_WayPoint[nNext2].v3Centre;
 			}else
 			{
 				g_v3Pos_Next2 = gDat_Battle.lis_WayPoint[0].v3Centre;
@@ -931,17 +924,16 @@ public class JetAI : MonoBehaviour {
 			
 				// One-time setup on the first frame: engine sound plays only when setting 13
 				// equals 1.
-				if((int) XML_DB.g_lis_GV_I[13].nValue == 1)
+				if(XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue == 1)
 				{
-			      	AudioSource sp = GetComponentInChildren<AudioSource>();
-					sp.Play();
+					GetComponentInChildren<AudioSource>().Play();
 				}
 			
 			g_SShadow = GetComponentInChildren<SwiftShadow>();
 			gobj_Heli_0 = (GameObject)Resources.Load("PreFabWeap/Heli_0", typeof(GameObject));
 		}
 
-		if(g_nRunStage == 0)
+		if(g_nRunStage == GC.STAGE_NOT_RUN)
 		{
 			return;
 		}
@@ -1030,7 +1022,7 @@ public class JetAI : MonoBehaviour {
 					Quaternion obj_rot = Quaternion.Euler(new Vector3(0, 0, 0));
 					Vector3 obj_pos = transform.position;
 
-					GameObject g_NewObj=Instantiate(Effect_Final_Explo,obj_pos,obj_rot) as GameObject;
+					Instantiate(Effect_Final_Explo,obj_pos,obj_rot);
 				}
 			}
 		
@@ -1042,10 +1034,10 @@ public class JetAI : MonoBehaviour {
 		if(g_b_Start_Distance_Count && !g_b_Req_StopCount_Distance)
 		{
 			
-			Vector3 uv = transform.position - g_v3Pos_Curr;
-			uv.y = 0;
+			Vector3 v3_Run = transform.position - g_v3Pos_Curr;
+			v3_Run.y = 0;
 			
-			g_Race_fRunLength = Vector3.Magnitude(uv); 
+			g_Race_fRunLength = Vector3.Magnitude(v3_Run); 
 		}
 		
 		
@@ -1061,7 +1053,7 @@ public class JetAI : MonoBehaviour {
 		
 		Boost_Speed_FOV();
 		
-		if(g_nRunStage == 1)
+		if(g_nRunStage == GC.STAGE_RUN)
 		{
 			g_fCircleTime += Time.deltaTime;
 		}
@@ -1088,9 +1080,7 @@ public class JetAI : MonoBehaviour {
 
 				Effect_Smoke_Big_instance=Instantiate(Effect_Smoke_Big,obj_pos,obj_rot) as GameObject;
 
-			followObj go = Effect_Smoke_Big_instance.GetComponent<followObj>();
-			
-			go.follow_GObj = gameObject;
+			Effect_Smoke_Big_instance.GetComponent<followObj>().follow_GObj = gameObject;
 			
 			flight.g_b_Allow_Flying = false;
 			
@@ -1122,19 +1112,18 @@ public class JetAI : MonoBehaviour {
 		{
 			if(collision.gameObject.name.Contains("Bullet"))
 			{
-				bullet Bscp =collision.gameObject.GetComponent<bullet>();
+				bullet scp_Bullet =collision.gameObject.GetComponent<bullet>();
 						
-				if(Bscp)
+				if(scp_Bullet)
 				{
 					g_f_Time2ShowArmorText = 2.0f;
-					g_nArmorDefend -= Bscp.g_nDestoryPower;
+					g_nArmorDefend -= scp_Bullet.g_nDestoryPower;
 					
 					transform.position += Vector3.up * 0.5f;
 					
 					if(g_nArmorDefend>0)
 					{
-						blink g = transform.Find("Body").GetComponent<blink>();
-						g.BlinkStart(30,true);
+						transform.Find("Body").GetComponent<blink>().BlinkStart(30,true);
 						
 						
 					}else
@@ -1148,18 +1137,17 @@ public class JetAI : MonoBehaviour {
 			}else if(collision.gameObject.name.Contains("Missile"))
 			{
 				g_f_Time2ShowArmorText = 2.0f;
-				Missile Bscp =collision.gameObject.GetComponent<Missile>();
+				Missile scp_Missile =collision.gameObject.GetComponent<Missile>();
 						
-				if(Bscp)
+				if(scp_Missile)
 				{
-					g_nArmorDefend -= Bscp.g_nDestoryPower;
+					g_nArmorDefend -= scp_Missile.g_nDestoryPower;
 					
 					transform.position += Vector3.up * 0.5f;
 					
 					if(g_nArmorDefend>0)
 					{
-						blink g = transform.Find("Body").GetComponent<blink>();
-						g.BlinkStart(30,true);
+						transform.Find("Body").GetComponent<blink>().BlinkStart(30,true);
 						
 						
 					}else
@@ -1187,8 +1175,7 @@ public class JetAI : MonoBehaviour {
 					
 				if(g_nArmorDefend>0)
 				{
-					blink g = transform.Find("Body").GetComponent<blink>();
-					g.BlinkStart(30,true);
+					transform.Find("Body").GetComponent<blink>().BlinkStart(30,true);
 						
 						
 				}else
@@ -1210,8 +1197,7 @@ public class JetAI : MonoBehaviour {
 					
 					if(g_nArmorDefend>0)
 					{
-						blink g = transform.Find("Body").GetComponent<blink>();
-						g.BlinkStart(30,true);
+						transform.Find("Body").GetComponent<blink>().BlinkStart(30,true);
 						
 						
 					}else
@@ -1234,8 +1220,7 @@ public class JetAI : MonoBehaviour {
 				g_f_Time2ShowArmorText = 2.0f;
 				if(g_nArmorDefend>0)
 				{
-						blink g = transform.Find("Body").GetComponent<blink>();
-						g.BlinkStart(30,true);
+						transform.Find("Body").GetComponent<blink>().BlinkStart(30,true);
 						
 						
 				}else
@@ -1256,18 +1241,17 @@ public class JetAI : MonoBehaviour {
 			}else if(collision.gameObject.name.Contains("Mine"))
 			{
 				g_f_Time2ShowArmorText = 2.0f;
-				Mine Bscp =collision.gameObject.GetComponent<Mine>();
+				Mine scp_Mine =collision.gameObject.GetComponent<Mine>();
 						
-				if(Bscp)
+				if(scp_Mine)
 				{
-					g_nArmorDefend -= Bscp.g_nDestoryPower;
+					g_nArmorDefend -= scp_Mine.g_nDestoryPower;
 					
 					transform.position += Vector3.up * 0.5f;
 					
 					if(g_nArmorDefend>0)
 					{
-						blink g = transform.Find("Body").GetComponent<blink>();
-						g.BlinkStart(30,true);
+						transform.Find("Body").GetComponent<blink>().BlinkStart(30,true);
 						
 						
 					}else
@@ -1288,9 +1272,9 @@ public class JetAI : MonoBehaviour {
 			{
 					// Health pickup restores 20% of max armor, capped at max. With 1000 max, it
 					// adds 200.
-					float AddHeath=g_nArmorDefendMax*0.2f;
+					float fAddHealth=g_nArmorDefendMax*0.2f;
 					
-					g_nArmorDefend += (int)AddHeath;
+					g_nArmorDefend += (int)fAddHealth;
 					
 					if(g_nArmorDefend >g_nArmorDefendMax)
 					{
@@ -1304,22 +1288,21 @@ public class JetAI : MonoBehaviour {
 					
 					// Danger zones kill outright with a 1-in-10 chance, otherwise they cost 20% of
 					// max armor.
-					int nTest = Random.Range(0,10);
+					int nRand = Random.Range(0,10);
 					
-					if(nTest == 1)
+					if(nRand == 1)
 					{
 						g_nArmorDefend = 0;
 					}else
 					{
-						float AddHeath=g_nArmorDefendMax*0.2f;
+						float fDamage=g_nArmorDefendMax*0.2f;
 					
-						g_nArmorDefend -= (int)AddHeath;
+						g_nArmorDefend -= (int)fDamage;
 					}
 					
 					if(g_nArmorDefend>0)
 					{
-						blink g = transform.Find("Body").GetComponent<blink>();
-						g.BlinkStart(30,true);
+						transform.Find("Body").GetComponent<blink>().BlinkStart(30,true);
 						
 						
 					}else
@@ -1352,7 +1335,7 @@ public class JetAI : MonoBehaviour {
 				
 				Quaternion rot = Quaternion.FromToRotation(Vector3.up, contact.normal);
 				Vector3 pos = contact.point;
-				GameObject g_SpObj=Instantiate(Effect_Spark,pos,rot) as GameObject;
+				Instantiate(Effect_Spark,pos,rot);
 			
 			}
 		
@@ -1363,9 +1346,7 @@ public class JetAI : MonoBehaviour {
 	
 	void Jet_Effect(float fSize)
 	{
-		 Component[] objsA = GetComponentsInChildren<ParticleSystem>();
-		
-		foreach(ParticleSystem sp in objsA)
+		foreach(ParticleSystem sp in GetComponentsInChildren<ParticleSystem>())
 		{
 			sp.startSize = fSize;
 		}
@@ -1462,10 +1443,10 @@ public class JetAI : MonoBehaviour {
 				}
 				switch(nRand)
 				{
-					case 0: Car_Touch_Ctrl(2,0,0,0);break;
-					case 10: Car_Touch_Ctrl(3,0,0,0);break;
-					case 20: Car_Touch_Ctrl(4,0,0,0);break;
-					case 30: Car_Touch_Ctrl(5,0,0,0);break;
+					case 0: Car_Touch_Ctrl(GC.CST_SHOT_GUN,0,0,0);break;
+					case 10: Car_Touch_Ctrl(GC.CST_SHOT_MISSILE,0,0,0);break;
+					case 20: Car_Touch_Ctrl(GC.CST_INSTALL_MINE,0,0,0);break;
+					case 30: Car_Touch_Ctrl(GC.CST_SPEED_UP,0,0,0);break;
 				}
 
 
@@ -1592,14 +1573,14 @@ public class JetAI : MonoBehaviour {
 			
 			// Colour goes red to yellow over the lower half of armor and yellow to green over the
 			// upper half. For example, 750/1000 gives a halfway mix of yellow and green.
-			float f_Volume = 1f * g_nArmorDefend/g_nArmorDefendMax;
+			float f_ArmorRate = 1f * g_nArmorDefend/g_nArmorDefendMax;
 			
-			if(f_Volume < 0.5f)
+			if(f_ArmorRate < 0.5f)
 			{
-				Style.normal.textColor = Color.Lerp(Color.red, Color.yellow, f_Volume*2);
+				Style.normal.textColor = Color.Lerp(Color.red, Color.yellow, f_ArmorRate*2);
 			}else
 			{
-				Style.normal.textColor = Color.Lerp(Color.yellow, Color.green, (f_Volume-0.5f)*2);
+				Style.normal.textColor = Color.Lerp(Color.yellow, Color.green, (f_ArmorRate-0.5f)*2);
 			}
 			
 			string Str_text = g_str_Armor + g_nArmorDefend;

@@ -90,7 +90,7 @@ public class Jet_Fight_System : MonoBehaviour
 	{
         //roll and pitch up&down
         Quaternion rotTarget = Quaternion.identity;
-        Vector3 posTarget = Vector3.zero;
+        Vector3 v3Velocity = Vector3.zero;
 
         rotTarget.eulerAngles = new Vector3(pitch, yaw, -roll);
         // Accumulates onto mainRot, so constant pitch, yaw and roll keep turning the jet every
@@ -103,8 +103,8 @@ public class Jet_Fight_System : MonoBehaviour
 
         // Example: Speed 5, allow rate 1 and MoveSpeed 1 give a velocity of (5 + 1) * 0.3 = 1.8
         // along the nose.
-        posTarget = rigidbody.rotation * Vector3.forward * (f_Speed + MoveSpeed) * 0.3f;
-        rigidbody.velocity = posTarget;
+        v3Velocity = rigidbody.rotation * Vector3.forward * (f_Speed + MoveSpeed) * 0.3f;
+        rigidbody.velocity = v3Velocity;
 		
 		//Faster and Faster as normal JETs does
 		MoveSpeed = Mathf.Lerp(MoveSpeed, f_Speed, (Time.deltaTime*1f));
@@ -115,7 +115,7 @@ public class Jet_Fight_System : MonoBehaviour
         //roll and pitch up&down
 		v3PosOnSpline = v3PosOnSpline + QRotOnSpline*Vector3.up * 5f + QRotOnSpline*Vector3.right*g_f_LineID*g_nTurnDir;
 		
-        Vector3 posTarget = Vector3.zero;
+        Vector3 v3Velocity = Vector3.zero;
 
 		const float f_Roll_Max = 25;
 		const float f_Roll_Rate = 10;
@@ -128,7 +128,6 @@ public class Jet_Fight_System : MonoBehaviour
 		{
 			Vector3 v3_dir_cur = v3PosOnSpline - transform.position;
 			v3_dir_cur.y = 0;
-			Vector3 v3_dir_cur_nor = v3_dir_cur;
 
 			Vector3 v3_dir_last = g_v3_Last_Pos_1 - g_v3_Last_Pos_0;
 			v3_dir_last.y = 0;
@@ -136,23 +135,23 @@ public class Jet_Fight_System : MonoBehaviour
 			Quaternion q_Rot = Quaternion.AngleAxis(90, Vector3.up);
 			// Turns the last heading 90 degrees about up; the angle to this vector tells which
 			// side the new heading lies on.
-			Vector3 v3_last_before = q_Rot*v3_dir_last;
-			v3_last_before.y = 0;
+			Vector3 v3_dir_last_right = q_Rot*v3_dir_last;
+			v3_dir_last_right.y = 0;
 
-			float angle1 = Vector3.Angle(v3_dir_last, v3_dir_cur_nor);
-			float angle2 = Vector3.Angle(v3_last_before, v3_dir_cur_nor);
+			float f_TurnAngle = Vector3.Angle(v3_dir_last, v3_dir_cur);
+			float f_SideAngle = Vector3.Angle(v3_dir_last_right, v3_dir_cur);
 
 			// Roll is zero when the heading changes by 90 degrees or more. Example: 3 degrees
 			// times rate 10 gives 30, which the clamp below cuts to the current limit.
-			if(angle1 < 90)
+			if(f_TurnAngle < 90)
 			{
-				if(angle2 >= 90)
+				if(f_SideAngle >= 90)
 				{
-					f_Roll = angle1 * f_Roll_Rate;
+					f_Roll = f_TurnAngle * f_Roll_Rate;
 				}
 				else
 				{
-                    f_Roll = -angle1 * f_Roll_Rate;
+                    f_Roll = -f_TurnAngle * f_Roll_Rate;
 				}
 			}
             // g_f_RollCur caps the bank and is zero during the first 30 counted steps, so the jet
@@ -213,15 +212,15 @@ public class Jet_Fight_System : MonoBehaviour
 
         if (g_nGameStage > 0)
         {
-            posTarget = rigidbody.rotation * Vector3.forward * (f_Speed + MoveSpeed);
+            v3Velocity = rigidbody.rotation * Vector3.forward * (f_Speed + MoveSpeed);
         }
         else
         {
             // In stage 0 the speed is fixed and ignores Speed and MoveSpeed.
-            posTarget = rigidbody.rotation * Vector3.forward * 55.56f;
+            v3Velocity = rigidbody.rotation * Vector3.forward * 55.56f;
         }
 
-        rigidbody.velocity = posTarget;
+        rigidbody.velocity = v3Velocity;
 
 
         yaw = 0f;
@@ -272,27 +271,26 @@ public class Jet_Fight_System : MonoBehaviour
         {
             Vector3 v3_dir_cur = v3PosOnSpline - transform.position;
             v3_dir_cur.y = 0;
-            Vector3 v3_dir_cur_nor = v3_dir_cur;
 
             Vector3 v3_dir_last = g_v3_Last_Pos_1 - g_v3_Last_Pos_0;
             v3_dir_last.y = 0;
 
             Quaternion q_Rot = Quaternion.AngleAxis(90, Vector3.up);
-            Vector3 v3_last_before = q_Rot * v3_dir_last;
-            v3_last_before.y = 0;
+            Vector3 v3_dir_last_right = q_Rot * v3_dir_last;
+            v3_dir_last_right.y = 0;
 
-            float angle1 = Vector3.Angle(v3_dir_last, v3_dir_cur_nor);
-            float angle2 = Vector3.Angle(v3_last_before, v3_dir_cur_nor);
+            float f_TurnAngle = Vector3.Angle(v3_dir_last, v3_dir_cur);
+            float f_SideAngle = Vector3.Angle(v3_dir_last_right, v3_dir_cur);
 
-            if (angle1 < 90)
+            if (f_TurnAngle < 90)
             {
-                if (angle2 >= 90)
+                if (f_SideAngle >= 90)
                 {
-                    f_Roll = angle1 * f_Roll_Rate;
+                    f_Roll = f_TurnAngle * f_Roll_Rate;
                 }
                 else
                 {
-                    f_Roll = -angle1 * f_Roll_Rate;
+                    f_Roll = -f_TurnAngle * f_Roll_Rate;
                 }
             }
 
@@ -315,7 +313,7 @@ public class Jet_Fight_System : MonoBehaviour
 
         rigidbody.rotation = Quaternion.identity;
 
-        Vector3 posTarget = Vector3.zero;
+        Vector3 v3Velocity = Vector3.zero;
 
         positionTarget = Vector3.Lerp(positionTarget, v3PosOnSpline, 1);
 
@@ -347,14 +345,14 @@ public class Jet_Fight_System : MonoBehaviour
 
         if (g_nGameStage > 0)
         {
-            posTarget = rigidbody.rotation * Vector3.forward * (f_Speed + MoveSpeed);
+            v3Velocity = rigidbody.rotation * Vector3.forward * (f_Speed + MoveSpeed);
         }
         else
         {
-            posTarget = rigidbody.rotation * Vector3.forward * 55.56f;
+            v3Velocity = rigidbody.rotation * Vector3.forward * 55.56f;
         }
 
-        rigidbody.velocity = posTarget;
+        rigidbody.velocity = v3Velocity;
 
 
         yaw = 0f;
