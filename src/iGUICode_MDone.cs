@@ -50,11 +50,11 @@ public class iGUICode_MDone : MonoBehaviour {
 	//------------------------------------------------------------------
 	{
 		// This runs once, on the first frame after XML_DB reports loading done.
-		if(g_bReqInit == true) 			// 최초 한번
+		if(g_bReqInit) 			// 최초 한번
 		{
 			g_bReqInit = false;
 
-			if((int)XML_DB.g_lis_GV_I[14].nValue == 1){
+			if(XML_DB.g_lis_GV_I[14].nValue == 1){
 				bgmMusic.Play();
 				bgmMusic.loop = true;
 			}
@@ -76,7 +76,7 @@ public class iGUICode_MDone : MonoBehaviour {
  
 	void Update () 
 	{
-		if(XML_DB.g_bLoad_Done == false) return;
+		if(!XML_DB.g_bLoad_Done) return;
 		
 		InitG();
 		
@@ -96,7 +96,7 @@ public class iGUICode_MDone : MonoBehaviour {
 	public void button2_ClickUp(iGUIButton caller)
 	{
 		// Index 44 is set only while index 50 is below 5; scene 1 loads either way.
-		if((int)XML_DB.g_lis_GV_I[50].nValue < 5)
+		if(XML_DB.g_lis_GV_I[50].nValue < 5)
 			XML_DB.g_lis_GV_I[44].nValue = 1;
 			
 		Application.LoadLevel(1);
@@ -161,16 +161,16 @@ public class iGUICode_MDone : MonoBehaviour {
 	public float Get_VAR_DFS(string strVar, int nSeq)
 	{
 	 	// With no match, 0.5 is returned without aspect scaling.
-	 	float returnString = 0.5f;
-		float nWideRatio = (float)Screen.width/(float)Screen.height;
+	 	float fDefaultDFS = 0.5f;
+		float fWideRatio = (float)Screen.width/(float)Screen.height;
 		// 1.777 is about 16:9, so 1920x1080 gives about 1.0 and a 4:3 screen about 0.75.
-		nWideRatio /= 1.777f;
+		fWideRatio /= 1.777f;
 
 		for(int i=0; i < g_lis_Lang.Count; i++)
 		{
-			if(g_lis_Lang[i].VAR == strVar && g_lis_Lang[i].SEQ == nSeq)	return g_lis_Lang[i].fDFS * nWideRatio;
+			if(g_lis_Lang[i].VAR == strVar && g_lis_Lang[i].SEQ == nSeq)	return g_lis_Lang[i].fDFS * fWideRatio;
 		}
-		return returnString;
+		return fDefaultDFS;
 	}
 
 
@@ -225,8 +225,8 @@ public class iGUICode_MDone : MonoBehaviour {
 	private void Update_Direct_Button_Change()
 	{
 		int i, j;
-		float nWideRatio = (float)Screen.width/(float)Screen.height;
-		nWideRatio /= 1.777f;
+		float fWideRatio = (float)Screen.width/(float)Screen.height;
+		fWideRatio /= 1.777f;
 		for(j=0; j < g_lis_igui_btn.Count; j++)
 		{
 			// This skips elements that were never assigned or have been destroyed.
@@ -239,12 +239,12 @@ public class iGUICode_MDone : MonoBehaviour {
 					if(g_lis_Lang[i].Name == g_lis_igui_btn[j].variableName  && g_lis_Lang[i].SEQ == 0)
 					{
 						g_lis_igui_btn[j].label.text = g_lis_Lang[i].sTEXT;
-						g_lis_igui_btn[j].setDynamicFontSize(g_lis_Lang[i].fDFS * nWideRatio);
+						g_lis_igui_btn[j].setDynamicFontSize(g_lis_Lang[i].fDFS * fWideRatio);
 					}
 					
 					if(g_lis_Lang[i].VAR == g_lis_igui_btn[j].variableName  && g_lis_Lang[i].SEQ == 0)
 					{
-						g_lis_igui_btn[j].setDynamicFontSize(g_lis_Lang[i].fDFS * nWideRatio);
+						g_lis_igui_btn[j].setDynamicFontSize(g_lis_Lang[i].fDFS * fWideRatio);
 					}
 
 				}
@@ -255,8 +255,8 @@ public class iGUICode_MDone : MonoBehaviour {
 	private void Update_Direct_Label_Change()
 	{
 		int i, j;
-		float nWideRatio = (float)Screen.width/(float)Screen.height;
-		nWideRatio /= 1.777f;
+		float fWideRatio = (float)Screen.width/(float)Screen.height;
+		fWideRatio /= 1.777f;
 		for(j=0; j < g_lis_igui_lbl.Count; j++)
 		{
 			if(g_lis_igui_lbl[j])
@@ -266,11 +266,11 @@ public class iGUICode_MDone : MonoBehaviour {
 					if(g_lis_Lang[i].Name == g_lis_igui_lbl[j].variableName  && g_lis_Lang[i].SEQ == 0)
 					{
 						g_lis_igui_lbl[j].label.text = g_lis_Lang[i].sTEXT;
-						g_lis_igui_lbl[j].setDynamicFontSize(g_lis_Lang[i].fDFS * nWideRatio);
+						g_lis_igui_lbl[j].setDynamicFontSize(g_lis_Lang[i].fDFS * fWideRatio);
 					}
 					if(g_lis_Lang[i].VAR == g_lis_igui_lbl[j].variableName  && g_lis_Lang[i].SEQ == 0)
 					{
-						g_lis_igui_lbl[j].setDynamicFontSize(g_lis_Lang[i].fDFS * nWideRatio);
+						g_lis_igui_lbl[j].setDynamicFontSize(g_lis_Lang[i].fDFS * fWideRatio);
 					}
 				}
 			}

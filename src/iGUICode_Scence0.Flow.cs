@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using iGUI;
+using ngn;
 
-// The race screen's elements, state and race flow: the other half of iGUICode_Scence0.
+// The race screen's elements, state and race flow.
 public partial class iGUICode_Scence0 : MonoBehaviour {
 	[HideInInspector] public iGUIImage image6;		// forward
 	[HideInInspector] public iGUIImage image7;		// reverse
@@ -55,7 +56,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 	List<iGUILabel> g_lis_igui_lbl;
 
 	Vector2 g_v2_DeltaTouch = Vector2.zero;
-	Texture2D Texx2D;
+	Texture2D g_tex_Profile;
 	Texture2D g_tex_Capture;
 
 	bool g_b_button10_lock = false;
@@ -91,11 +92,11 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 	void InitG ()
 	{
-		if (g_bReqInit == true)
+		if (g_bReqInit)
 		{
 			g_bReqInit = false;
 
-			if ((int)XML_DB.g_lis_GV_I[14].nValue == 1)
+			if (XML_DB.g_lis_GV_I[14].nValue == 1)
 			{
 				bgmMusic.Play();
 				bgmMusic.loop = true;
@@ -110,8 +111,8 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 			Update_Direct_Button_Change();
 			Update_Direct_Label_Change();
 
-			((iGUIElement)container1).setEnabled(false);
-			((iGUIElement)container3).setEnabled(false);
+			container1.setEnabled(false);
+			container3.setEnabled(false);
 			image33.setEnabled(false);
 			image34.setEnabled(false);
 			label23.setEnabled(false);
@@ -143,7 +144,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 	void Update ()
 	{
-		if (XML_DB.g_bLoad_Done == false || gDat_Battle.g_bLoad_Done == false)
+		if (!XML_DB.g_bLoad_Done || !gDat_Battle.g_bLoad_Done)
 			return;
 
 		InitG();
@@ -155,7 +156,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		if (Input.GetKeyDown(KeyCode.Escape) && g_nPopUpMenuStage == 0 && g_nRaceStage == 1)
 		{
 			g_nPopUpMenuStage = 1;
-			((iGUIElement)container3).setEnabled(true);
+			container3.setEnabled(true);
 			Time.timeScale = 0.0f;
 		}
 
@@ -397,11 +398,11 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		g_nRaceStage = 2;
 		CreateTraps.g_b_Allow = false;
 
-		float fMine = Car_Distance(g_scpt_PlayerAI.gameObject);
+		float fPlayerDist = Car_Distance(g_scpt_PlayerAI.gameObject);
 		int nRank = 1;
 		for (int i = 0; i < gobjs_Car.Length; i++)
 		{
-			if (gobjs_Car[i] != g_scpt_PlayerAI.gameObject && Car_Distance(gobjs_Car[i]) > fMine)
+			if (gobjs_Car[i] != g_scpt_PlayerAI.gameObject && Car_Distance(gobjs_Car[i]) > fPlayerDist)
 			{
 				nRank++;
 			}
@@ -434,7 +435,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		{
 			button5.setEnabled(nRank <= 3);
 		}
-		((iGUIElement)container1).setEnabled(true);
+		container1.setEnabled(true);
 	}
 
 	float Car_Distance(GameObject gobj)
@@ -479,17 +480,17 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 	{
 		if (g_nAntiSlipOut == 1)
 		{
-			((iGUIElement)image29).opacity = 1.0f;
+			image29.opacity = 1.0f;
 		}
 		else
 		{
-			((iGUIElement)image29).opacity = 0.5f;
+			image29.opacity = 0.5f;
 		}
 	}
 
 	void Act_SpeedUp_KeyDown()
 	{
-		g_scpt_PlayerAI.Car_Touch_Ctrl(5, 0, 0, 0);
+		g_scpt_PlayerAI.Car_Touch_Ctrl(GC.CST_SPEED_UP, 0, 0, 0);
 	}
 	void Act_SpeedUp_KeyUp()
 	{
@@ -497,7 +498,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 	}
 	void Act_Gun_KeyDown(int nPara0)
 	{
-		g_scpt_PlayerAI.Car_Touch_Ctrl(2, 0, nPara0, 0);
+		g_scpt_PlayerAI.Car_Touch_Ctrl(GC.CST_SHOT_GUN, 0, nPara0, 0);
 	}
 	void Act_Gun_KeyUp()
 	{
@@ -505,7 +506,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 	}
 	void Act_Missile_KeyDown(int nType)
 	{
-		g_scpt_PlayerAI.Car_Touch_Ctrl(3, 0, nType, 0);
+		g_scpt_PlayerAI.Car_Touch_Ctrl(GC.CST_SHOT_MISSILE, 0, nType, 0);
 	}
 	void Act_Missile_KeyUp()
 	{
@@ -513,7 +514,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 	}
 	void Act_Mine_KeyDown()
 	{
-		g_scpt_PlayerAI.Car_Touch_Ctrl(4, 0, 0, 0);
+		g_scpt_PlayerAI.Car_Touch_Ctrl(GC.CST_INSTALL_MINE, 0, 0, 0);
 	}
 	void Act_Mine_KeyUp()
 	{

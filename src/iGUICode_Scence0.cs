@@ -39,12 +39,11 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 	void XML_LOAD_LANG_INDIV(string strType)
 	{
 		#region
-		TextAsset gVar = (TextAsset)Resources.Load("xml/Language_game_" + XML_DB.g_str_Lang, typeof(TextAsset));
+		TextAsset asset = (TextAsset)Resources.Load("xml/Language_game_" + XML_DB.g_str_Lang, typeof(TextAsset));
 		print("xml/Language_game_" + XML_DB.g_str_Lang);
-		string strstrstr = gVar.ToString();
 
 
-		XMLInStream streamFile = new XMLInStream(strstrstr);
+		XMLInStream streamFile = new XMLInStream(asset.ToString());
 		streamFile.List(strType, (XMLInStream entryStream) =>
 		{
 			string strName;
@@ -154,7 +153,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		{
 			g_nAntiSlipOut = 0;
 		}
-		XML_DB.g_lis_GV_I[34].nValue = (int)g_nAntiSlipOut;
+		XML_DB.g_lis_GV_I[34].nValue = g_nAntiSlipOut;
 		XML_DB.GV_Save();
 		AntiSlipOut_Update();
 	}
@@ -263,9 +262,9 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 	public string Md5Sum(string input)
 	{
-		HashAlgorithm md5 = SHA256.Create();
+		HashAlgorithm sha256 = SHA256.Create();
 		byte[] asciiBytes = ASCIIEncoding.ASCII.GetBytes(input);
-		byte[] hashedBytes = md5.ComputeHash(asciiBytes);
+		byte[] hashedBytes = sha256.ComputeHash(asciiBytes);
 		StringBuilder sb = new StringBuilder();
 		for (int i = 0; i < hashedBytes.Length; i++)
 			sb.Append(hashedBytes[i].ToString("X2"));
@@ -310,9 +309,9 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 	IEnumerator Load_Facebook_Image(string _strFBID)
 	{
-		if (Texx2D)
-			Destroy(Texx2D);
-		Texx2D = new Texture2D(4, 4);
+		if (g_tex_Profile)
+			Destroy(g_tex_Profile);
+		g_tex_Profile = new Texture2D(4, 4);
 
 		string url = "http://graph.facebook.com/" + _strFBID + "/picture?type=large";
 
@@ -321,8 +320,8 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 			WWW www = new WWW(url);
 			yield return www;
 
-            www.LoadImageIntoTexture(Texx2D);
-			image34.image = Texx2D;
+            www.LoadImageIntoTexture(g_tex_Profile);
+			image34.image = g_tex_Profile;
 			image34.setEnabled(true);
 			break;
 		}
@@ -354,8 +353,8 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		bool bTouchButton13 = false;
 
 		bool bTestMark = false;
-		Rect rImage96=((iGUI.iGUIElement)image96).getAbsoluteRect();
-		Rect rImage97 = ((iGUI.iGUIElement)image97).getAbsoluteRect();
+		Rect rImage96=image96.getAbsoluteRect();
+		Rect rImage97 = image97.getAbsoluteRect();
 		Vector2 vPos = rImage96.position;
 
 		Vector3 vTouchPos = rImage96.position;
@@ -364,19 +363,19 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		{
 			vTouchPos = t.position;
 			vTouchPos.y = Screen.height - vTouchPos.y;
-			if (((iGUI.iGUIElement)image32).rect.Contains(vTouchPos))
+			if (image32.rect.Contains(vTouchPos))
 			{
 				bTouchChange = true;
 			}
 
-			if (((iGUI.iGUIElement)image24).rect.Contains(vTouchPos) && g_b_DrivingTypeSelAllow)
+			if (image24.rect.Contains(vTouchPos) && g_b_DrivingTypeSelAllow)
 			{
 				bTouchTriggerGN = true;
 			}
 
 
 
-			if (XML_DB.g_lis_GV_I[12].nValue == 0 && !bTouchTriggerGN && ((iGUI.iGUIElement)image96).rect.Contains(vTouchPos) )
+			if (XML_DB.g_lis_GV_I[12].nValue == 0 && !bTouchTriggerGN && image96.rect.Contains(vTouchPos) )
 			{
 				bTouchTestMode = true;
 				vPos.x = vTouchPos.x-(rImage97.width/2);
@@ -388,68 +387,68 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 				vTouchPos2 = g_v2_DeltaTouch;
 			}
-				if (((iGUI.iGUIElement)image8).rect.Contains(vTouchPos))
+				if (image8.rect.Contains(vTouchPos))
 				{
 					bTouchTriggerBD = true;
 				}
-				if (((iGUI.iGUIElement)button10).rect.Contains(vTouchPos))
+				if (button10.rect.Contains(vTouchPos))
 				{
 					bTouchButton10 = true;
 				}
-				if (((iGUI.iGUIElement)button11).rect.Contains(vTouchPos))
+				if (button11.rect.Contains(vTouchPos))
 				{
 					bTouchButton11 = true;
 				}
-				if (((iGUI.iGUIElement)button12).rect.Contains(vTouchPos))
+				if (button12.rect.Contains(vTouchPos))
 				{
 					bTouchButton12 = true;
 				}
-				if (((iGUI.iGUIElement)button13).rect.Contains(vTouchPos))
+				if (button13.rect.Contains(vTouchPos))
 				{
 					bTouchButton13 = true;
 				}
-				if (((iGUI.iGUIElement)image55).rect.Contains(vTouchPos))
+				if (image55.rect.Contains(vTouchPos))
 				{
 					bTouchTriggerRT = true;
 				}
-				if (((iGUI.iGUIElement)image56).rect.Contains(vTouchPos))
+				if (image56.rect.Contains(vTouchPos))
 				{
 					bTouchTriggerFV = true;
 				}
-				if (((iGUI.iGUIElement)image57).rect.Contains(vTouchPos))
+				if (image57.rect.Contains(vTouchPos))
 				{
 					bTouchTriggerMS = true;
 				}
-				if (((iGUI.iGUIElement)image43).rect.Contains(vTouchPos))
+				if (image43.rect.Contains(vTouchPos))
 				{
 					bTouchTriggerSU = true;
 				}
-				if (((iGUI.iGUIElement)image58).rect.Contains(vTouchPos))
+				if (image58.rect.Contains(vTouchPos))
 				{
 					bTouchTriggerCM = true;
 				}
 
-				if (((iGUI.iGUIElement)image6).rect.Contains(vTouchPos))
+				if (image6.rect.Contains(vTouchPos))
 				{
 					bTouchForward = true;
 				}
-				if (((iGUI.iGUIElement)image7).rect.Contains(vTouchPos))
+				if (image7.rect.Contains(vTouchPos))
 				{
 					bTouchReverse = true;
 				}
-				if (((iGUI.iGUIElement)image10).rect.Contains(vTouchPos))
+				if (image10.rect.Contains(vTouchPos))
 				{
 					bTouchTriggerLE = true;
 				}
-				if (((iGUI.iGUIElement)image22).rect.Contains(vTouchPos))
+				if (image22.rect.Contains(vTouchPos))
 				{
 					bTouchTriggerCT = true;
 				}
-				if (((iGUI.iGUIElement)image23).rect.Contains(vTouchPos))
+				if (image23.rect.Contains(vTouchPos))
 				{
 					bTouchTriggerRI = true;
 				}
-				if (((iGUI.iGUIElement)image44).rect.Contains(vTouchPos))
+				if (image44.rect.Contains(vTouchPos))
 				{
 					bTouchTriggerRV = true;
 				}
@@ -476,7 +475,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 			return;
 		if (!g_scpt_PlayerAI.g_bRun)
 			return;
-		if (!(bool)g_scpt_PlayerAI.g_CarCtrl)
+		if (!g_scpt_PlayerAI.g_CarCtrl)
 			return;
 		if (g_scpt_PlayerAI.g_nRunStage != 1)
 			return;
@@ -484,7 +483,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		{
             
             g_scpt_PlayerAI.g_fRaceTrackLineID = Mathf.Lerp(g_scpt_PlayerAI.g_fRaceTrackLineID, g_v2_DeltaTouch.x * 6f, Time.deltaTime);
-			((iGUI.iGUIElement)image29).setRotation(10.0f * g_scpt_PlayerAI.g_fRaceTrackLineID);
+			image29.setRotation(10.0f * g_scpt_PlayerAI.g_fRaceTrackLineID);
 		}
 
 		if (!g_scpt_PlayerAI.g_b_PlayerAutoRun)
@@ -497,7 +496,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 			{
 				g_scpt_PlayerAI.g_CarCtrl.steerInput = Mathf.Lerp(g_scpt_PlayerAI.g_CarCtrl.steerInput, 0, Time.deltaTime * 10f);
 			}
-			((iGUI.iGUIElement)image29).setRotation(40.0f * g_scpt_PlayerAI.g_CarCtrl.steerInput);
+			image29.setRotation(40.0f * g_scpt_PlayerAI.g_CarCtrl.steerInput);
 			g_scpt_PlayerAI.g_CarCtrl.FrontLeftWheelCollider.steerAngle = g_scpt_PlayerAI.g_CarCtrl.steerAngle * g_scpt_PlayerAI.g_CarCtrl.steerInput;
 			g_scpt_PlayerAI.g_CarCtrl.FrontRightWheelCollider.steerAngle = g_scpt_PlayerAI.g_CarCtrl.steerAngle * g_scpt_PlayerAI.g_CarCtrl.steerInput;
 
@@ -509,7 +508,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 				g_v2_DeltaTouch = Vector2.zero;
 				g_b_TouchPad_Touched = false;
 			}
-			((iGUI.iGUIElement)image97).setPosition(vPos);
+			image97.setPosition(vPos);
 
 
 			if(!bTouchForward && !bTouchReverse)
@@ -518,13 +517,13 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 			}
 			if (bTouchForward)
 			{
-				((iGUI.iGUIElement)image6).setScale(1.2f);
+				image6.setScale(1.2f);
 				g_scpt_PlayerAI.g_CarCtrl.motorInput = 1.0f;
 			}
 			if (!bTouchForward)
 			{
 				g_scpt_PlayerAI.g_CarCtrl.motorInput = 0.0f;
-				((iGUI.iGUIElement)image6).setScale(1.0f);
+				image6.setScale(1.0f);
 
 			}
 
@@ -536,32 +535,32 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 			if (bTouchReverse)
 			{
-				((iGUI.iGUIElement)image7).setScale(1.2f);
+				image7.setScale(1.2f);
 				g_scpt_PlayerAI.g_CarCtrl.motorInput = -1.0f;
 			}
 			if (!bTouchReverse)
 			{
-				((iGUI.iGUIElement)image7).setScale(1.0f);
+				image7.setScale(1.0f);
 
 			}
 
 		}
 		if (bTouchTriggerRT && !g_b_button10_lock)
 		{
-			((iGUI.iGUIElement)image55).setScale(1.2f);
+			image55.setScale(1.2f);
 			g_b_button10_lock = true;
 			Act_SpeedUp_KeyDown();
 		}
 		if (!bTouchTriggerRT && g_b_button10_lock)
 		{
-			((iGUI.iGUIElement)image55).setScale(1.0f);
+			image55.setScale(1.0f);
 			g_b_button10_lock = false;
 			Act_SpeedUp_KeyUp();
 		}
 
 		if (bTouchTriggerFV)
 		{
-			((iGUI.iGUIElement)image56).setScale(1.2f);
+			image56.setScale(1.2f);
 			Act_Gun_KeyDown(0);
 		}
 		if (g_b_DrivingTypeSelAllow)
@@ -573,11 +572,11 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 				{
 					g_scpt_PlayerAI.g_b_PlayerAutoRun = false;
 					image24.image = Resources.Load("game/btn_auto_off") as Texture;
-					((iGUI.iGUIElement)image6).opacity = 1.0f;
-					((iGUI.iGUIElement)image7).opacity = 1.0f;
+					image6.opacity = 1.0f;
+					image7.opacity = 1.0f;
 					if(XML_DB.g_lis_GV_I[61].nValue == 1)
 					{
-						((iGUI.iGUIElement)image6).opacity = 0.5f;
+						image6.opacity = 0.5f;
 					}
 
 				}
@@ -585,8 +584,8 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 				{
 					g_scpt_PlayerAI.g_b_PlayerAutoRun = true;
 					image24.image = Resources.Load("game/btn_auto_on") as Texture;
-					((iGUI.iGUIElement)image6).opacity = 0.5f;
-					((iGUI.iGUIElement)image7).opacity = 0.5f;
+					image6.opacity = 0.5f;
+					image7.opacity = 0.5f;
 				}
 			}
 			if (!bTouchTriggerGN && g_b_AutoRun_lock)
@@ -630,25 +629,25 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 		if (bTouchTriggerSU && !g_b_ShieldUp_lock)
 		{
-			((iGUI.iGUIElement)image43).setScale(1.2f);
+			image43.setScale(1.2f);
 			g_b_ShieldUp_lock = true;
 			Act_Shield_KeyDown();
 		}
 		if (bTouchTriggerLE && !g_b_Image10_Block)
 		{
-			((iGUI.iGUIElement)image10).setScale(1.2f);
+			image10.setScale(1.2f);
 			g_b_Image10_Block = true;
 			Act_Missile_KeyDown(2);
 		}
 		if (!bTouchTriggerLE && g_b_Image10_Block)
 		{
-			((iGUI.iGUIElement)image10).setScale(1.0f);
+			image10.setScale(1.0f);
 			g_b_Image10_Block = false;
 		}
 
 		if (bTouchTriggerCT && !g_b_Image22_Block)
 		{
-			((iGUI.iGUIElement)image22).setScale(1.2f);
+			image22.setScale(1.2f);
 			g_b_Image22_Block = true;
 			Act_Missile_KeyDown(1);
 		}
@@ -656,41 +655,41 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 		if (!bTouchTriggerCT && g_b_Image22_Block)
 		{
-			((iGUI.iGUIElement)image22).setScale(1.0f);
+			image22.setScale(1.0f);
 			g_b_Image22_Block = false;
 		}
 		if (bTouchTriggerMS && !g_b_button12_lock)
 		{
-			((iGUI.iGUIElement)image57).setScale(1.2f);
+			image57.setScale(1.2f);
 			g_b_button12_lock = true;
 			Act_Missile_KeyDown(0);
 		}
 
 		if (bTouchTriggerCM && !g_b_button13_lock)
 		{
-			((iGUI.iGUIElement)image58).setScale(1.2f);
+			image58.setScale(1.2f);
 			g_b_button13_lock = true;
 			Act_Mine_KeyDown();
 		}
 		if (!bTouchTriggerSU && g_b_ShieldUp_lock)
 		{
-			((iGUI.iGUIElement)image43).setScale(1.0f);
+			image43.setScale(1.0f);
 			g_b_ShieldUp_lock = false;
 		}
 		if (!bTouchTriggerFV)
 		{
-			((iGUI.iGUIElement)image56).setScale(1.0f);
+			image56.setScale(1.0f);
 			Act_Gun_KeyUp();
 		}
 		if (!bTouchTriggerMS && g_b_button12_lock)
 		{
-			((iGUI.iGUIElement)image57).setScale(1.0f);
+			image57.setScale(1.0f);
 			g_b_button12_lock = false;
 			Act_Missile_KeyUp();
 		}
 		if (!bTouchTriggerCM && g_b_button13_lock)
 		{
-			((iGUI.iGUIElement)image58).setScale(1.0f);
+			image58.setScale(1.0f);
 			g_b_button13_lock = false;
 			Act_Mine_KeyUp();
 
@@ -700,7 +699,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 		if (bTouchTriggerRI && !g_b_Image23_Block)
 		{
-			((iGUI.iGUIElement)image23).setScale(1.2f);
+			image23.setScale(1.2f);
 			g_b_Image23_Block = true;
 			FrontView_Selection();
 
@@ -708,7 +707,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		}
 		if (!bTouchTriggerRI && g_b_Image23_Block)
 		{
-			((iGUI.iGUIElement)image23).setScale(1.0f);
+			image23.setScale(1.0f);
 			g_b_Image23_Block = false;
 		}
 
@@ -716,7 +715,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 
 		if (bTouchTriggerRV && !g_b_Image44_Block)
 		{
-			((iGUI.iGUIElement)image44).setScale(1.2f);
+			image44.setScale(1.2f);
 			g_b_Image44_Block = true;
 			RearView_Selection();
 
@@ -724,7 +723,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		}
 		if (!bTouchTriggerRV && g_b_Image44_Block)
 		{
-			((iGUI.iGUIElement)image44).setScale(1.0f);
+			image44.setScale(1.0f);
 			g_b_Image44_Block = false;
 		}
 	}
@@ -748,8 +747,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 	}
 	public void button7_ClickUp(iGUI.iGUIButton caller)
 	{
-		StreamWriter writer = null;
-		writer = File.CreateText(Application.dataPath + "/Resources/xml/" + gDat_Battle.g_st_stWPFileName + ".XML");
+		StreamWriter writer = File.CreateText(Application.dataPath + "/Resources/xml/" + gDat_Battle.g_st_stWPFileName + ".XML");
 		print(" saving WP " + Application.dataPath + "/Resources/xml/" + gDat_Battle.g_st_stWPFileName + ".XML");
 		string strToWrite = "aaaa";
 		writer.WriteLine("<SCENE>");
@@ -758,8 +756,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		_v3Right = new Vector3();
 		Vector3 _v3Left;
 		_v3Left = new Vector3();
-		Ray ra;
-		ra = new Ray();
+		Ray ra = new Ray();
 		RaycastHit rh;
 		for (int j0 = 0; j0 < 300; j0++)
 		{
@@ -776,7 +773,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 				_objTemp = GameObject.Find("T" + g_n_SB_Capture + "SB_" + j0.ToString());
 			}
 
-			if ((bool)_objTemp)
+			if (_objTemp)
 			{
 				_v3Center = _objTemp.transform.position;
 				_v3Center.y = _v3Center.y + 0.2f;
@@ -794,7 +791,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 					_v3Left = rh.point;
 				}
 
-				strToWrite = string.Format("<WAYPOINT ID=\"" + j0 + "\" P0=\"999\" P1=\"450\" P2=\"0\" P3=\"0\" x0=\"" + _v3Center.x + "\" y0=\"" + _v3Center.y + "\" z0=\"" + _v3Center.z + "\" x1=\"" + _v3Right.x + "\" y1=\"" + _v3Right.y + "\" z1=\"" + _v3Right.z + "\" x2=\"" + _v3Left.x + "\" y2=\"" + _v3Left.y + "\" z2=\"" + _v3Left.z, (new object[0])) + "\" >" + j0 + "</WAYPOINT>";
+				strToWrite = "<WAYPOINT ID=\"" + j0 + "\" P0=\"999\" P1=\"450\" P2=\"0\" P3=\"0\" x0=\"" + _v3Center.x + "\" y0=\"" + _v3Center.y + "\" z0=\"" + _v3Center.z + "\" x1=\"" + _v3Right.x + "\" y1=\"" + _v3Right.y + "\" z1=\"" + _v3Right.z + "\" x2=\"" + _v3Left.x + "\" y2=\"" + _v3Left.y + "\" z2=\"" + _v3Left.z + "\" >" + j0 + "</WAYPOINT>";
 				writer.WriteLine(strToWrite);
 			}
 		}
@@ -870,7 +867,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 	{
 		g_nPopUpMenuStage = 0;
 		XML_DB.SndEffect_Play(4);
-		((iGUI.iGUIElement)container3).setEnabled(false);
+		container3.setEnabled(false);
         Time.timeScale = 1.0f;
 		g_nPopUpMenuStage = 0;
 	}
@@ -879,7 +876,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 		g_nPopUpMenuStage = 0;
 		XML_DB.SndEffect_Play(4);
 		bgmMusic.Stop();
-		((iGUI.iGUIElement)container3).setEnabled(false);
+		container3.setEnabled(false);
 		reStartGame();
 		Time.timeScale = 1.0f;
 	}
@@ -887,7 +884,7 @@ public partial class iGUICode_Scence0 : MonoBehaviour {
 	{
 		g_nPopUpMenuStage = 0;
 		XML_DB.SndEffect_Play(4);
-		((iGUI.iGUIElement)container3).setEnabled(false);
+		container3.setEnabled(false);
 		if (XML_DB.g_lis_GV_I[50].nValue < 5)//single play
 		{
 			Time.timeScale = 1.0f;

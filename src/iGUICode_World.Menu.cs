@@ -116,11 +116,11 @@ public partial class iGUICode_World : MonoBehaviour
 	void InitG ()
 	{
 		// This runs once, on the first frame after XML_DB reports loading done.
-		if(g_bReqInit == true)
+		if(g_bReqInit)
 		{
 			g_bReqInit = false;
 
-			if((int)XML_DB.g_lis_GV_I[14].nValue == 1){
+			if(XML_DB.g_lis_GV_I[14].nValue == 1){
 				bgmMusic.Play();
 				bgmMusic.loop = true;
 			}
@@ -173,7 +173,7 @@ public partial class iGUICode_World : MonoBehaviour
 
 	void Update ()
 	{
-		if(XML_DB.g_bLoad_Done == false) return;
+		if(!XML_DB.g_bLoad_Done) return;
 
 		InitG();
 
@@ -628,8 +628,8 @@ public partial class iGUICode_World : MonoBehaviour
 	private void Update_Direct_Button_Change()
 	{
 		int i, j;
-		float nWideRatio = (float)Screen.width/(float)Screen.height;
-		nWideRatio /= 1.777f;
+		float fWideRatio = (float)Screen.width/(float)Screen.height;
+		fWideRatio /= 1.777f;
 		for(j=0; j < g_lis_igui_btn.Count; j++)
 		{
 			if(g_lis_igui_btn[j])
@@ -639,12 +639,12 @@ public partial class iGUICode_World : MonoBehaviour
 					if(g_lis_Lang[i].Name == g_lis_igui_btn[j].variableName  && g_lis_Lang[i].SEQ == 0)
 					{
 						g_lis_igui_btn[j].label.text = g_lis_Lang[i].sTEXT;
-						g_lis_igui_btn[j].setDynamicFontSize(g_lis_Lang[i].fDFS * nWideRatio);
+						g_lis_igui_btn[j].setDynamicFontSize(g_lis_Lang[i].fDFS * fWideRatio);
 					}
 
 					if(g_lis_Lang[i].VAR == g_lis_igui_btn[j].variableName  && g_lis_Lang[i].SEQ == 0)
 					{
-						g_lis_igui_btn[j].setDynamicFontSize(g_lis_Lang[i].fDFS * nWideRatio);
+						g_lis_igui_btn[j].setDynamicFontSize(g_lis_Lang[i].fDFS * fWideRatio);
 					}
 				}
 			}
@@ -654,8 +654,8 @@ public partial class iGUICode_World : MonoBehaviour
 	private void Update_Direct_Label_Change()
 	{
 		int i, j;
-		float nWideRatio = (float)Screen.width/(float)Screen.height;
-		nWideRatio /= 1.777f;
+		float fWideRatio = (float)Screen.width/(float)Screen.height;
+		fWideRatio /= 1.777f;
 		for(j=0; j < g_lis_igui_lbl.Count; j++)
 		{
 			if(g_lis_igui_lbl[j])
@@ -665,11 +665,11 @@ public partial class iGUICode_World : MonoBehaviour
 					if(g_lis_Lang[i].Name == g_lis_igui_lbl[j].variableName  && g_lis_Lang[i].SEQ == 0)
 					{
 						g_lis_igui_lbl[j].label.text = g_lis_Lang[i].sTEXT;
-						g_lis_igui_lbl[j].setDynamicFontSize(g_lis_Lang[i].fDFS * nWideRatio);
+						g_lis_igui_lbl[j].setDynamicFontSize(g_lis_Lang[i].fDFS * fWideRatio);
 					}
 					if(g_lis_Lang[i].VAR == g_lis_igui_lbl[j].variableName  && g_lis_Lang[i].SEQ == 0)
 					{
-						g_lis_igui_lbl[j].setDynamicFontSize(g_lis_Lang[i].fDFS * nWideRatio);
+						g_lis_igui_lbl[j].setDynamicFontSize(g_lis_Lang[i].fDFS * fWideRatio);
 					}
 				}
 			}

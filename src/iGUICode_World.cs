@@ -567,7 +567,7 @@ public partial class iGUICode_World : MonoBehaviour
 			return;
 		}
 			
-		bool bRotateCtrl = false;
+		bool bTouchOnScrollView = false;
 		Vector3 guiPosition;
 		
 		
@@ -581,12 +581,12 @@ public partial class iGUICode_World : MonoBehaviour
 			
 			if(scrollView3.rect.Contains(guiPosition))                               	
 			{
-				bRotateCtrl = true;
+				bTouchOnScrollView = true;
 			}
 		}
 		// Camera drag is turned off only while a touch is on the colour scroll view, so the drag
 		// scrolls the list and does not turn the camera.
-		if(bRotateCtrl)
+		if(bTouchOnScrollView)
 		{
 			g_RTSCam.enabled = false;
 		}
