@@ -11,7 +11,7 @@ public class camfollow : MonoBehaviour {
     public float targetLookAtHeight = 1.5f;
     public Vector3 Offset = new Vector3(20.0f, 0.4f, 20.0f);
     private float x = 0.0f; 
-    private float y = 0.0f;
+    private float g_f_Yaw = 0.0f;
     public static float distance = 12.0f;
     public float distance2 = 10.0f;
     public static float CamFOV = 60.0f;
@@ -96,8 +96,8 @@ public class camfollow : MonoBehaviour {
             g_b_InitG = true;
             CamFOV = 45.0f;
             x = 0.0f;
-            y = 0.0f;
-            int nSight = (int)XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SightDist].nValue;
+            g_f_Yaw = 0.0f;
+            int nSight = XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SightDist].nValue;
             // Sight 0, 1, 2 give 450, 900, 1800 units; any other value keeps the camera's own far
             // plane.
             if (nSight == 0)
@@ -112,7 +112,7 @@ public class camfollow : MonoBehaviour {
                 GetComponent<Camera>().farClipPlane = 1800.0f;
             }
 
-            int nFog = (int)XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.Fog].nValue;
+            int nFog = XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.Fog].nValue;
             if (nFog == 0)
             {
                 RenderSettings.fog = false;
@@ -130,7 +130,7 @@ public class camfollow : MonoBehaviour {
             }
 
     
-            g_nViewType = (int)XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.CAM_VIEW_TYPE].nValue;
+            g_nViewType = XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.CAM_VIEW_TYPE].nValue;
         }
         // Camera holds still until the race allows movement, but the setup above still runs.
         if (!g_b_RunAllow)
@@ -143,17 +143,16 @@ public class camfollow : MonoBehaviour {
         
             float targetRotationAngle = target.eulerAngles.y;  // Target Rotation View
 
-            float targetHeightAngle = target.position.y + height;
+            float wantedHeight = target.position.y + height;
             
             float currentRotationAngle;  // Current Rotation View
             
-            float currentHeightAngle = transform.eulerAngles.y;
-            currentHeightAngle = transform.position.y;
+            float currentHeight = transform.position.y;
 
             // Damped follow: yaw and height ease toward the car, so the camera lags behind in
             // turns and on slopes.
             currentRotationAngle = Mathf.LerpAngle(transform.eulerAngles.y, targetRotationAngle, rotationDamping * Time.deltaTime);
-            currentHeightAngle = Mathf.Lerp(currentHeightAngle, targetHeightAngle, heightDamping * Time.deltaTime);
+            currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
 
 
             Quaternion currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
@@ -163,7 +162,7 @@ public class camfollow : MonoBehaviour {
             // Places the camera distance2 behind the car along the eased yaw.
             transform.position -= ((currentRotation * Vector3.forward) * distance2);
 
-            transform.position = new Vector3(transform.position.x, currentHeightAngle + defaultHeight, transform.position.z);
+            transform.position = new Vector3(transform.position.x, currentHeight + defaultHeight, transform.position.z);
 
             transform.LookAt(new Vector3(target.position.x, target.position.y + heightOffset, target.position.z));
             transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, Mathf.Clamp(tiltAngle, -10, 10));
@@ -196,9 +195,9 @@ public class camfollow : MonoBehaviour {
             float distance2 = 5;
             // Eases toward the car's yaw, taking 20% of the gap per frame regardless of frame
             // time.
-            y = Mathf.LerpAngle(transform.eulerAngles.y, target.eulerAngles.y, 0.2f);
+            g_f_Yaw = Mathf.LerpAngle(transform.eulerAngles.y, target.eulerAngles.y, 0.2f);
 
-            transform.rotation = Quaternion.Euler(0, y, 0);
+            transform.rotation = Quaternion.Euler(0, g_f_Yaw, 0);
             transform.position = target.position - (transform.rotation * Vector3.forward * distance2 / 1f + new Vector3(0, -targetHeight / 2.5f, 0));
         }
 
@@ -211,15 +210,14 @@ public class camfollow : MonoBehaviour {
             // Adding 180 places the camera ahead of the car looking back at it.
             float targetRotationAngle = target.eulerAngles.y + 180;  // Target Rotation View
 
-            float targetHeightAngle = target.position.y + height;
+            float wantedHeight = target.position.y + height;
 
             float currentRotationAngle;  // Current Rotation View
 
-            float currentHeightAngle = transform.eulerAngles.y;
-            currentHeightAngle = transform.position.y;
+            float currentHeight = transform.position.y;
 
             currentRotationAngle = Mathf.LerpAngle(transform.eulerAngles.y, targetRotationAngle, rotationDamping * Time.deltaTime);
-            currentHeightAngle = Mathf.Lerp(currentHeightAngle, targetHeightAngle, heightDamping * Time.deltaTime);
+            currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
 
 
             Quaternion currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
@@ -228,7 +226,7 @@ public class camfollow : MonoBehaviour {
 
             transform.position -= ((currentRotation * Vector3.forward) * distance2);
 
-            transform.position = new Vector3(transform.position.x, currentHeightAngle + defaultHeight, transform.position.z);
+            transform.position = new Vector3(transform.position.x, currentHeight + defaultHeight, transform.position.z);
 
             transform.LookAt(new Vector3(target.position.x, target.position.y + heightOffset, target.position.z));
             transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, Mathf.Clamp(tiltAngle, -10, 10));
@@ -256,9 +254,9 @@ public class camfollow : MonoBehaviour {
         {
             GetComponent<Camera>().nearClipPlane = 1.0f;
             float distance2 = 4.5f;
-            y = Mathf.LerpAngle(transform.eulerAngles.y, target.eulerAngles.y + 180, 0.2f);
+            g_f_Yaw = Mathf.LerpAngle(transform.eulerAngles.y, target.eulerAngles.y + 180, 0.2f);
 
-            transform.rotation = Quaternion.Euler(0, y, 0);
+            transform.rotation = Quaternion.Euler(0, g_f_Yaw, 0);
             transform.position = target.position - (transform.rotation * Vector3.forward * distance2 / 2.0f + new Vector3(0, -targetHeight / 4.0f, 0));
         }
 	}

@@ -59,10 +59,10 @@ public class CreateTraps : MonoBehaviour {
 			// 5 scenes and scene 2 give Range(0,8), a 2 in 8 chance.
 			int nUseCreate	=	Random.Range(0, (XML_DB.g_lis_Scene.Count * 2) - gDat_Battle.g_s_nSceneID);
 			int nPartCount	=	Random.Range(0, 7);
-			int nCloskWise = 1;
+			int nClockWise = 1;
 			if(gDat_Battle.g_s_nSceneID >= 0 && gDat_Battle.g_s_nSceneID < XML_DB.g_lis_Scene.Count)
-				nCloskWise = XML_DB.g_lis_Scene[gDat_Battle.g_s_nSceneID].nClockWise;
-			if(nCloskWise == 1)
+				nClockWise = XML_DB.g_lis_Scene[gDat_Battle.g_s_nSceneID].nClockWise;
+			if(nClockWise == 1)
 			{
 				// Clockwise tracks use block 2 to 14 ahead, and helicopters always use 10 ahead.
 				// The index wraps once past the end, so with 60 waypoints, reached 55 plus 10
@@ -85,9 +85,9 @@ public class CreateTraps : MonoBehaviour {
 			}
 
 			// Network modes replace the chance with 2 in 16.
-			if( (int)XML_DB.g_lis_GV_I[50].nValue == 15 || 
-				(int)XML_DB.g_lis_GV_I[50].nValue == 20 ||
-				(int)XML_DB.g_lis_GV_I[50].nValue == 25)
+			if( XML_DB.g_lis_GV_I[50].nValue == 15 || 
+				XML_DB.g_lis_GV_I[50].nValue == 20 ||
+				XML_DB.g_lis_GV_I[50].nValue == 25)
 				nUseCreate	=	Random.Range(0,16);
 
 			// The bounds check still drops any index that a single wrap cannot bring into range.
@@ -106,18 +106,16 @@ public class CreateTraps : MonoBehaviour {
 				// vector. At nRange 0, v3Pos stays at the centre without the 4-unit lift.
 				if(nRange < 0)
 				{
-					v3Pos = v3Cent - ((float)nRange * v3Dir_L);
+					v3Pos = v3Cent - (nRange * v3Dir_L);
 				}
 				else if(nRange > 0)
 				{
-					v3Pos = v3Cent + ((float)nRange * v3Dir_R);
+					v3Pos = v3Cent + (nRange * v3Dir_R);
 				}
 				v3Pos.y += 1.0f;		// avoid conflict with the floor and wall in the first second.
 
 				float fRandY = Random.Range(0, 360);
-				Vector3 v3Rot	=	new Vector3(0.0f, fRandY, 0.0f);
-				Quaternion quaRot;
-				quaRot = Quaternion.Euler(v3Rot);
+				Quaternion quaRot = Quaternion.Euler(0.0f, fRandY, 0.0f);
 
 				// Cases 0, 4, 5 and 6 give trap 0 (4 in 7), case 1 gives trap 1, case 2 gives a
 				// helicopter, and case 3 creates nothing.
@@ -130,25 +128,25 @@ public class CreateTraps : MonoBehaviour {
 					case 5:
 					case 6:
 						// In network modes this only sends; nothing is created locally here.
-						if( (int)XML_DB.g_lis_GV_I[50].nValue == 15 ||
-							(int)XML_DB.g_lis_GV_I[50].nValue == 20 || 
-							(int)XML_DB.g_lis_GV_I[50].nValue == 25)
+						if( XML_DB.g_lis_GV_I[50].nValue == 15 ||
+							XML_DB.g_lis_GV_I[50].nValue == 20 || 
+							XML_DB.g_lis_GV_I[50].nValue == 25)
 							NetCoreWork.Send2O_Traps(0, v3Pos, quaRot);
 						else					
 						{
-							GameObject itemCars00 = Instantiate(g_go_traps000, v3Pos, quaRot) as GameObject;
-							gDat_Battle.g_lis_gameobj.Add(itemCars00);
+							GameObject gobj_Trap0 = Instantiate(g_go_traps000, v3Pos, quaRot) as GameObject;
+							gDat_Battle.g_lis_gameobj.Add(gobj_Trap0);
 						}
 						break;
 					case 1:
-						if( (int)XML_DB.g_lis_GV_I[50].nValue == 15 ||
-							(int)XML_DB.g_lis_GV_I[50].nValue == 20 || 
-							(int)XML_DB.g_lis_GV_I[50].nValue == 25)
+						if( XML_DB.g_lis_GV_I[50].nValue == 15 ||
+							XML_DB.g_lis_GV_I[50].nValue == 20 || 
+							XML_DB.g_lis_GV_I[50].nValue == 25)
 							NetCoreWork.Send2O_Traps(1, v3Pos, quaRot);
 						else
 						{
-							GameObject itemCars01 = Instantiate(g_go_traps001, v3Pos, quaRot) as GameObject;
-							gDat_Battle.g_lis_gameobj.Add(itemCars01);
+							GameObject gobj_Trap1 = Instantiate(g_go_traps001, v3Pos, quaRot) as GameObject;
+							gDat_Battle.g_lis_gameobj.Add(gobj_Trap1);
 						}
 						break;
 					case 2:
@@ -159,14 +157,14 @@ public class CreateTraps : MonoBehaviour {
 							g_f_HeliCount = 0.0f;
 							v3Pos = v3Cent;
 							v3Pos.y += 15.0f;	//	15 is the flying height of helicopter
-							if( (int)XML_DB.g_lis_GV_I[50].nValue == 15 ||
-								(int)XML_DB.g_lis_GV_I[50].nValue == 20 || 
-								(int)XML_DB.g_lis_GV_I[50].nValue == 25)
+							if( XML_DB.g_lis_GV_I[50].nValue == 15 ||
+								XML_DB.g_lis_GV_I[50].nValue == 20 || 
+								XML_DB.g_lis_GV_I[50].nValue == 25)
 								NetCoreWork.Send2O_Traps(2, v3Pos, quaRot);
 							else
 							{
-								GameObject itemCars02 = Instantiate(g_go_traps002, v3Pos, quaRot) as GameObject;
-								gDat_Battle.g_lis_gameobj.Add(itemCars02);
+								GameObject gobj_Heli = Instantiate(g_go_traps002, v3Pos, quaRot) as GameObject;
+								gDat_Battle.g_lis_gameobj.Add(gobj_Heli);
 							}
 						}
 						break;
@@ -182,9 +180,9 @@ public class CreateTraps : MonoBehaviour {
 	/// </summary>
 	private void CreateTrapsNet()
 	{
-		if( (int)XML_DB.g_lis_GV_I[50].nValue != 15 &&
-			(int)XML_DB.g_lis_GV_I[50].nValue != 20 &&
-			(int)XML_DB.g_lis_GV_I[50].nValue != 25)
+		if( XML_DB.g_lis_GV_I[50].nValue != 15 &&
+			XML_DB.g_lis_GV_I[50].nValue != 20 &&
+			XML_DB.g_lis_GV_I[50].nValue != 25)
 			return ;
 
 		if(g_Net_nCreateType >= 0)
@@ -192,16 +190,16 @@ public class CreateTraps : MonoBehaviour {
 			switch(g_Net_nCreateType)
 			{
 			case 0:
-				GameObject itemCars00 = Instantiate(g_go_traps000, g_Net_v3_Pos, g_Net_qua_Rot) as GameObject;
-				gDat_Battle.g_lis_gameobj.Add(itemCars00);
+				GameObject gobj_Trap0 = Instantiate(g_go_traps000, g_Net_v3_Pos, g_Net_qua_Rot) as GameObject;
+				gDat_Battle.g_lis_gameobj.Add(gobj_Trap0);
 				break;
 			case 1:
-				GameObject itemCars01 = Instantiate(g_go_traps001, g_Net_v3_Pos, g_Net_qua_Rot) as GameObject;
-				gDat_Battle.g_lis_gameobj.Add(itemCars01);
+				GameObject gobj_Trap1 = Instantiate(g_go_traps001, g_Net_v3_Pos, g_Net_qua_Rot) as GameObject;
+				gDat_Battle.g_lis_gameobj.Add(gobj_Trap1);
 				break;
 			case 2:
-				GameObject itemCars02 = Instantiate(g_go_traps002, g_Net_v3_Pos, g_Net_qua_Rot) as GameObject;
-				gDat_Battle.g_lis_gameobj.Add(itemCars02);
+				GameObject gobj_Heli = Instantiate(g_go_traps002, g_Net_v3_Pos, g_Net_qua_Rot) as GameObject;
+				gDat_Battle.g_lis_gameobj.Add(gobj_Heli);
 				break;
 			}
 			g_Net_nCreateType = -1;
@@ -226,7 +224,6 @@ public class CreateTraps : MonoBehaviour {
 	{
 		JSONOutStream JSON = new JSONOutStream();
 		JSON.Content("a", _a).Content("b", _b).Content("c", _c).Content("d", _d).End();
-		string serialized = JSON.Serialize();
-		return serialized;
+		return JSON.Serialize();
 	}
 }

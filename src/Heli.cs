@@ -9,7 +9,7 @@ public class Heli : MonoBehaviour {
 	
 	public	bool				g_bFlyForward	=	true;
 	public GameObject gobj_Explo;
-	private Vector3 g_v3Rot = Vector3.zero;
+	private Vector3 g_v3Up = Vector3.zero;
 
 	private Vector3	g_v3_NextTarget;
 	private float g_fLerpRate;
@@ -17,7 +17,7 @@ public class Heli : MonoBehaviour {
 	private Vector3	g_v3_Last_Pos	=	Vector3.zero;
 
 	private int g_nShotCount;
-	private int g_nShotSize;
+	private int g_nShotSide;
 	private int g_nCarID;
 
 	private bool g_bDoneJob;
@@ -33,7 +33,7 @@ public class Heli : MonoBehaviour {
 	private float g_f_Height = 10.0f;
 	// Use this for initialization
 	void Start () {
-		g_v3Rot.y = 1.0f;
+		g_v3Up.y = 1.0f;
 		Spline[] spSpline = GameObject.FindObjectsOfType(typeof(Spline)) as Spline[];
 		foreach (Spline o in spSpline)
 		{
@@ -106,17 +106,17 @@ public class Heli : MonoBehaviour {
 			g_nShotCount = 0;
 			
 			Heli_Shoot[] arr_Shoot = GetComponentsInChildren<Heli_Shoot>();
-			if(g_nShotSize == 0)
+			if(g_nShotSide == 0)
 			{
-				g_nShotSize = 1;
+				g_nShotSide = 1;
 			}
 			else
 			{
-				g_nShotSize = 0;
+				g_nShotSide = 0;
 			}
 
 			foreach(Heli_Shoot o in arr_Shoot)
-				o.Fire_Start(g_nShotSize);
+				o.Fire_Start(g_nShotSide);
 
 		}
 	}
@@ -139,15 +139,13 @@ public class Heli : MonoBehaviour {
 		if(this.nRunCount > 5)
 		{
 			nRunCount = 0;
-			Vector3 v3Pos = Vector3.zero;
-			v3Pos = transform.position + (transform.forward * 30.0f);
+			Vector3 v3Pos = transform.position + (transform.forward * 30.0f);
 
-			Vector3 v3Tag = Vector3.zero;
 			Quaternion q;
 			float param = spline.GetClosestPointParam(v3Pos, iterations);
 			param = param + offset;
 			param = SplineUtils.WrapValue(param, 0f, 1f, wMode);
-			v3Tag = spline.GetPositionOnSpline(param);
+			Vector3 v3Tag = spline.GetPositionOnSpline(param);
 			q = spline.GetOrientationOnSpline(param);
 			v3Tag += q * Vector3.up * g_f_Height;
 
@@ -162,11 +160,10 @@ public class Heli : MonoBehaviour {
 	/// </summary>
 	void	Heli_RUN()
 	{
-		Vector3 target_vec = g_v3_NextTarget;
-		Vector3 v3Delta = target_vec - transform.position;
-		float norm2 = Vector3.Magnitude(v3Delta);
+		Vector3 v3Delta = g_v3_NextTarget - transform.position;
+		float fDist = Vector3.Magnitude(v3Delta);
 
-		Vector3 target_vec_n =  v3Delta / norm2;
+		Vector3 target_vec_n =  v3Delta / fDist;
 
 		g_fLerpRate = 0.5f;
 
@@ -175,7 +172,7 @@ public class Heli : MonoBehaviour {
 
 		Vector3 vec;
 		vec = cur_vec_n * 10.0f + transform.position;
-		transform.LookAt(vec, g_v3Rot);
+		transform.LookAt(vec, g_v3Up);
 		rigidbody.velocity = (cur_vec_n * 100.0f);
 	}
 

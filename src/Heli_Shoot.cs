@@ -70,8 +70,7 @@ public class Heli_Shoot : MonoBehaviour
 			    float angSum = 1000.0f;
 			    float fDegree;
 			    Vector3 v3Pos = transform.position + (transform.forward * 2.0f);
-			    Vector3 v3Rot = new Vector3(0.0f, 0.0f, 0.0f);
-			    Quaternion quaRot = Quaternion.Euler(v3Rot);
+			    Quaternion quaRot = Quaternion.Euler(0.0f, 0.0f, 0.0f);
 			    g_bTargetFound = false;
 			    for(int m=0; m<gDat_Battle.g_lis_gameobj.Count; m++)
 			    {
@@ -100,11 +99,11 @@ public class Heli_Shoot : MonoBehaviour
 				    nRun = 1;
 
 
-					if((bool)objTarget)
+					if(objTarget)
 					{
 						GameObject objClone					=	(GameObject)Instantiate(gobj_Bullet, v3Pos, quaRot);
 						// A setting of 0 in GV_I[13] mutes the bullet.
-						if((int)XML_DB.g_lis_GV_I[13].nValue == 0)
+						if(XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue == 0)
 							objClone.audio.Stop();
 					
 						g_blt__AI					=	objClone.GetComponent<bullet>();
@@ -131,11 +130,9 @@ public class Heli_Shoot : MonoBehaviour
 	
 						Vector3 __v3CarDir	=	Vector3.Normalize(objTarget.transform.position - transform.root.position);
 						__v3CarDir.y		= 	0;
-						Vector3 __v3CarForw	= 	Vector3.zero;
-						__v3CarForw	 		= transform.root.forward;
+						Vector3 __v3CarForw	= 	transform.root.forward;
 						__v3CarForw.y		= 0;
-						Vector3 __v3CarRight	= 	Vector3.zero;
-						__v3CarRight	 		= transform.root.right;
+						Vector3 __v3CarRight	= 	transform.root.right;
 						__v3CarRight.y		= 0;
 						float ang				=	Vector3.Angle(__v3CarForw, __v3CarDir);
 						float ang2				=	Vector3.Angle(__v3CarRight, __v3CarDir);

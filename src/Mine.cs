@@ -59,14 +59,14 @@ public class Mine : MonoBehaviour {
 				Quaternion qRot = Quaternion.FromToRotation(Vector3.up, contact.normal);
 				Vector3 v3Pos = contact.point;
 
-                GameObject gobj = Instantiate(gobj_Hit000, v3Pos, qRot) as GameObject;
+                GameObject gobj_Hit = Instantiate(gobj_Hit000, v3Pos, qRot) as GameObject;
 
                 // When this global setting is 0, the effect's audio is stopped, which mutes the
                 // explosion.
-                if ((int)XML_DB.g_lis_GV_I[13].nValue == 0)
+                if (XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue == 0)
                 {
-                    if (gobj)
-                        gobj.audio.Stop();
+                    if (gobj_Hit)
+                        gobj_Hit.audio.Stop();
                 }
             }
             Destroy(gameObject);

@@ -58,13 +58,11 @@ public class Missile : MonoBehaviour
             }
         }
 
-        Vector3 v3_Mis_Pos = Vector3.zero;
-        v3_Mis_Pos = transform.position;
+        Vector3 v3_Mis_Pos = transform.position;
 
-        Vector3 v3_New_Pos = Vector3.zero;
         Quaternion cur_look;
         float param = SplineUtils.WrapValue(spline.GetClosestPointParam(v3_Mis_Pos, iterations) + offset, 0f, 1f, wMode);
-        v3_New_Pos = spline.GetPositionOnSpline(param);
+        Vector3 v3_New_Pos = spline.GetPositionOnSpline(param);
         cur_look = spline.GetOrientationOnSpline(param);
         
         // Track point is raised 1 unit and shifted 1 unit right in the spline's own frame,
@@ -193,13 +191,11 @@ public class Missile : MonoBehaviour
         else if(nRunCount > 5)
         {
             nRunCount = 0;
-            Vector3 v3_Mis_Pos = Vector3.zero;
-            v3_Mis_Pos = this.transform.position + this.transform.forward * 30;
+            Vector3 v3_Mis_Pos = this.transform.position + this.transform.forward * 30;
            
-            Vector3 v3_New_Pos = Vector3.zero;
             Quaternion cur_look;
             float param = SplineUtils.WrapValue(spline.GetClosestPointParam(v3_Mis_Pos, iterations) + offset, 0f, 1f, wMode);
-            v3_New_Pos = spline.GetPositionOnSpline(param);
+            Vector3 v3_New_Pos = spline.GetPositionOnSpline(param);
             cur_look = spline.GetOrientationOnSpline(param);
 
             v3_New_Pos = v3_New_Pos + cur_look * Vector3.up * 1f + cur_look * Vector3.right * 1f + g_v3_DeltaPoint;
@@ -248,9 +244,9 @@ public class Missile : MonoBehaviour
             float min_angle = 1000;
             float fMinDis = 1000;
 
-            GameObject[] Missile = GameObject.FindGameObjectsWithTag("Missile");
+            GameObject[] arr_Missiles = GameObject.FindGameObjectsWithTag("Missile");
 
-            foreach (GameObject gobj in Missile)
+            foreach (GameObject gobj in arr_Missiles)
             {
                 run_count++;
                 float angle = Vector3.Angle(gameObject.transform.forward, gobj.transform.position - gameObject.transform.position);
@@ -337,8 +333,6 @@ public class Missile : MonoBehaviour
 		}
 
         SRAM_G_Run_LONG();
-        
-       	return;
 	}
 	
 	void OnCollisionEnter (Collision collision) 
@@ -369,7 +363,7 @@ public class Missile : MonoBehaviour
 			float fScale = g_nDestoryPower / 100f;
 			GameObject gobj_Area = Instantiate(gobj_NukeArea, pos, rot) as GameObject;
 			
-			Nuke_Area cuNukeArea = gobj_Area.GetComponent<Nuke_Area>() as Nuke_Area;
+			Nuke_Area cuNukeArea = gobj_Area.GetComponent<Nuke_Area>();
 			cuNukeArea.g_fMaxScale = fScale;
 			
 			for (int i = 0; i < gDat_Battle.g_lis_gameobj.Count; i++)
@@ -386,7 +380,7 @@ public class Missile : MonoBehaviour
 			}
 		}
 		// A zero in this settings entry silences the hit effect's sound.
-		if(XML_DB.g_lis_GV_I[13].nValue == 0)
+		if(XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue == 0)
 		{
 			gobj_Hit.audio.Stop();
 		}

@@ -47,7 +47,7 @@ public class bullet : MonoBehaviour {
             // a fast bullet cannot overshoot it.
             if (v3_Target.magnitude>10)
             {       
-                v3ToDest =v3_Target / (float)v3_Target.magnitude;
+                v3ToDest =v3_Target / v3_Target.magnitude;
                 transform.forward = v3ToDest;
                 GetComponent<Rigidbody>().velocity = v3ToDest * 300;
             }
@@ -72,11 +72,11 @@ public class bullet : MonoBehaviour {
             ContactPoint contact = collision.contacts[0];
             Quaternion rot = Quaternion.FromToRotation(Vector3.up, contact.normal);
             Vector3 pos = contact.point;
-            GameObject tmpContact = (GameObject)Instantiate(gobj_Hit000, pos, rot);
+            GameObject gobj_Hit = (GameObject)Instantiate(gobj_Hit000, pos, rot);
             // Sound option 0 silences the spawned hit effect's audio.
-            if((int)XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue == 0)
+            if(XML_DB.g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue == 0)
             {
-                tmpContact.GetComponent<AudioSource>().Stop();
+                gobj_Hit.GetComponent<AudioSource>().Stop();
             }
         }
         Destroy(gameObject);
