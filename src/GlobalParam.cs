@@ -2,9 +2,6 @@ using UnityEngine;
 
 public class GlobalParam : MonoBehaviour 
 {
-	public GlobalParam()
-	{
-	}
 	public static	int	g_nWorldGUIStage = 0;
 
 	void Awake ()

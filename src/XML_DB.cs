@@ -472,7 +472,7 @@ public class XML_DB : MonoBehaviour
 	{
 		g_lis_Car.Clear();
 
-		string	es2_str = es2_str = ES2.Load<string>("GBase_0.bytes?tag=ALL&savelocation=resources");
+		string	es2_str = ES2.Load<string>("GBase_0.bytes?tag=ALL&savelocation=resources");
 
 		string[] values;
 		values = es2_str.Split('#');
@@ -529,7 +529,7 @@ public class XML_DB : MonoBehaviour
 	{
 		g_lis_Item.Clear();
 		
-		string	es2_str = es2_str = ES2.Load<string>("GBase_1.bytes?tag=ALL&savelocation=resources");
+		string	es2_str = ES2.Load<string>("GBase_1.bytes?tag=ALL&savelocation=resources");
 		
 		string[] values;
 		values = es2_str.Split('#');
@@ -632,7 +632,7 @@ public class XML_DB : MonoBehaviour
 	{
 		g_lis_Scene.Clear();
 		
-		string	es2_str = es2_str = ES2.Load<string>("GBase_2.bytes?tag=ALL&savelocation=resources");
+		string	es2_str = ES2.Load<string>("GBase_2.bytes?tag=ALL&savelocation=resources");
 		
 		string[] values;
 		values = es2_str.Split('#');
@@ -684,7 +684,7 @@ public class XML_DB : MonoBehaviour
 		g_lis_BaseValue_I.Clear();
 		g_lis_BaseValue_S.Clear();
 
-		string	es2_str = es2_str = ES2.Load<string>("GameBase.bytes?tag=TBV&savelocation=resources");
+		string	es2_str = ES2.Load<string>("GameBase.bytes?tag=TBV&savelocation=resources");
 		
 		string[] values;
 		values = es2_str.Split('#');
@@ -700,7 +700,7 @@ public class XML_DB : MonoBehaviour
 			g_lis_BaseValue_I.Add( NewValue );
 		}
 
-		es2_str = es2_str = ES2.Load<string>("GameBase.bytes?tag=TBT&savelocation=resources");
+		es2_str = ES2.Load<string>("GameBase.bytes?tag=TBT&savelocation=resources");
 		
 		string[] values_text;
 		values_text = es2_str.Split('#');
@@ -719,7 +719,7 @@ public class XML_DB : MonoBehaviour
 	{
 		g_lis_cardetail.Clear();
 		
-		string	es2_str = es2_str = ES2.Load<string>("GBase_3.bytes?tag=ALL&savelocation=resources");
+		string	es2_str = ES2.Load<string>("GBase_3.bytes?tag=ALL&savelocation=resources");
 		
 		string[] values;
 		values = es2_str.Split('#');
@@ -778,7 +778,7 @@ public class XML_DB : MonoBehaviour
 		int		nNeed = 0;
 		for( nLoop = 0; nLoop < g_lis_cardetail.Count; nLoop++ )
 		{
-			if( (int)g_lis_cardetail[nLoop].nT == _Type )
+			if( g_lis_cardetail[nLoop].nT == _Type )
 				nNeed++;
 		}
 		return nNeed;
@@ -846,7 +846,7 @@ public class XML_DB : MonoBehaviour
 		
 		for( nLoop = 0; nLoop < g_lis_WeaponDetail.Count; nLoop++ )
 		{
-			if( (int)g_lis_WeaponDetail[nLoop].nT0 == _T0 && (int)g_lis_WeaponDetail[nLoop].nT1 == _T1 )
+			if( g_lis_WeaponDetail[nLoop].nT0 == _T0 && g_lis_WeaponDetail[nLoop].nT1 == _T1 )
 				nNeeds++;
 		}
 		
@@ -861,8 +861,8 @@ public class XML_DB : MonoBehaviour
 		int		nLoop;		
 		for( nLoop = 0; nLoop < g_lis_WeaponDetail.Count; nLoop++ )
 		{
-			if( (int)g_lis_WeaponDetail[nLoop].nT0 == _T0 && (int)g_lis_WeaponDetail[nLoop].nT1 == _T1 &&
-			   (int)g_lis_WeaponDetail[nLoop].nT2 == _T2 )
+			if( g_lis_WeaponDetail[nLoop].nT0 == _T0 && g_lis_WeaponDetail[nLoop].nT1 == _T1 &&
+			   g_lis_WeaponDetail[nLoop].nT2 == _T2 )
 			{
 				return g_lis_WeaponDetail[nLoop].strModel;
 			}
@@ -880,8 +880,8 @@ public class XML_DB : MonoBehaviour
 		
 		for( nLoop = 0; nLoop < g_lis_WeaponDetail.Count; nLoop++ )
 		{
-			if( (int)g_lis_WeaponDetail[nLoop].nT0 == _T0 && (int)g_lis_WeaponDetail[nLoop].nT1 == _T1 &&
-			   (int)g_lis_WeaponDetail[nLoop].nT2 == _T2 )
+			if( g_lis_WeaponDetail[nLoop].nT0 == _T0 && g_lis_WeaponDetail[nLoop].nT1 == _T1 &&
+			   g_lis_WeaponDetail[nLoop].nT2 == _T2 )
 			{
 				return g_lis_WeaponDetail[nLoop].strContent;
 			}
@@ -1176,7 +1176,7 @@ public class XML_DB : MonoBehaviour
 				clsCarData CarData = new clsCarData();
 
 				CarData.nID = nLoop;
-				CarData.nSpeed = (int)g_lis_Car[nLoop].Speed;
+				CarData.nSpeed = g_lis_Car[nLoop].Speed;
 				CarData.nAcc = g_lis_Car[nLoop].Acc;
 				CarData.nControl = g_lis_Car[nLoop].Control;
 				CarData.nPrice = (int)g_lis_Car[nLoop].Price;
@@ -1245,7 +1245,7 @@ public class XML_DB : MonoBehaviour
 			g_lis_GV_I[6].nValue =  g_lis_BaseValue_I[2].nValue;	//	lost 2 coin
 
 			g_lis_GV_I[7].nValue =  g_lis_BaseValue_I[2].nValue;	//	coin 
-			g_lis_GV_I[13].nValue =  1;	//option bool 使用中
+			g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue =  1;	//option bool 使用中
 			g_lis_GV_I[14].nValue =  1;	//option bool 使用中
 
 			g_lis_GV_I[25].nValue = -1;		// No Play BGM
@@ -1316,7 +1316,7 @@ public class XML_DB : MonoBehaviour
 	{
 		// Slot 13 is the sound toggle, and only 1 plays. A negative _ID is not rejected and
 		// throws.
-		if( _ID < g_audio.Count && g_lis_GV_I[13].nValue == 1 && g_audio[_ID] )
+		if( _ID < g_audio.Count && g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue == 1 && g_audio[_ID] )
 		{
 			g_audio[_ID].Play();
 		}
@@ -1324,7 +1324,7 @@ public class XML_DB : MonoBehaviour
 
 	public static void SndEffect_Play( int _ID, float fVol)
 	{
-		if( _ID < g_audio.Count && g_lis_GV_I[13].nValue == 1 && g_audio[_ID] )
+		if( _ID < g_audio.Count && g_lis_GV_I[(int)gData.GV_I_LIST.SoundOption].nValue == 1 && g_audio[_ID] )
 		{
 			g_audio[_ID].Play();
 			// The volume is set after Play and stays set for later calls that use the
@@ -1388,8 +1388,6 @@ public class XML_DB : MonoBehaviour
 
 		str = g_strOnlineRoomName;
 		ES2.Save(str, g_lis_BaseValue_S[65].sValue );
-
-		str = string.Empty;
 
 	}
 
@@ -1498,8 +1496,7 @@ public class XML_DB : MonoBehaviour
 		int nMin = _nTime / 6000;
 		int nSec =(_nTime - nMin * 6000 ) / 100;
 		int nMSec =(_nTime - nMin * 6000 - nSec * 100 ) % 100;
-		string time = string.Format( "{0:0}:{1:00}:{2:00}", nMin, nSec, nMSec );
-		return time;
+		return string.Format( "{0:0}:{1:00}:{2:00}", nMin, nSec, nMSec );
 	}
 
 	/// <summary>

@@ -59,12 +59,12 @@ public class gDat_Battle : MonoBehaviour
         }
         g_lis_gameobj.Clear();
         
-        // A missing resource makes t1 null and the next line throws, leaving g_bLoad_Done false.
-        TextAsset t1 = (TextAsset)Resources.Load("xml/" + g_stWPFileName, typeof(TextAsset));
-        string stWP = t1.ToString();
+        // A missing resource makes txtWP null and the next line throws, leaving g_bLoad_Done false.
+        TextAsset txtWP = (TextAsset)Resources.Load("xml/" + g_stWPFileName, typeof(TextAsset));
+        string stWP = txtWP.ToString();
 
-        XMLInStream ins = new XMLInStream(stWP);
-        ins.List("WAYPOINT", (XMLInStream entryStream) => {
+        XMLInStream xmlStream = new XMLInStream(stWP);
+        xmlStream.List("WAYPOINT", (XMLInStream entryStream) => {
 
             int nID;
             float x0, y0, z0, x1, y1, z1, x2, y2, z2, p0, p1, p2, p3;
