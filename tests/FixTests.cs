@@ -1,4 +1,4 @@
-// The parts the first commit never joined: the jet's helicopter prefab, the owner record's
+// The jet's helicopter prefab, the owner record's
 // reload and CarAI_CKIT's weapon mounts.
 using System.IO;
 using ngn;
